@@ -1,0 +1,16 @@
+namespace Input.Observer.Config.Core.Scripts;
+
+/// <summary>The display text of the builtins and recipes.</summary>
+public interface IBuiltinTextProvider
+{
+    /// <summary>
+    /// Each method returns the display text for the name or id it is given.
+    /// </summary>
+    string FriendlyName(string builtin);
+
+    string Description(string builtin);
+
+    string ParameterLabel(string builtin, string parameter);
+
+    string RecipeLabel(string recipeId);
+}

@@ -1,0 +1,16 @@
+namespace Input.Observer.Config.Core.Steps;
+
+/// <summary>Common UI/data base for one executable profile-step item.</summary>
+public abstract record StepData;
+
+/// <summary>Structured loop marker with its integer source text and start condition.</summary>
+public sealed record StepRepeatData(StepRepeatKind Kind, string TimesText, StepConditionData Condition) : StepData;
+
+/// <summary>Marks the end of the innermost active loop.</summary>
+public sealed record StepEndRepeatData : StepData;
+
+/// <summary>Argument-free loop-exit command.</summary>
+public sealed record StepExitRepeatData : StepData;
+
+/// <summary>Argument-free whole-profile stop command.</summary>
+public sealed record StepStopData : StepData;
