@@ -16,6 +16,7 @@ public static class ServiceCollectionExtensions
         // split the configuration in memory.
         services.AddSingleton<Model.IConfigStore, Model.FakeConfigStore>();
         // One catalog, two faces: IBuiltinCatalog and IScriptCatalog.
+        services.AddSingleton<Scripts.IBuiltinTextProvider, Scripts.FakeBuiltinTextProvider>();
         services.AddSingleton<Scripts.EngineBuiltinCatalog>();
         // Both faces delegate to the one instance above.
         services.AddSingleton<Steps.IBuiltinCatalog>(sp => sp.GetRequiredService<Scripts.EngineBuiltinCatalog>());
@@ -37,9 +38,12 @@ public static class ServiceCollectionExtensions
         // whole app.
         services.AddSingleton<Triggers.IHotkeyRegistrationChannel, Triggers.FakeHotkeyRegistrationChannel>()
             .AddSingleton<Triggers.EngineHeldHotkeys>();
+        services.AddSingleton<Actions.ITriggerDescriber, Actions.FakeTriggerDescriber>();
         services.AddTransient<Actions.ActionEditorViewModel>();
         services.AddTransient<TextExpansion.TextExpansionPageViewModel>();
         services.AddTransient<Autocorrect.AutocorrectPageViewModel>();
+        // Two sample monitors until the UI registers the real layout.
+        services.AddSingleton<ExclusionZones.IMonitorLayoutService, ExclusionZones.FakeMonitorLayoutService>();
         services.AddTransient<AppGroups.AppGroupsPageViewModel>();
         services.AddTransient<IgnoreGroups.IgnoreGroupsPageViewModel>();
         services.AddTransient<ExclusionZones.ExclusionZonesPageViewModel>();
@@ -61,6 +65,7 @@ public static class ServiceCollectionExtensions
         // than each starting its own.
         services.AddSingleton<Plugins.PluginCatalogRefresher>();
         // Script-plugin event manifests.
+        services.AddSingleton<Plugins.IPluginService, Plugins.FakePluginService>();
         services.AddSingleton<Plugins.PluginEventDirectory>();
         services.AddSingleton<Licensing.ILicenseInfoService, Licensing.FakeLicenseInfoService>();
         services.AddTransient<About.AboutPageViewModel>();

@@ -82,72 +82,72 @@ public sealed class TriggerIssueTextConverter : IValueConverter
         var otherGroup = Bidi.Name(issue.OtherGroup?.Name);
         // Only "Title" gives the title. Any other parameter, or none, gives the detail text.
         var title = string.Equals(parameter as string, "Title", StringComparison.Ordinal);
-        // Kinds not listed fall back to the unknown-gesture texts. ChordWithNoKey reuses the
-        // hotkey no-key texts. HotkeyIsTaken and HotkeyIsTakenInput share a title but differ in
-        // detail. For ExpansionWithNoPattern, any pattern problem other than the three named gets
-        // the empty-pattern detail.
+        // Kinds not listed fall back to the unknown-gesture texts. KeyChordNoKey reuses the
+        // hotkey no-key texts. HotkeyTakenOutside and HotkeyTakenOutsideMaybeUnsaved share a title
+        // but differ in detail. For ExpansionNeverMatches, any pattern problem other than the three
+        // named gets the empty-pattern detail.
         return issue.Kind switch
         {
-            TriggerIssueKind.GestureShadowed => title
+            TriggerIssueKind.GestureSameScope => title
                 ? Strings.ActionEditorIssueGestureTitle
                 : Format(issue.ThisActionWins ? Strings.ActionEditorIssueGestureWinsDetailFormat : Strings.ActionEditorIssueGestureLosesDetailFormat, other),
-            TriggerIssueKind.HotkeyShadowed => title
+            TriggerIssueKind.HotkeyCombo => title
                 ? Strings.ActionEditorIssueHotkeyTitle
                 : Format(Strings.ActionEditorIssueHotkeyDetailFormat, other, otherGroup),
             TriggerIssueKind.HotkeySameScope => title
                 ? Strings.ActionEditorIssueHotkeySameScopeTitle
                 : Format(issue.ThisActionWins ? Strings.ActionEditorIssueHotkeyWinsDetailFormat : Strings.ActionEditorIssueHotkeyLosesDetailFormat, other),
-            TriggerIssueKind.HotkeyWithNoKey => title ? Strings.ActionEditorIssueHotkeyNoKeyTitle : Strings.ActionEditorIssueHotkeyNoKeyDetail,
-            TriggerIssueKind.HotkeyIsStopAll => title ? Strings.ActionEditorIssueHotkeyStopAllTitle : Strings.ActionEditorIssueHotkeyStopAllDetail,
-            TriggerIssueKind.HotkeyIsMacroStop => title ? Strings.ActionEditorIssueHotkeyMacroStopTitle : Strings.ActionEditorIssueHotkeyMacroStopDetail,
-            TriggerIssueKind.HotkeyIsAltGr => title ? Strings.WizardHotkeyAltGrTitle : Strings.WizardHotkeyAltGrDetail,
-            TriggerIssueKind.HotkeyIsDrawKey => title ? Strings.ActionEditorIssueHotkeyDrawKeyTitle : Strings.ActionEditorIssueHotkeyDrawKeyDetail,
-            TriggerIssueKind.HotkeyIsTaken => title ? Strings.WizardHotkeyTakenTitle : Strings.WizardHotkeyTakenDetail,
-            TriggerIssueKind.HotkeyIsTakenInput => title ? Strings.WizardHotkeyTakenTitle : Strings.WizardHotkeyTakenUnsavedDetail,
-            TriggerIssueKind.ExpansionShadowed => title
+            TriggerIssueKind.HotkeyNoKey => title ? Strings.ActionEditorIssueHotkeyNoKeyTitle : Strings.ActionEditorIssueHotkeyNoKeyDetail,
+            TriggerIssueKind.HotkeyStopAll => title ? Strings.ActionEditorIssueHotkeyStopAllTitle : Strings.ActionEditorIssueHotkeyStopAllDetail,
+            TriggerIssueKind.HotkeyMacroStop => title ? Strings.ActionEditorIssueHotkeyMacroStopTitle : Strings.ActionEditorIssueHotkeyMacroStopDetail,
+            TriggerIssueKind.HotkeyAltGr => title ? Strings.WizardHotkeyAltGrTitle : Strings.WizardHotkeyAltGrDetail,
+            TriggerIssueKind.HotkeyDrawKey => title ? Strings.ActionEditorIssueHotkeyDrawKeyTitle : Strings.ActionEditorIssueHotkeyDrawKeyDetail,
+            TriggerIssueKind.HotkeyTakenOutside => title ? Strings.WizardHotkeyTakenTitle : Strings.WizardHotkeyTakenDetail,
+            TriggerIssueKind.HotkeyTakenOutsideMaybeUnsaved => title ? Strings.WizardHotkeyTakenTitle : Strings.WizardHotkeyTakenUnsavedDetail,
+            TriggerIssueKind.ExpansionSameScope => title
                 ? Strings.ActionEditorIssueExpansionTitle
                 : Format(issue.ThisActionWins ? Strings.ActionEditorIssueExpansionWinsDetailFormat : Strings.ActionEditorIssueExpansionLosesDetailFormat, other),
-            TriggerIssueKind.ExpansionFormShadowed => title
+            TriggerIssueKind.ExpansionFormSameScope => title
                 ? Strings.ActionEditorIssueExpansionFormTitle
                 : Format(issue.ThisActionWins ? Strings.ActionEditorIssueExpansionFormWinsDetailFormat : Strings.ActionEditorIssueExpansionFormLosesDetailFormat, other, Bidi.Ltr(issue.SharedForm ?? string.Empty)),
-            TriggerIssueKind.ExpansionWithNoPattern => title
+            TriggerIssueKind.ExpansionNeverMatches => title
                 ? Strings.ActionEditorIssueExpansionNeverTitle
                 : issue.PatternCheck.Problem switch
                 {
-                    ExpansionPatternProblem.ContainsSpace => Strings.ActionEditorIssueExpansionSpaceDetail,
-                    ExpansionPatternProblem.ContainsControl => Strings.ActionEditorIssueExpansionControlDetail,
-                    ExpansionPatternProblem.PunctuationIsTheWholeThing => Format(Strings.ActionEditorIssueExpansionPunctuationDetailFormat, issue.PatternCheck.Character.ToString()),
+                    ExpansionPatternProblem.Space => Strings.ActionEditorIssueExpansionSpaceDetail,
+                    ExpansionPatternProblem.ControlCharacter => Strings.ActionEditorIssueExpansionControlDetail,
+                    ExpansionPatternProblem.BoundaryPunctuation => Format(Strings.ActionEditorIssueExpansionPunctuationDetailFormat, issue.PatternCheck.Character.ToString()),
                     _ => Strings.ActionEditorIssueExpansionEmptyDetail,
                 },
-            TriggerIssueKind.ExpansionOffEverywhere => title ? Strings.ActionEditorIssueExpansionOffTitle : Strings.ActionEditorIssueExpansionOffDetail,
-            TriggerIssueKind.ButtonOffProfile => title ? Strings.ActionEditorIssueButtonTitle : Strings.ActionEditorIssueButtonDetail,
-            TriggerIssueKind.ButtonWithoutModifier => title ? Strings.ActionEditorIssueCombinationOnlyTitle : Strings.ActionEditorIssueCombinationOnlyDetail,
-            TriggerIssueKind.WheelShadowed => title
+            TriggerIssueKind.ExpansionTurnedOff => title ? Strings.ActionEditorIssueExpansionOffTitle : Strings.ActionEditorIssueExpansionOffDetail,
+            TriggerIssueKind.GestureButtonNotEnabled => title ? Strings.ActionEditorIssueButtonTitle : Strings.ActionEditorIssueButtonDetail,
+            TriggerIssueKind.GestureButtonCombinationOnly => title ? Strings.ActionEditorIssueCombinationOnlyTitle : Strings.ActionEditorIssueCombinationOnlyDetail,
+            TriggerIssueKind.WheelSameScope => title
                 ? Strings.ActionEditorIssueWheelTitle
                 : Format(issue.ThisActionWins ? Strings.ActionEditorIssueWheelWinsDetailFormat : Strings.ActionEditorIssueWheelLosesDetailFormat, other),
-            TriggerIssueKind.WheelShadowedDirection => title
+            TriggerIssueKind.WheelModifierShadowed => title
                 ? Strings.ActionEditorIssueWheelShadowedTitle
                 : Format(issue.WheelDirection == WheelDirection.Down ? Strings.ActionEditorIssueWheelShadowedDownDetailFormat : Strings.ActionEditorIssueWheelShadowedUpDetailFormat, other),
-            TriggerIssueKind.ChordShadowed => title
+            TriggerIssueKind.ChordSameScope => title
                 ? (issue.Trigger.IsKeyChord ? Strings.ActionEditorIssueKeyChordTitle : Strings.ActionEditorIssueChordTitle)
                 : Format(issue.ThisActionWins
                     ? (issue.Trigger.IsKeyChord ? Strings.ActionEditorIssueKeyChordWinsDetailFormat : Strings.ActionEditorIssueChordWinsDetailFormat)
                     : (issue.Trigger.IsKeyChord ? Strings.ActionEditorIssueKeyChordLosesDetailFormat : Strings.ActionEditorIssueChordLosesDetailFormat), other),
-            TriggerIssueKind.ChordWithNoMod => title ? Strings.ActionEditorIssueChordHeldDrawButtonTitle : Strings.ActionEditorIssueChordHeldDrawButtonDetail,
-            TriggerIssueKind.ChordWithNoKey => title ? Strings.ActionEditorIssueHotkeyNoKeyTitle : Strings.ActionEditorIssueHotkeyNoKeyDetail,
-            TriggerIssueKind.SequenceShadowed => title
+            TriggerIssueKind.ChordHeldDrawButton => title ? Strings.ActionEditorIssueChordHeldDrawButtonTitle : Strings.ActionEditorIssueChordHeldDrawButtonDetail,
+            TriggerIssueKind.KeyChordNoKey => title ? Strings.ActionEditorIssueHotkeyNoKeyTitle : Strings.ActionEditorIssueHotkeyNoKeyDetail,
+            TriggerIssueKind.SequenceSameScope => title
                 ? Strings.ActionEditorIssueSequenceTitle
                 : Format(issue.ThisActionWins ? Strings.ActionEditorIssueSequenceWinsDetailFormat : Strings.ActionEditorIssueSequenceLosesDetailFormat, other),
-            TriggerIssueKind.SequenceWithNoButton => title ? Strings.ActionEditorIssueSequenceButtonTitle : Strings.ActionEditorIssueSequenceButtonDetail,
-            TriggerIssueKind.SequenceOffProfile => title ? Strings.ActionEditorIssueSequencesOffTitle : Strings.ActionEditorIssueSequencesOffDetail,
-            TriggerIssueKind.ApplicationEventShadowed => title
+            TriggerIssueKind.SequenceButtonNotDrawButton => title ? Strings.ActionEditorIssueSequenceButtonTitle : Strings.ActionEditorIssueSequenceButtonDetail,
+            TriggerIssueKind.SequencesTurnedOff => title ? Strings.ActionEditorIssueSequencesOffTitle : Strings.ActionEditorIssueSequencesOffDetail,
+            TriggerIssueKind.PluginEventSameScope => title
                 ? Strings.ActionEditorIssuePluginEventTitle
                 : Format(issue.ThisActionWins ? Strings.ActionEditorIssuePluginEventWinsDetailFormat : Strings.ActionEditorIssuePluginEventLosesDetailFormat, other),
-            TriggerIssueKind.ButtonWithNoCell =>
+            TriggerIssueKind.GestureNoRegionCells =>
                 title ? Strings.ActionEditorIssueNoCellsTitle : Strings.ActionEditorIssueNoCellsDetail,
-            TriggerIssueKind.CellWithNoExample =>
+            TriggerIssueKind.GestureNoExamples =>
                 title ? Strings.ActionEditorIssueNoExamplesTitle : Strings.ActionEditorIssueNoExamplesDetail,
-            TriggerIssueKind.CellOutsideGrid =>
+            TriggerIssueKind.GestureCellOutsideGrid =>
                 title ? Strings.AppGroupsIssueCellOutsideTitle : Strings.ActionEditorIssueCellOutsideDetail,
             _ => title ? Strings.ActionEditorIssueUnknownGestureTitle : Strings.ActionEditorIssueUnknownGestureDetail,
         };
@@ -180,7 +180,7 @@ internal static partial class ActionEditorOptions
         // The Draw Key is not among the enabled mouse buttons. A nonzero key adds its entry to the
         // allowed set, and zero means there is no Draw Key.
         if (drawKey != 0)
-            allowed.Add(MouseButton.KeyboardDrawKey);
+            allowed.Add(MouseButton.Key);
         var choices = new List<ChoiceOption>();
         // The result keeps the order of Button, not the order of the enabled buttons.
         foreach (var choice in Button)
@@ -193,6 +193,17 @@ internal static partial class ActionEditorOptions
         // With no enabled buttons and a zero Draw Key, only the entries without a value remain.
         return choices;
     }
+
+    /// <summary>
+    /// The buttons a trigger can name, in the order a chooser offers them: any draw button (no
+    /// value), the five mouse buttons, then the Draw Key.
+    /// </summary>
+    public static IReadOnlyList<ChoiceOption> Button =>
+    [
+        new ChoiceOption(null!, Strings.ActionEditorButtonAnyOption),
+        .. ChordButtons,
+        new ChoiceOption(MouseButton.Key, TriggerDescriber.ButtonName(MouseButton.Key)),
+    ];
 
     /// <summary>The built-in execution modes.</summary>
     public static IReadOnlyList<ChoiceOption> ExecutionMode =>
@@ -339,8 +350,8 @@ internal static partial class ActionEditorOptions
     /// <summary>What happens to a chord's modifiers when its action runs.</summary>
     public static IReadOnlyList<ChoiceOption> ModifierHandling =>
     [
-        new(Input.Observer.Config.Core.Model.ModifierHandling.Release, Strings.ActionEditorModifierHandlingReleaseOption),
-        new(Input.Observer.Config.Core.Model.ModifierHandling.Leave, Strings.ActionEditorModifierHandlingLeaveOption),
+        new(Input.Observer.Config.Core.Model.ModifierHandling.ReleaseAndRestore, Strings.ActionEditorModifierHandlingReleaseOption),
+        new(Input.Observer.Config.Core.Model.ModifierHandling.LeaveHeld, Strings.ActionEditorModifierHandlingLeaveOption),
     ];
 
     /// <summary>The examples of hidden code, in the order they are shown.</summary>

@@ -1,6 +1,8 @@
 using System.CodeDom.Compiler;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
 using CommunityToolkit.Mvvm.Input;
 using Input.Observer.Config.Core.Actions;
 using Input.Observer.Config.Core.General;
@@ -34,7 +36,7 @@ public partial class ActionEditorView : UserControl
     public static readonly TriggerKind ExpansionKind = TriggerKind.Expansion;
     public static readonly TriggerKind WheelKind = TriggerKind.Wheel;
     public static readonly TriggerKind ChordKind = TriggerKind.Chord;
-    public static readonly TriggerKind SequenceKind = TriggerKind.Sequence;
+    public static readonly TriggerKind SequenceKind = TriggerKind.MouseSequence;
     public static readonly TriggerKind PluginEventKind = TriggerKind.PluginEvent;
 
     public ActionEditorView(ActionEditorViewModel viewModel, IKeyComboCaptureService captureService)
@@ -277,8 +279,7 @@ public partial class ActionEditorView : UserControl
             {
                 disallowed.Add(new DisallowedModifier(
                     modifier,
-                    Strings.ActionEditorDisallowedIgnoredKeyReason,
-                    enforceable: true));
+                    Strings.ActionEditorDisallowedIgnoredKeyReason));
             }
         }
 
@@ -288,8 +289,7 @@ public partial class ActionEditorView : UserControl
         {
             disallowed.Add(new DisallowedModifier(
                 ModifierFor(button),
-                Strings.ActionEditorDisallowedDrawButtonReason,
-                enforceable: true));
+                Strings.ActionEditorDisallowedDrawButtonReason));
         }
 
         DisallowedKeys = disallowed;
@@ -309,15 +309,15 @@ public partial class ActionEditorView : UserControl
     }
 
     /// <summary>
-    /// Any value other than Left, Right, Middle or X1 maps to XButton2.
+    /// Any value other than Left, Right, Middle or X1 maps to MouseX2.
     /// </summary>
     private static ModifierKey ModifierFor(MouseButton button) => button switch
     {
-        MouseButton.Left => ModifierKey.LButton,
-        MouseButton.Right => ModifierKey.RButton,
-        MouseButton.Middle => ModifierKey.MButton,
-        MouseButton.X1 => ModifierKey.XButton1,
-        _ => ModifierKey.XButton2,
+        MouseButton.Left => ModifierKey.MouseLeft,
+        MouseButton.Right => ModifierKey.MouseRight,
+        MouseButton.Middle => ModifierKey.MouseMiddle,
+        MouseButton.X1 => ModifierKey.MouseX1,
+        _ => ModifierKey.MouseX2,
     };
 
     private void RefreshProfiles()

@@ -43,7 +43,7 @@ internal sealed class TriggerDescriber : ITriggerDescriber
                 : Strings.ActionEditorDescNoHotkey,
             TriggerKind.Wheel => WheelSummary(trigger, document),
             TriggerKind.Chord => ChordSummary(trigger),
-            TriggerKind.Sequence => SequenceSummary(trigger),
+            TriggerKind.MouseSequence => SequenceSummary(trigger),
             TriggerKind.PluginEvent => PluginEventSummary(trigger),
             _ => trigger.Pattern.Length > 0 ? Bidi.Name(trigger.Pattern) : Strings.ActionEditorDescNoPattern,
         };
@@ -168,11 +168,11 @@ internal sealed class TriggerDescriber : ITriggerDescriber
     /// </summary>
     private static string FactText(TriggerFact fact, TriggerModel trigger) => fact switch
     {
-        TriggerFact.AnyButton => Strings.ActionEditorButtonAnyOption,
-        TriggerFact.RegisteredHotkey => trigger.HotkeyMode == HotkeyMode.Registered
+        TriggerFact.AnyDrawButton => Strings.ActionEditorButtonAnyOption,
+        TriggerFact.HotkeyMode => trigger.HotkeyMode == HotkeyMode.Registered
             ? Strings.ActionEditorModeRegisteredOption
             : Strings.ActionEditorModeUnregisteredOption,
-        TriggerFact.ChordTiming => string.Format(CultureInfo.CurrentCulture, Strings.ActionEditorTagTimingFormat, TimingName(trigger.Timing)),
+        TriggerFact.Timing => string.Format(CultureInfo.CurrentCulture, Strings.ActionEditorTagTimingFormat, TimingName(trigger.Timing)),
         TriggerFact.RegionCells => string.Format(CultureInfo.CurrentCulture, Strings.ActionEditorTagRegionCellsFormat, trigger.RegionCells.Count),
         TriggerFact.ModifiersHeld => Strings.ActionEditorTagModifiersHeld,
         TriggerFact.SwallowsKey => Strings.ActionEditorTagSwallowsKey,
@@ -188,7 +188,7 @@ internal sealed class TriggerDescriber : ITriggerDescriber
     {
         var qualifiers = new List<string>();
         // Every other kind gets an empty list.
-        if (trigger.Kind is not (TriggerKind.Gesture or TriggerKind.Wheel or TriggerKind.Chord or TriggerKind.Sequence))
+        if (trigger.Kind is not (TriggerKind.Gesture or TriggerKind.Wheel or TriggerKind.Chord or TriggerKind.MouseSequence))
         {
             return qualifiers;
         }
@@ -207,7 +207,7 @@ internal sealed class TriggerDescriber : ITriggerDescriber
 
         // Chord and sequence buttons already appear in their summaries, so only gesture and wheel
         // triggers list the button here.
-        if (trigger.Kind is not (TriggerKind.Chord or TriggerKind.Sequence) && trigger.Button is { } button)
+        if (trigger.Kind is not (TriggerKind.Chord or TriggerKind.MouseSequence) && trigger.Button is { } button)
         {
             qualifiers.Add(ButtonName(button));
         }
@@ -227,7 +227,7 @@ internal sealed class TriggerDescriber : ITriggerDescriber
         {
             case TriggerKind.Gesture:
             case TriggerKind.Wheel:
-            case TriggerKind.Sequence:
+            case TriggerKind.MouseSequence:
                 return ModifierNames(trigger.Modifiers);
             case TriggerKind.Chord:
             {
@@ -336,7 +336,7 @@ internal sealed class TriggerDescriber : ITriggerDescriber
     {
         // A virtual key of 0 means unset. A key the grammar cannot format also yields empty, which
         // Summary and Keycaps treat as no hotkey.
-        return virtualKey == 0 || !KeyComboGrammar.TryFormatKeyToken((int)virtualKey, out var keyName, allowUnmapped: true)
+        return virtualKey == 0 || !KeyComboGrammar.TryFormatKeyToken((int)virtualKey, out var keyName, allowAnyKey: true)
             ? string.Empty
             : KeyComboCapture.BuildDisplayText(modifiers, (int)virtualKey);
     }
@@ -349,8 +349,8 @@ internal sealed class TriggerDescriber : ITriggerDescriber
         MouseButton.Left => new TriggerKeycap(Strings.ModifierPickerMouseLeftShort, ButtonName(button)),
         MouseButton.Right => new TriggerKeycap(Strings.ModifierPickerMouseRightShort, ButtonName(button)),
         MouseButton.Middle => new TriggerKeycap(Strings.ModifierPickerMouseMiddleShort, ButtonName(button)),
-        MouseButton.XButton1 => new TriggerKeycap(Strings.ModifierPickerMouseX1Short, ButtonName(button)),
-        MouseButton.XButton2 => new TriggerKeycap(Strings.ModifierPickerMouseX2Short, ButtonName(button)),
+        MouseButton.X1 => new TriggerKeycap(Strings.ModifierPickerMouseX1Short, ButtonName(button)),
+        MouseButton.X2 => new TriggerKeycap(Strings.ModifierPickerMouseX2Short, ButtonName(button)),
         _ => new TriggerKeycap(Strings.DrawSourceKeyOption, Strings.DrawSourceKeyOption),
     };
 
@@ -360,7 +360,7 @@ internal sealed class TriggerDescriber : ITriggerDescriber
         MouseButton.Left => Strings.GeneralPageDrawButtonLeftOption,
         MouseButton.Right => Strings.GeneralPageDrawButtonRightOption,
         MouseButton.Middle => Strings.GeneralPageDrawButtonMiddleOption,
-        MouseButton.XButton1 => Strings.GeneralPageDrawButtonSideButton1Option,
+        MouseButton.X1 => Strings.GeneralPageDrawButtonSideButton1Option,
         MouseButton.Key => Strings.DrawSourceKeyOption,
         _ => Strings.GeneralPageDrawButtonSideButton2Option,
     };

@@ -6,7 +6,7 @@ using Input.Observer.UI.Resources;
 namespace Input.Observer.UI.AppGroups;
 
 /// <summary>Pickable options for an application group's fields.</summary>
-internal static class AppGroupsOptions
+public static class AppGroupsOptions
 {
     /// <summary>
     /// Each property builds a fresh list on every read. An option pairs the model's enum value with
@@ -31,8 +31,8 @@ internal static class AppGroupsOptions
     /// </summary>
     public static IReadOnlyList<ChoiceOption> BeforeAfterMode =>
     [
-        new(Input.Observer.Config.Core.Model.BeforeAfterMode.Inherit, Strings.AppGroupsBeforeAfterInheritOption),
-        new(Input.Observer.Config.Core.Model.BeforeAfterMode.Own, Strings.AppGroupsBeforeAfterOwnOption),
+        new(Input.Observer.Config.Core.Model.BeforeAfterMode.Inherited, Strings.AppGroupsBeforeAfterInheritOption),
+        new(Input.Observer.Config.Core.Model.BeforeAfterMode.Explicit, Strings.AppGroupsBeforeAfterOwnOption),
         new(Input.Observer.Config.Core.Model.BeforeAfterMode.None, Strings.AppGroupsBeforeAfterNoneOption),
     ];
 
@@ -41,7 +41,7 @@ internal static class AppGroupsOptions
     /// </summary>
     public static IReadOnlyList<ChoiceOption> GlobalBeforeAfterMode =>
     [
-        new(Input.Observer.Config.Core.Model.BeforeAfterMode.Own, Strings.AppGroupsBeforeAfterOwnOption),
+        new(Input.Observer.Config.Core.Model.BeforeAfterMode.Explicit, Strings.AppGroupsBeforeAfterOwnOption),
         new(Input.Observer.Config.Core.Model.BeforeAfterMode.None, Strings.AppGroupsBeforeAfterNoneOption),
     ];
 
@@ -55,8 +55,8 @@ internal static class AppGroupsOptions
         AppGroupTab.Windows => Strings.AppGroupsTabWindows,
         AppGroupTab.Regions => Strings.AppGroupsRegionsHeading,
         AppGroupTab.BeforeAfter => Strings.AppGroupsBeforeAfterHeading,
-        AppGroupTab.Behavior => Strings.AppGroupsTabProfilesAndTimeout,
-        AppGroupTab.Exceptions => Strings.AppGroupsExclusionZonesHeading,
+        AppGroupTab.ProfilesAndTimeout => Strings.AppGroupsTabProfilesAndTimeout,
+        AppGroupTab.ExclusionZones => Strings.AppGroupsExclusionZonesHeading,
         _ => tab.ToString(),
     });
 

@@ -271,8 +271,8 @@ public partial class AppGroupsView : UserControl
             impact.Add(Strings.AppGroupsHiddenExampleRegions);
         }
 
-        // Inherit is the default, so only Own or None in either slot counts as something given up.
-        if (group.Before.Mode != BeforeAfterMode.Inherit || group.After.Mode != BeforeAfterMode.Inherit)
+        // Inherited is the default, so only Explicit or None in either slot counts as something given up.
+        if (group.Before.Mode != BeforeAfterMode.Inherited || group.After.Mode != BeforeAfterMode.Inherited)
         {
             impact.Add(Strings.AppGroupsHiddenExampleBeforeAfter);
         }
@@ -343,7 +343,7 @@ public sealed class GroupIssueTextConverter : IValueConverter
         var action = Bidi.Name(issue.Action?.Name);
         var other = Bidi.Name(issue.Other?.Name);
         var asTitle = string.Equals(parameter as string, "Title", StringComparison.Ordinal);
-        var isCollision = issue.Kind == GroupIssueKind.BeforeAfterCollision;
+        var isCollision = issue.Kind == GroupIssueKind.GestureCollision;
         // Follows the current culture's decimal separator and keeps at most one decimal, so 1.26
         // shows as "1.3" and 3 shows as "3".
         var threshold = issue.MatchThreshold.ToString("0.#", CultureInfo.CurrentCulture);
@@ -398,7 +398,7 @@ public sealed class GroupIssueTextConverter : IValueConverter
         // the full detail.
         switch (issue.Kind)
         {
-            case GroupIssueKind.BeforeAfterCollision:
+            case GroupIssueKind.GestureCollision:
                 return asTitle
                     ? Strings.AppGroupsIssueCollisionTitle
                     : Format(
@@ -409,17 +409,17 @@ public sealed class GroupIssueTextConverter : IValueConverter
                         Bidi.Name(issue.OtherGesture?.Name),
                         action,
                         threshold);
-            case GroupIssueKind.DuplicateGesture:
+            case GroupIssueKind.GestureSameScope:
                 return asTitle ? Strings.AppGroupsIssueGestureTitle : Format(Strings.AppGroupsIssueGestureDetailFormat, action, other);
-            case GroupIssueKind.GestureWithoutCells:
+            case GroupIssueKind.GestureNoRegionCells:
                 return asTitle ? Strings.AppGroupsIssueNoCellsTitle : Format(Strings.AppGroupsIssueNoCellsDetailFormat, action);
-            case GroupIssueKind.CellOutsideDisabledRegions:
+            case GroupIssueKind.CellOutsideGrid:
                 return asTitle ? Strings.AppGroupsIssueCellOutsideTitle : Format(Strings.AppGroupsIssueCellOutsideDetailFormat, action);
             case GroupIssueKind.EmptyRule:
                 return asTitle ? Strings.AppGroupsIssueEmptyRuleTitle : Strings.AppGroupsIssueEmptyRuleDetail;
-            case GroupIssueKind.ShadowedByHigherRule:
+            case GroupIssueKind.Shadowed:
                 return asTitle ? Strings.AppGroupsIssueShadowedTitle : Format(Strings.AppGroupsIssueShadowedDetailFormat, Bidi.Name(issue.OtherGroup?.Name));
-            case GroupIssueKind.NoFallbackCells:
+            case GroupIssueKind.ProfilesWithoutFallback:
                 return asTitle ? Strings.AppGroupsIssueNoFallbackTitle : Strings.AppGroupsIssueNoFallbackDetail;
             // Covers the no-rules kind and any kind not listed above.
             default:

@@ -21,8 +21,8 @@ internal static class AppearancePageOptions
     /// <summary>Monitor targets, GestureStart first.</summary>
     public static IReadOnlyList<LabeledOption<HintWindowMonitor>> MonitorOptions =>
     [
-        new(HintWindowMonitor.GestureStart, Strings.AppearancePageMonitorGestureStartOption),
-        new(HintWindowMonitor.Primary, Strings.AppearancePageMonitorPrimaryOption)
+        new(HintWindowMonitor.GestureStartMonitor, Strings.AppearancePageMonitorGestureStartOption),
+        new(HintWindowMonitor.PrimaryMonitor, Strings.AppearancePageMonitorPrimaryOption)
     ];
 
     /// <summary>Position grid.</summary>
@@ -52,19 +52,19 @@ internal static class AppearancePageOptions
     /// <summary>Display label for a hidden palette field; other fields fall back to the enum name.</summary>
     public static string HiddenFieldLabel(AppearanceField field) => field switch
     {
-        AppearanceField.MinDrawDistance            => Strings.AppearancePageTrailMinDrawDistanceLabel,
-        AppearanceField.MaxVisibleLength           => Strings.AppearancePageTrailMaxVisibleLengthLabel,
-        AppearanceField.LowerSurface               => Strings.AppearancePageTrailLowerSurfaceLabel,
-        AppearanceField.ButtonColorOverridesJson   => Strings.AppearancePageTrailButtonOverridesLabel,
+        AppearanceField.TrailMinDrawDistance            => Strings.AppearancePageTrailMinDrawDistanceLabel,
+        AppearanceField.TrailMaxVisibleLength           => Strings.AppearancePageTrailMaxVisibleLengthLabel,
+        AppearanceField.TrailLowerSurface               => Strings.AppearancePageTrailLowerSurfaceLabel,
+        AppearanceField.TrailButtonOverrides   => Strings.AppearancePageTrailButtonOverridesLabel,
         AppearanceField.HintMonitor                => Strings.AppearancePageHintMonitorLabel,
         AppearanceField.HintCursorPadding          => Strings.AppearancePageHintCursorPaddingLabel,
         AppearanceField.HintMinEvaluationTime      => Strings.AppearancePageHintMinEvaluationTimeLabel,
         AppearanceField.HintMinEvaluationDistance  => Strings.AppearancePageHintMinEvaluationDistanceLabel,
         AppearanceField.HintMinPoints              => Strings.AppearancePageHintMinPointsLabel,
         AppearanceField.HintShowDelay              => Strings.AppearancePageHintShowDelayLabel,
-        AppearanceField.HintGroupTextColor         => Strings.AppearancePageHintGroupTextLabel,
-        AppearanceField.HintActionTextColor        => Strings.AppearancePageHintActionTextLabel,
-        AppearanceField.HintNoteTextColor          => Strings.AppearancePageHintNoteTextLabel,
+        AppearanceField.HintGroupText         => Strings.AppearancePageHintGroupTextLabel,
+        AppearanceField.HintActionText        => Strings.AppearancePageHintActionTextLabel,
+        AppearanceField.HintNoteText          => Strings.AppearancePageHintNoteTextLabel,
         _ => field.ToString()
     };
 

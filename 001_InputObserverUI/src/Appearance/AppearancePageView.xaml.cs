@@ -113,8 +113,8 @@ public partial class AppearancePageView : UserControl, IPageEscapeHandler
             if ((e.PropertyName == nameof(AppearancePageViewModel.SelectedSection)
                 || e.PropertyName == nameof(AppearancePageViewModel.SelectedTrailTab))
                 && viewModel.Gallery.IsPreviewActive
-                && (viewModel.SelectedSection.Section != AppearanceSection.Trail
-                    || viewModel.SelectedTrailTab == TrailTab.Advanced))
+                && (viewModel.SelectedSection.Section != AppearanceSection.GestureTrail
+                    || viewModel.SelectedTrailTab == TrailTab.Options))
                 await viewModel.Gallery.StopPreviewAsync();
         };
 
@@ -314,9 +314,9 @@ public partial class AppearancePageView : UserControl, IPageEscapeHandler
     /// <summary>Card title per section.</summary>
     private static string SectionTitle(AppearanceSection section) => section switch
     {
-        AppearanceSection.Theme => Strings.AppearancePageThemeCardTitle,
-        AppearanceSection.Trail => Strings.AppearancePageTrailCardTitle,
-        AppearanceSection.Hint => Strings.AppearancePageHintCardTitle,
+        AppearanceSection.ThemeAndLanguage => Strings.AppearancePageThemeCardTitle,
+        AppearanceSection.GestureTrail => Strings.AppearancePageTrailCardTitle,
+        AppearanceSection.HintWindow => Strings.AppearancePageHintCardTitle,
         AppearanceSection.HintText => Strings.AppearancePageHintTextCardTitle,
         AppearanceSection.Messages => Strings.AppearancePageMessagesCardTitle,
         _ => section.ToString(),
@@ -329,7 +329,7 @@ public partial class AppearancePageView : UserControl, IPageEscapeHandler
         var culture = System.Globalization.CultureInfo.CurrentCulture;
         switch (section)
         {
-            case AppearanceSection.Theme:
+            case AppearanceSection.ThemeAndLanguage:
                 {
                     // A failed conversion yields an empty name. Non-breaking spaces keep a
                     // multi-word language name from wrapping inside the summary.
@@ -337,13 +337,13 @@ public partial class AppearancePageView : UserControl, IPageEscapeHandler
                     return string.Format(culture, Strings.AppearanceSummaryThemeFormat,
                         ThemeName(t.ShellState.Theme), Bidi.Name(language.Replace(' ', '\u00A0')));
                 }
-            case AppearanceSection.Trail:
+            case AppearanceSection.GestureTrail:
                 // With the trail off, the owner text alone is the summary.
                 return t.IsTrailOff
                     ? t.TrailOwnerText
                     : string.Format(culture, Strings.AppearanceSummaryTrailFormat,
                         Bidi.Name(t.TrailOwnerText), t.Trail.LineWidthPx, t.TrailOpacityPercent);
-            case AppearanceSection.Hint:
+            case AppearanceSection.HintWindow:
                 // Either switch being off shows the hint as off.
                 return t.IsHintOff || !t.HintWindow.Enabled
                     ? Strings.AppearanceSummaryHintOff

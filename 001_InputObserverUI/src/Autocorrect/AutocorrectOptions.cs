@@ -16,21 +16,21 @@ internal static class AutocorrectOptions
     ];
 
     /// <summary>
-    /// Maps a line problem to its user-facing text. TypoMissing means a too-short typo only when
-    /// typoTooShort is set; otherwise it shares the general typo-rule message.
+    /// Maps a line problem to its user-facing text. TypoRule means a too-short typo only when
+    /// typoTooShort is set; otherwise it gives the general typo-rule message.
     /// </summary>
     public static string Problem(AutocorrectLineProblem problem, bool typoTooShort = false) => problem switch
     {
-        AutocorrectLineProblem.TypoMissing when typoTooShort => Strings.AutocorrectProblemTypoTooShort,
-        AutocorrectLineProblem.TypoMissing or AutocorrectLineProblem.TypoRule => Strings.AutocorrectProblemTypoRule,
+        AutocorrectLineProblem.TypoRule when typoTooShort => Strings.AutocorrectProblemTypoTooShort,
+        AutocorrectLineProblem.TypoRule => Strings.AutocorrectProblemTypoRule,
         AutocorrectLineProblem.TypoDigit => Strings.AutocorrectProblemTypoDigit,
         AutocorrectLineProblem.TypoTooLong => Format(Strings.AutocorrectProblemTypoTooLongFormat, 64),
-        AutocorrectLineProblem.CorrectionMissing => Strings.AutocorrectProblemCorrectionEmpty,
+        AutocorrectLineProblem.CorrectionEmpty => Strings.AutocorrectProblemCorrectionEmpty,
         AutocorrectLineProblem.CorrectionTooLong => Format(Strings.AutocorrectProblemCorrectionTooLongFormat, 256),
         AutocorrectLineProblem.CorrectionControl => Strings.AutocorrectProblemCorrectionControl,
-        AutocorrectLineProblem.Identical => Strings.AutocorrectProblemSame,
+        AutocorrectLineProblem.Same => Strings.AutocorrectProblemSame,
         AutocorrectLineProblem.Duplicate => Strings.AutocorrectProblemDuplicate,
-        AutocorrectLineProblem.LimitReached => Format(Strings.AutocorrectProblemTooManyFormat, 100000),
+        AutocorrectLineProblem.TooMany => Format(Strings.AutocorrectProblemTooManyFormat, 100000),
         _ => string.Empty,
     };
 
@@ -42,8 +42,8 @@ internal static class AutocorrectOptions
 
     public static string Note(AutocorrectRowNote note) => note switch
     {
-        AutocorrectRowNote.TextExpansion => Strings.AutocorrectNoteTextExpansion,
-        AutocorrectRowNote.Cjk => Strings.AutocorrectNoteCjk,
+        AutocorrectRowNote.TextExpansionTakesIt => Strings.AutocorrectNoteTextExpansion,
+        AutocorrectRowNote.CjkOrHangul => Strings.AutocorrectNoteCjk,
         _ => string.Empty,
     };
 
@@ -61,8 +61,8 @@ internal static class AutocorrectOptions
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value is ExcludedAppProblem problem ? problem switch
         {
-            ExcludedAppProblem.NotAProgramFile => Strings.AutocorrectExcludedAppNotAFileName,
-            ExcludedAppProblem.Duplicate => Strings.AutocorrectExcludedAppAlreadyListed,
+            ExcludedAppProblem.NotAFileName => Strings.AutocorrectExcludedAppNotAFileName,
+            ExcludedAppProblem.AlreadyListed => Strings.AutocorrectExcludedAppAlreadyListed,
             _ => string.Empty,
         } : string.Empty;
 
@@ -79,7 +79,7 @@ internal static class AutocorrectOptions
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             // The third slot is ignored here so a problem still shows even when Note is unset.
-            if (values is [AutocorrectLineProblem problem, bool singleCharacter, _] && problem is not AutocorrectLineProblem.Ok)
+            if (values is [AutocorrectLineProblem problem, bool singleCharacter, _] && problem is not AutocorrectLineProblem.None)
             {
                 return Problem(problem, singleCharacter);
             }

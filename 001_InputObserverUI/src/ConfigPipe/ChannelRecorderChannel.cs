@@ -14,9 +14,9 @@ public sealed class ChannelRecorderChannel : IRecorderChannel
     public Task<RecorderStartOutcome> StartAsync()
         => Turn(() => ConfigPipeClient.StartMacroRecordingAsync());
 
-    /// <summary>Returns the stop outcome together with the recording as
-    /// the daemon's hex text.</summary>
-    public Task<(RecorderStopOutcome Outcome, string Hex)> StopAsync()
+    /// <summary>Returns the stop outcome together with the path of the
+    /// recording the daemon saved.</summary>
+    public Task<(RecorderStopOutcome Outcome, string Path)> StopAsync()
         => Turn(() => ConfigPipeClient.StopMacroRecordingAsync());
 
     /// <summary>

@@ -1311,7 +1311,7 @@ public static class ConfigPipeClient
 		return outcome;
 	}
 
-	public static async Task<(RecorderStopOutcome Outcome, string RecordedBody)>
+	public static async Task<(RecorderStopOutcome Outcome, string Path)>
 		StopMacroRecordingAsync(CancellationToken cancellationToken = default)
 	{
 		await HandshakeAsync(cancellationToken).ConfigureAwait(false);

@@ -63,6 +63,20 @@ public partial class BuiltinBrowser : UserControl {
         popup.IsOpen = true;
     }
 
+    /// <summary>
+    /// Refills the list from the catalog with the builtins the search matches — the advanced ones
+    /// stay hidden — and selects the first, so Enter picks it.
+    /// </summary>
+    private void Refresh() {
+        IReadOnlyList<BuiltinBrowserItem> items = BuiltinBrowserFilter.Filter(
+            _catalog.Builtins.Where(b => !b.IsAdvanced), _catalog.ResolveArea, SearchBox.Text);
+        ResultsList.ItemsSource = items;
+        ResultsList.SelectedIndex = items.Count > 0 ? 0 : -1;
+        CountText.Text = string.Format(System.Globalization.CultureInfo.CurrentCulture, Strings.BuiltinBrowserCountFormat, items.Count);
+        SearchPlaceholder.Visibility = SearchBox.Text.Length == 0 ? Visibility.Visible : Visibility.Collapsed;
+        PickButton.IsEnabled = Selected != null;
+    }
+
     private BuiltinInfo? Selected => (ResultsList.SelectedItem as BuiltinBrowserItem)?.Builtin;
 
     /// <summary>

@@ -27,7 +27,7 @@ public partial class ConflictBanner : UserControl
             nameof(Severity),
             typeof(ConflictSeverity),
             typeof(ConflictBanner),
-            new PropertyMetadata(ConflictSeverity.Warning, OnSeverityChanged));
+            new PropertyMetadata(ConflictSeverity.Warn, OnSeverityChanged));
 
     public static readonly DependencyProperty TitleProperty =
         DependencyProperty.Register(

@@ -147,7 +147,7 @@ public partial class DataTable : UserControl
                 {
                     Source = item,
                     Mode = BindingMode.OneWay,
-                    FallbackValue = DataTableRowState.Active
+                    FallbackValue = DataTableRowState.Normal
                 });
             }
             RowsPanel.Children.Add(row);

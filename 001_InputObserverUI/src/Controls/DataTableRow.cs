@@ -91,11 +91,11 @@ public sealed class DataTableRow : Border
 
     private void UpdateRowState()
     {
-        _tint.Visibility = RowState == DataTableRowState.Warned ? Visibility.Visible : Visibility.Collapsed;
+        _tint.Visibility = RowState == DataTableRowState.Warn ? Visibility.Visible : Visibility.Collapsed;
         // Foreground is set on the row and inherits into the cells. Header cells set their own
-        // foreground, so Faint does not dim them.
+        // foreground, so Disabled does not dim them.
         SetResourceReference(TextElement.ForegroundProperty,
-            RowState == DataTableRowState.Faint ? "TextFaint" : "Text");
+            RowState == DataTableRowState.Disabled ? "TextFaint" : "Text");
     }
 
     private FrameworkElement BuildHeaderCell(DataTableColumn column)

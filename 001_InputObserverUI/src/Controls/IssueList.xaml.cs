@@ -157,7 +157,7 @@ public partial class IssueList : UserControl
         {
             // Severity and title are read through TextConverter. Without a converter, every issue
             // becomes Information with an empty title and lands in one group.
-            var severity = Text(issue, "Severity") is ConflictSeverity s ? s : ConflictSeverity.Information;
+            var severity = Text(issue, "Severity") is ConflictSeverity s ? s : ConflictSeverity.Info;
             var title = Text(issue, "Title") as string ?? string.Empty;
             var key = ((int)severity).ToString(System.Globalization.CultureInfo.InvariantCulture) + "\u0001" + title;
 
@@ -186,7 +186,7 @@ public partial class IssueList : UserControl
         _issueCount = issues.Count;
         HiddenSummary.Badge = _issueCount.ToString(System.Globalization.CultureInfo.CurrentCulture);
         // Takes the highest severity by enum order.
-        HiddenSummary.Severity = groups.Count > 0 ? groups.Max(g => g.Severity) : ConflictSeverity.Information;
+        HiddenSummary.Severity = groups.Count > 0 ? groups.Max(g => g.Severity) : ConflictSeverity.Info;
 
         UpdateHideState();
     }

@@ -178,14 +178,14 @@ public partial class KeyComboCapture : UserControl
 	private string? Refusal(string combo)
 	{
 		// Empty or unparseable text is never refused here, so it is stored as-is.
-		if (string.IsNullOrEmpty(combo) || !KeyComboGrammar.TryParse(combo, out var modifiers, out var vk))
+		if (string.IsNullOrEmpty(combo) || !KeyComboGrammar.TryParse(combo, out var modifiers, out var vk, allowAnyKey: true))
 		{
 			return null;
 		}
 
 		// The stricter parse fails when the final key is outside the supported set, and the
 		// message names that key.
-		if (!AllowAnyKey && !KeyComboGrammar.TryParse(combo, out _, out _, terminalIsAny: false))
+		if (!AllowAnyKey && !KeyComboGrammar.TryParse(combo, out _, out _, allowAnyKey: false))
 		{
 			return string.Format(System.Globalization.CultureInfo.CurrentCulture, Strings.KeyComboCaptureUnsupportedKeyFormat, KeyDisplayNames.GetLocalizedKeyName(vk));
 		}

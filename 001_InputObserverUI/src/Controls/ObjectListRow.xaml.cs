@@ -234,7 +234,7 @@ public partial class ObjectListRow
         if (IssueSeverity is { } severity)
         {
             // Every severity other than Error is shown with the Warn brush.
-            IssueDot.SetResourceReference(Shape.FillProperty, severity == ConflictSeverity.Error ? "Danger" : "Warn");
+            IssueDot.SetResourceReference(Shape.FillProperty, severity == ConflictSeverity.Danger ? "Danger" : "Warn");
             IssueDot.Visibility = Visibility.Visible;
             IssueDot.ToolTip = Strings.ObjectListRowIssueTooltip;
         }

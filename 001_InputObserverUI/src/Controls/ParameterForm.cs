@@ -62,13 +62,13 @@ public partial class ParameterForm : UserControl
     private static readonly (StepConditionKind Value, Func<string> Label)[] ConditionKinds =
     [
         (StepConditionKind.Compare, () => Strings.ParameterFormConditionCompare),
-        (StepConditionKind.BuiltinCall, () => Strings.ParameterFormConditionCall),
-        (StepConditionKind.ValueTrue, () => Strings.ParameterFormConditionValue),
+        (StepConditionKind.Call, () => Strings.ParameterFormConditionCall),
+        (StepConditionKind.Value, () => Strings.ParameterFormConditionValue),
     ];
 
     private static readonly (StepRepeatKind Value, Func<string> Label)[] RepeatKinds =
     [
-        (StepRepeatKind.Count, () => Strings.ParameterFormRepeatTimes),
+        (StepRepeatKind.Times, () => Strings.ParameterFormRepeatTimes),
         (StepRepeatKind.While, () => Strings.ParameterFormRepeatWhile),
         (StepRepeatKind.Until, () => Strings.ParameterFormRepeatUntil),
     ];
@@ -91,7 +91,7 @@ public partial class ParameterForm : UserControl
         (StepLiteralKind.Text, () => Strings.ParameterFormValueKindText),
         (StepLiteralKind.Integer, () => Strings.ParameterFormValueKindInteger),
         (StepLiteralKind.Real, () => Strings.ParameterFormValueKindReal),
-        (StepLiteralKind.Boolean, () => Strings.ParameterFormValueKindBool),
+        (StepLiteralKind.Bool, () => Strings.ParameterFormValueKindBool),
     ];
 
     private FrameworkElement? _firstEditor;
@@ -212,7 +212,7 @@ public partial class ParameterForm : UserControl
 
         switch (step.Kind)
         {
-            case StepRowKind.SetVariable:
+            case StepRowKind.SetValue:
                 // The visual order — Variable, Value, Kind.
                 FieldsHost.Children.Add(BuildVariableField(step, Strings.ParameterFormVariable, hint: null));
                 FieldsHost.Children.Add(BuildValueField(step));
@@ -221,7 +221,7 @@ public partial class ParameterForm : UserControl
             case StepRowKind.If:
                 BuildConditionFields(step.Condition, allowMoveIntoVariable: true);
                 break;
-            case StepRowKind.Loop:
+            case StepRowKind.Repeat:
                 FieldsHost.Children.Add(BuildChoiceField(
                     Strings.ParameterFormRepeatKind,
                     RepeatKinds,
@@ -232,13 +232,13 @@ public partial class ParameterForm : UserControl
                 RebuildWhenChanged(step, nameof(StepRowModel.RepeatKind));
                 // `Count` — repeat N times. The kind's already
                 // on the row, so this is the only value it needs.
-                if (step.RepeatKind == StepRepeatKind.Count)
+                if (step.RepeatKind == StepRepeatKind.Times)
                 {
                     FieldsHost.Children.Add(BuildTextField(
                         Strings.ParameterFormRepeatCount, step,
                         () => step.TimesText, text => step.TimesText = text,
                         () => step.TimesError, nameof(StepRowModel.TimesText), nameof(StepRowModel.TimesError),
-                        ParameterValueKind.Value));
+                        ParameterValueKind.Integer));
                 }
                 else
                 {
@@ -334,14 +334,14 @@ public partial class ParameterForm : UserControl
                     () => condition.RightError, nameof(StepConditionModel.Right), nameof(StepConditionModel.RightError),
                     ParameterValueKind.Any));
                 break;
-            case StepConditionKind.BuiltinCall:
+            case StepConditionKind.Call:
                 FieldsHost.Children.Add(BuildBuiltinField(condition));
                 foreach (var row in condition.Arguments)
                 {
                     FieldsHost.Children.Add(BuildArgumentField(row, allowMoveIntoVariable));
                 }
                 break;
-            case StepConditionKind.ValueTrue:
+            case StepConditionKind.Value:
                 FieldsHost.Children.Add(BuildTextField(
                     Strings.ParameterFormConditionValueField, condition,
                     () => condition.ValueText, text => condition.ValueText = text,
@@ -567,7 +567,7 @@ public partial class ParameterForm : UserControl
             fieldBorder.MinHeight = 0;
             fieldBorder.Background = null;
         }
-        else if (argument.Parameter.Kind == ParameterValueKind.Boolean && !argument.Parameter.HasConstantOptions)
+        else if (argument.Parameter.Kind == ParameterValueKind.Bool && !argument.Parameter.HasConstantOptions)
         {
             // A Boolean parameter is a toggle, not a word box — authored spellings are
             // `true` / `false`.
@@ -1075,18 +1075,18 @@ public partial class ParameterForm : UserControl
     /// </summary>
     private static string? MessageFor(ArgumentError error) => error switch
     {
-        ArgumentError.ExpectedBoolean => Strings.ParameterFormNotBoolean,
-        ArgumentError.ExpectedInteger => Strings.ParameterFormNotInteger,
-        ArgumentError.ExpectedReal => Strings.ParameterFormNotNumber,
-        ArgumentError.ExpectedStaticValue => Strings.ParameterFormNestedCall,
-        ArgumentError.InvalidConstant => Strings.ParameterFormUnknownConstant,
+        ArgumentError.NotBoolean => Strings.ParameterFormNotBoolean,
+        ArgumentError.NotInteger => Strings.ParameterFormNotInteger,
+        ArgumentError.NotNumber => Strings.ParameterFormNotNumber,
+        ArgumentError.NestedCall => Strings.ParameterFormNestedCall,
+        ArgumentError.UnknownConstant => Strings.ParameterFormUnknownConstant,
         _ => null,
     };
 
     private static string? MessageFor(VariableNameError error) => error switch
     {
         VariableNameError.Required => Strings.ParameterFormRequired,
-        VariableNameError.InvalidIdentifier => Strings.ParameterFormVariableNotIdentifier,
+        VariableNameError.NotIdentifier => Strings.ParameterFormVariableNotIdentifier,
         VariableNameError.Reserved => Strings.ParameterFormVariableReserved,
         _ => null,
     };

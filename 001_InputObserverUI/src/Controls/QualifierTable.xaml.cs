@@ -204,7 +204,7 @@ public partial class QualifierTable : UserControl
 
 			if (result.IsInvalidPattern)
 			{
-				rule.MatchesStatus = QualifierMatchesStatus.Invalid;
+				rule.MatchesStatus = QualifierMatchesStatus.InvalidPattern;
 				rule.MatchesText = Strings.QualifierMatchesInvalidPattern;
 			}
 			else if (result.Count > 0)
@@ -219,7 +219,7 @@ public partial class QualifierTable : UserControl
 			}
 			else
 			{
-				rule.MatchesStatus = QualifierMatchesStatus.Empty;
+				rule.MatchesStatus = QualifierMatchesStatus.NoneOpen;
 				rule.MatchesText = Strings.QualifierMatchesNoneOpen;
 			}
 		}

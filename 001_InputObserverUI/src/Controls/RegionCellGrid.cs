@@ -72,7 +72,7 @@ public partial class RegionCellGrid : UserControl
             typeof(RegionGridBasis),
             typeof(RegionCellGrid),
             new FrameworkPropertyMetadata(
-                RegionGridBasis.TargetWindow,
+                RegionGridBasis.Window,
                 OnBasisChanged));
 
     private readonly List<RegionCell> _cellOrder = [];
@@ -237,8 +237,8 @@ public partial class RegionCellGrid : UserControl
         // Any value other than the two known ones shows the window label.
         BasisCaption.Text = Basis switch
         {
-            RegionGridBasis.TargetWindow => Strings.RegionCellGridBasisWindowLabel,
-            RegionGridBasis.TargetMonitor => Strings.RegionCellGridBasisMonitorLabel,
+            RegionGridBasis.Window => Strings.RegionCellGridBasisWindowLabel,
+            RegionGridBasis.Monitor => Strings.RegionCellGridBasisMonitorLabel,
             _ => Strings.RegionCellGridBasisWindowLabel
         };
     }

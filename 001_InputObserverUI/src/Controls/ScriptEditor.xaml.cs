@@ -397,6 +397,28 @@ public partial class ScriptEditor : UserControl
     private static void OnShowInsertHotkeyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) =>
         ((ScriptEditor)d).UpdateFooter();
 
+    /// <summary>
+    /// Picks the completer for the language (AutoHotkey from the context variables, the script
+    /// language from the catalog, none for plain text or without a catalog), fills the variables
+    /// strip, then refreshes the highlighting and the footer.
+    /// </summary>
+    private void ApplyLanguage()
+    {
+        IReadOnlyList<AhkContextVariable> variables = ContextVariables ?? [];
+        _engine = EditorLanguage switch
+        {
+            ScriptEditorLanguage.AutoHotkey => new AhkCompletionEngine(variables.Select(v => (v, AhkVariableText.Describe(v.Name)))),
+            ScriptEditorLanguage.Script when Catalog is { } catalog => new ScriptCompletionEngine(catalog),
+            _ => null,
+        };
+        VariablesHeader.Text = string.Format(CultureInfo.CurrentCulture, Strings.ScriptEditorVariablesHeaderFormat, variables.Count);
+        VariablesItems.ItemsSource = variables
+            .Select(v => new VariableRow(v.Name, AhkVariableText.Describe(v.Name), Strings.ScriptEditorVariableInsertTip))
+            .ToList();
+        ScheduleHighlightingRebuild();
+        UpdateFooter();
+    }
+
     private void UpdateFooter()
     {
         // A null variables list counts as empty, and the strip shows for AutoHotkey only.

@@ -21,7 +21,7 @@ public static class SettingsFilter
         "Mode",
         typeof(SettingsFilterMode),
         typeof(SettingsFilter),
-        new FrameworkPropertyMetadata(SettingsFilterMode.Normal, FrameworkPropertyMetadataOptions.Inherits));
+        new FrameworkPropertyMetadata(SettingsFilterMode.All, FrameworkPropertyMetadataOptions.Inherits));
 
     public static string? GetText(DependencyObject element) => (string?)element.GetValue(TextProperty);
     public static void SetText(DependencyObject element, string? value) => element.SetValue(TextProperty, value);

@@ -36,7 +36,7 @@ public partial class SettingsRow : UserControl
         new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits, OnShowsRowInputChanged));
     public static readonly DependencyProperty FilterModeProperty = SettingsFilter.ModeProperty.AddOwner(
         typeof(SettingsRow),
-        new FrameworkPropertyMetadata(SettingsFilterMode.Normal, FrameworkPropertyMetadataOptions.Inherits, OnShowsRowInputChanged));
+        new FrameworkPropertyMetadata(SettingsFilterMode.All, FrameworkPropertyMetadataOptions.Inherits, OnShowsRowInputChanged));
 
     /// <summary>True when the row should render.</summary>
     public bool ShowsRow => (!AdvancedOnly || IsAdvancedMode) &&

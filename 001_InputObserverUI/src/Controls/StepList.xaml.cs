@@ -270,7 +270,7 @@ public partial class StepList : UserControl
             {
                 var row = new StepRow { IsMarker = StepBlocks.IsBlockPart(step.Kind) };
                 // Repeat rows name themselves by their options' kind.
-                if (step.Kind == StepRowKind.RepeatStart)
+                if (step.Kind == StepRowKind.Repeat)
                 {
                     row.SetBinding(StepRow.FriendlyNameProperty,
                         new Binding(nameof(StepRowModel.RepeatKind))
@@ -348,8 +348,8 @@ public partial class StepList : UserControl
     /// <summary>Row name for the structural kinds; null for the others.</summary>
     private static string? RowName(StepRowKind kind) => kind switch
     {
-        StepRowKind.SetVariable => Strings.StepRowSetVariableName,
-        StepRowKind.IfStart => Strings.StepRowIfName,
+        StepRowKind.SetValue => Strings.StepRowSetVariableName,
+        StepRowKind.If => Strings.StepRowIfName,
         StepRowKind.Else => Strings.StepRowElseName,
         StepRowKind.EndIf => Strings.StepRowEndIfName,
         StepRowKind.EndRepeat => Strings.StepRowEndRepeatName,
@@ -368,8 +368,8 @@ public partial class StepList : UserControl
         public object? Convert(object? value, Type targetType, object? parameter, System.Globalization.CultureInfo culture) =>
             value is StepRepeatKind kind ? kind switch
             {
-                StepRepeatKind.RepeatWhile => Strings.StepRowRepeatWhileName,
-                StepRepeatKind.RepeatUntil => Strings.StepRowRepeatUntilName,
+                StepRepeatKind.While => Strings.StepRowRepeatWhileName,
+                StepRepeatKind.Until => Strings.StepRowRepeatUntilName,
                 _ => Strings.StepRowRepeatTimesName
             } : Strings.StepRowRepeatTimesName;
 
@@ -497,7 +497,7 @@ public partial class StepList : UserControl
         if (StepBlocks.MoveRange(Kinds(), row.Index) is { } range)
         {
             // -1 shifts the range one place up, +1 one place down.
-            StepReorder.TryShiftRange(moveSteps, range.Start, range.Count, key == Key.Up ? -1 : 1);
+            StepReorder.TryShiftRange(moveSteps, range.Start, range.Length, key == Key.Up ? -1 : 1);
         }
     }
 
@@ -535,7 +535,7 @@ public partial class StepList : UserControl
         var targetSlot = SlotAt(e.GetPosition(RowsPanel));
         if (StepBlocks.MoveRange(Kinds(), sourceIndex) is { } range)
         {
-            StepReorder.TryMoveRange(Steps, range.Start, range.Count, targetSlot);
+            StepReorder.TryMoveRange(Steps, range.Start, range.Length, targetSlot);
         }
     }
 

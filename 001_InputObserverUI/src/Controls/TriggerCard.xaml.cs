@@ -4,7 +4,6 @@ using System.Windows.Input;
 using Input.Observer.Config.Core.Localization;
 using Input.Observer.Config.Core.Model;
 using Input.Observer.Config.Core.Triggers;
-using Input.Observer.UI.Helpers;
 using Input.Observer.UI.Resources;
 
 namespace Input.Observer.UI.Controls;
@@ -235,11 +234,11 @@ public partial class TriggerCard : UserControl
         // apart.
         var (bgKey, fgKey, badge) = Kind switch
         {
-            TriggerKind.ButtonPress => ("InfoBg", "Info", Strings.TriggerCardHotkeyBadge),
-            TriggerKind.ActionExpansion => ("WarnBg", "Warn", Strings.TriggerCardExpansionBadge),
+            TriggerKind.Hotkey => ("InfoBg", "Info", Strings.TriggerCardHotkeyBadge),
+            TriggerKind.Expansion => ("WarnBg", "Warn", Strings.TriggerCardExpansionBadge),
             TriggerKind.Wheel => ("AccentBg", "AccentText", Strings.TriggerCardWheelBadge),
-            TriggerKind.FingerChord => ("AccentBg", "AccentText", Strings.TriggerCardChordBadge),
-            TriggerKind.FingerSequence => ("AccentBg", "AccentText", Strings.TriggerCardSequenceBadge),
+            TriggerKind.Chord => ("AccentBg", "AccentText", Strings.TriggerCardChordBadge),
+            TriggerKind.MouseSequence => ("AccentBg", "AccentText", Strings.TriggerCardSequenceBadge),
             TriggerKind.PluginEvent => ("InfoBg", "Info", Strings.TriggerCardPluginEventBadge),
             _ => ("SuccessBg", "Success", Strings.TriggerCardGestureBadge)
         };

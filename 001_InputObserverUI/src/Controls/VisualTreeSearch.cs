@@ -10,7 +10,7 @@ public static class VisualTreeSearch
     /// Depth-first, pre-order: returns the first match in child order, checking a child before its
     /// subtree. Null when nothing matches; root itself is never tested.
     /// </summary>
-    public static T? FindDescendant<T>(DependencyObject root, Func<T, bool>? match = null) where T : DependencyObject
+    public static T? FindDescendant<T>(this DependencyObject root, Func<T, bool>? match = null) where T : DependencyObject
     {
         for (var index = 0; index < VisualTreeHelper.GetChildrenCount(root); index++)
         {
@@ -33,7 +33,7 @@ public static class VisualTreeSearch
     /// Starts at the parent, so start itself is never returned even if it is a T. Null at the tree
     /// root.
     /// </summary>
-    public static T? FindAncestor<T>(DependencyObject start) where T : DependencyObject
+    public static T? FindAncestor<T>(this DependencyObject start) where T : DependencyObject
     {
         for (var current = VisualTreeHelper.GetParent(start); current is not null; current = VisualTreeHelper.GetParent(current))
         {

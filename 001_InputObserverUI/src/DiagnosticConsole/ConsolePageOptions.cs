@@ -13,8 +13,8 @@ internal static class ConsolePageOptions
     /// </summary>
     public static IReadOnlyList<LabeledOption<ConsoleMessageAction>> ConsoleMessageActionOptions =>
     [
-        new LabeledOption<ConsoleMessageAction>(ConsoleMessageAction.Nothing, Strings.GeneralPageMessageActionNothingOption),
-        new LabeledOption<ConsoleMessageAction>(ConsoleMessageAction.MessageBox, Strings.GeneralPageMessageActionMessageBoxOption),
+        new LabeledOption<ConsoleMessageAction>(ConsoleMessageAction.DoNothing, Strings.GeneralPageMessageActionNothingOption),
+        new LabeledOption<ConsoleMessageAction>(ConsoleMessageAction.ShowMessageBox, Strings.GeneralPageMessageActionMessageBoxOption),
         new LabeledOption<ConsoleMessageAction>(ConsoleMessageAction.OpenConsole, Strings.GeneralPageMessageActionOpenConsoleOption),
     ];
 }

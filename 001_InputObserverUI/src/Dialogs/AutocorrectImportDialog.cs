@@ -36,7 +36,7 @@ public partial class AutocorrectImportDialog : Window
       ? Strings.AutocorrectImportFormatAutoHotkey
       : Strings.AutocorrectImportFormatTabSeparated;
 
-    if (plan.Encoding == AutocorrectImportEncoding.CodePage)
+    if (plan.Encoding == AutocorrectImportEncoding.SystemCodePage)
     {
       // The code page number is written with the invariant culture so it never gets a group
       // separator, for example 1252 rather than "1,252".

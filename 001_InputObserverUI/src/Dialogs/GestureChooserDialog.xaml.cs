@@ -5,6 +5,7 @@ using CommunityToolkit.Mvvm.Input;
 using Input.Observer.Config.Core.Actions;
 using Input.Observer.Config.Core.Gestures;
 using Input.Observer.Config.Core.Model;
+using Input.Observer.Config.Core.Wizard;
 using Input.Observer.UI.Controls;
 using Strings = Input.Observer.UI.Resources.Strings;
 

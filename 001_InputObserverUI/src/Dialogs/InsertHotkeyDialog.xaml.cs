@@ -37,6 +37,10 @@ public partial class InsertHotkeyDialog : Window
             : null;
     }
 
+    /// <summary>The captured combination, when the box holds one that parses.</summary>
+    private bool TryGetCombo(out ModifierKey modifier, out int virtualKey)
+        => KeyComboGrammar.TryParse(Capture.Combo ?? string.Empty, out modifier, out virtualKey, Capture.AllowAnyKey);
+
     private void OnCancelClick(object sender, RoutedEventArgs e) => DialogResult = false;
     private void OnOkClick(object sender, RoutedEventArgs e) => DialogResult = true;
 }

@@ -16,11 +16,11 @@ public partial class LicenseActivationDialog : Window
         // A null previous result, or any value not listed, leaves the status message empty.
         StatusText.Message = previousResult switch
         {
-            LicenseActivationResult.InvalidKey => Strings.LicenseActivationInvalidKeyStatus,
+            LicenseActivationResult.KeyInvalid => Strings.LicenseActivationInvalidKeyStatus,
             LicenseActivationResult.VersionNotAccepted => Strings.LicenseActivationVersionNotAcceptedStatus,
-            LicenseActivationResult.KeyFileNeedsPassword => Strings.LicenseActivationNeedsPasswordStatus,
-            LicenseActivationResult.KeyFileFailed => Strings.LicenseActivationFileUnreadableStatus,
-            LicenseActivationResult.ActivationSaveFailed => Strings.LicenseActivationSaveFailedStatus,
+            LicenseActivationResult.NeedsPassword => Strings.LicenseActivationNeedsPasswordStatus,
+            LicenseActivationResult.FileUnreadable => Strings.LicenseActivationFileUnreadableStatus,
+            LicenseActivationResult.SaveFailed => Strings.LicenseActivationSaveFailedStatus,
             _ => null,
         };
     }

@@ -7,8 +7,6 @@ namespace Input.Observer.UI.Dialogs;
 /// unsaved edits: a message with how many unsaved edits and whether the profile can be saved, a note when discarding
 /// does not undo already applied changes, then "keep editing" / "discard" / "save" (or "save to file" when there is
 /// nothing to save to). The caller maps Save→save then proceed, Discard→proceed, KeepEditing→do nothing.</summary>
-public enum UnsavedChangesDialogResult { KeepEditing, Discard, Save, SaveToFile }
-
 public partial class UnsavedChangesDialog : Window
 {
     /// <summary>

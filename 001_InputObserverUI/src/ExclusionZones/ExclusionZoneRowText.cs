@@ -69,8 +69,8 @@ public sealed class ExclusionZoneRowText : TextBlock
         // here.
         string anchor = Anchor switch
         {
-            ExclusionZoneAnchor.Screen => Strings.ExclusionZonesAnchorScreen,
-            ExclusionZoneAnchor.Window => Strings.ExclusionZonesAnchorWindow,
+            ExclusionZoneAnchor.RelativeToScreen => Strings.ExclusionZonesAnchorScreen,
+            ExclusionZoneAnchor.RelativeToWindow => Strings.ExclusionZonesAnchorWindow,
             _ => Strings.ExclusionZonesAnchorFixed,
         };
         CultureInfo culture = CultureInfo.CurrentCulture;

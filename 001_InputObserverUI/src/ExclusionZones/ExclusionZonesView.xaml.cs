@@ -35,6 +35,8 @@ public partial class ExclusionZonesView : UserControl
         // Set before the view model becomes the DataContext, so bindings never read it without the
         // format.
         viewModel.GroupsNoteFormat = Strings.ExclusionZonesGroupsNoteFormat;
+        viewModel.List.NewZoneNameFormat = Strings.ExclusionZonesNewZoneNameFormat;
+        viewModel.List.CopyNameFormat = Strings.ActionEditorCopyNameFormat;
         InitializeComponent();
         DataContext = viewModel;
 

@@ -12,7 +12,7 @@ public sealed class VariantScoringModeDisplayConverter : IValueConverter
     {
         // Only Average renders as Average. Null or any other value renders as Best variant, the
         // default.
-        return value is VariantScoringMode mode && mode == VariantScoringMode.Average
+        return value is VariantScoringMode mode && mode == VariantScoringMode.AverageVariants
             ? Strings.GeneralPageVariantScoringAverageOption
             : Strings.GeneralPageVariantScoringBestOption;
     }
@@ -21,6 +21,6 @@ public sealed class VariantScoringModeDisplayConverter : IValueConverter
     {
         // Any text other than the current Average label, including null, reads back as
         // BestVariant.
-        return Equals(value, Strings.GeneralPageVariantScoringAverageOption) ? VariantScoringMode.Average : VariantScoringMode.BestVariant;
+        return Equals(value, Strings.GeneralPageVariantScoringAverageOption) ? VariantScoringMode.AverageVariants : VariantScoringMode.BestVariant;
     }
 }

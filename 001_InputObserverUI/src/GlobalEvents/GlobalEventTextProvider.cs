@@ -35,8 +35,8 @@ internal sealed class GlobalEventTextProvider : IGlobalEventTextProvider
     /// </summary>
     public string GroupTitle(GlobalEventGroup group) => group switch
     {
-        GlobalEventGroup.Mouse => Strings.GlobalEventsMouseCardTitle,
-        GlobalEventGroup.Outcomes => Strings.GlobalEventsOutcomesCardTitle,
+        GlobalEventGroup.MouseAndWheel => Strings.GlobalEventsMouseCardTitle,
+        GlobalEventGroup.GestureOutcomes => Strings.GlobalEventsOutcomesCardTitle,
         _ => Strings.GlobalEventsSystemCardTitle,
     };
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Input.Observer.Config.Core.General;
 
 namespace Input.Observer.UI.Help;

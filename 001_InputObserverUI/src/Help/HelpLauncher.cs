@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Runtime.InteropServices;
 using Input.Observer.Config.Core.Shell;
 using Input.Observer.UI.Dialogs;
@@ -35,7 +36,7 @@ public static class HelpLauncher
         var file = HelpFiles.Find(CultureInfo.CurrentUICulture);
         if (file is null)
         {
-            _ = MessageDialog.Show(null, Strings.HelpNotFoundTitle, Strings.HelpNotFoundMessage, MessageDialogKind.Warning);
+            MessageDialog.Show(null, Strings.HelpNotFoundTitle, Strings.HelpNotFoundMessage, MessageDialogKind.Warning);
             return;
         }
 

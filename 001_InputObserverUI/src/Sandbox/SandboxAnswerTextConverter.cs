@@ -65,7 +65,7 @@ public sealed class SandboxClipboardTextConverter : IMultiValueConverter
         // their text is empty.
         return format switch
         {
-            SandboxClipboardFormat.PlainText when ascii.Length > 0 => ascii,
+            SandboxClipboardFormat.Text when ascii.Length > 0 => ascii,
             SandboxClipboardFormat.Rtf => string.Format(CultureInfo.CurrentCulture,
                 Strings.SandboxClipboardRtfFormat, ascii),
             SandboxClipboardFormat.Html => string.Format(CultureInfo.CurrentCulture,

@@ -76,25 +76,25 @@ public sealed class ChannelSecurityService : ISecurityService
             Input.Observer.Config.Core.Security.SetPasswordCacheSecondsOutcome.MainThreadCallTimedOut,
         Input.Observer.UI.ConfigPipe.SetPasswordCacheSecondsOutcome.EncryptedAndNoPasswordAvailable =>
             Input.Observer.Config.Core.Security.SetPasswordCacheSecondsOutcome.EncryptedAndNoPasswordAvailable,
-        _ => Input.Observer.Config.Core.Security.SetPasswordCacheSecondsOutcome.GeneralError,
+        _ => Input.Observer.Config.Core.Security.SetPasswordCacheSecondsOutcome.SaveFailed,
     };
 
     /// <summary>
-    /// Every Map here turns any channel value it does not name into GeneralError, so a new channel
-    /// outcome shows as a generic failure instead of throwing.
+    /// Every Map here turns any channel value it does not name into its failure value, so a new
+    /// channel outcome shows as a generic failure instead of throwing.
     /// </summary>
     private static Input.Observer.Config.Core.Security.SetPasswordOutcome Map(Input.Observer.UI.ConfigPipe.SetPasswordOutcome outcome) => outcome switch
     {
         Input.Observer.UI.ConfigPipe.SetPasswordOutcome.Ok => Input.Observer.Config.Core.Security.SetPasswordOutcome.Ok,
         Input.Observer.UI.ConfigPipe.SetPasswordOutcome.MainThreadCallTimedOut => Input.Observer.Config.Core.Security.SetPasswordOutcome.MainThreadCallTimedOut,
-        _ => Input.Observer.Config.Core.Security.SetPasswordOutcome.GeneralError,
+        _ => Input.Observer.Config.Core.Security.SetPasswordOutcome.Failed,
     };
 
     private static Input.Observer.Config.Core.Security.PasswordVerifiedActionOutcome Map(Input.Observer.UI.ConfigPipe.PasswordVerifiedActionOutcome outcome) => outcome switch
     {
         Input.Observer.UI.ConfigPipe.PasswordVerifiedActionOutcome.Ok => Input.Observer.Config.Core.Security.PasswordVerifiedActionOutcome.Ok,
         Input.Observer.UI.ConfigPipe.PasswordVerifiedActionOutcome.WrongPassword => Input.Observer.Config.Core.Security.PasswordVerifiedActionOutcome.WrongPassword,
-        _ => Input.Observer.Config.Core.Security.PasswordVerifiedActionOutcome.GeneralError,
+        _ => Input.Observer.Config.Core.Security.PasswordVerifiedActionOutcome.Failed,
     };
 
     /// <summary>
@@ -105,7 +105,7 @@ public sealed class ChannelSecurityService : ISecurityService
         Input.Observer.UI.ConfigPipe.ReconcileDisparityOutcome.Ok => Input.Observer.Config.Core.Security.ReconcileDisparityOutcome.Ok,
         Input.Observer.UI.ConfigPipe.ReconcileDisparityOutcome.NoDisparity => Input.Observer.Config.Core.Security.ReconcileDisparityOutcome.NoDisparity,
         Input.Observer.UI.ConfigPipe.ReconcileDisparityOutcome.WrongPassword => Input.Observer.Config.Core.Security.ReconcileDisparityOutcome.WrongPassword,
-        _ => Input.Observer.Config.Core.Security.ReconcileDisparityOutcome.GeneralError,
+        _ => Input.Observer.Config.Core.Security.ReconcileDisparityOutcome.Failed,
     };
 
     /// <summary>

@@ -35,15 +35,15 @@ public sealed class SnippetCallSiteTextConverter : IValueConverter
     }
 
     /// <summary>
-    /// Kinds without a case here, such as Morph and SnippetBody, fall back to their isolated name.
-    /// The frame callers ignore the name, and an unparsable global-event name is shown as it is.
+    /// Kinds without a case here, such as Action and Snippet, fall back to their isolated name.
+    /// The global before and after callers ignore the name, and an unparsable global-event name is shown as it is.
     /// </summary>
     public static string Title(SnippetCallSite site) => site.Kind switch
     {
-        SnippetCallerKind.MorphBefore => string.Format(Strings.SnippetsCallerGroupBeforeFormat, Bidi.Name(site.Name)),
-        SnippetCallerKind.MorphAfter => string.Format(Strings.SnippetsCallerGroupAfterFormat, Bidi.Name(site.Name)),
-        SnippetCallerKind.FrameBefore => Strings.SnippetsCallerGlobalBefore,
-        SnippetCallerKind.FrameAfter => Strings.SnippetsCallerGlobalAfter,
+        SnippetCallerKind.GroupBefore => string.Format(Strings.SnippetsCallerGroupBeforeFormat, Bidi.Name(site.Name)),
+        SnippetCallerKind.GroupAfter => string.Format(Strings.SnippetsCallerGroupAfterFormat, Bidi.Name(site.Name)),
+        SnippetCallerKind.GlobalBefore => Strings.SnippetsCallerGlobalBefore,
+        SnippetCallerKind.GlobalAfter => Strings.SnippetsCallerGlobalAfter,
 
         // A global event names the event itself when its name parses.
         SnippetCallerKind.GlobalEvent => ConfigTomlCodec.ParseGlobalEventKind(site.Name) is { } kind
@@ -53,12 +53,12 @@ public sealed class SnippetCallSiteTextConverter : IValueConverter
     };
 
     /// <summary>
-    /// A morph's badge shows its Scope rather than its Name.
+    /// An action's badge shows its Scope rather than its Name.
     /// </summary>
     public static string Badge(SnippetCallSite site) => site.Kind switch
     {
-        SnippetCallerKind.Morph => Bidi.Name(site.Scope),
-        SnippetCallerKind.SnippetBody => Strings.SnippetsCallerSnippetBadge,
+        SnippetCallerKind.Action => Bidi.Name(site.Scope),
+        SnippetCallerKind.Snippet => Strings.SnippetsCallerSnippetBadge,
         SnippetCallerKind.GlobalEvent => Strings.SnippetsCallerGlobalEventBadge,
 
         // All other callers carry no badge.

@@ -14,7 +14,6 @@ using Input.Observer.Config.Core.Scripts;
 using Input.Observer.Config.Core.Shell;
 using Input.Observer.Config.Core.TextExpansion;
 using Input.Observer.Config.Core.Triggers;
-using Input.Observer.Config.Core.Values;
 using Input.Observer.UI.Controls;
 using Input.Observer.UI.Dialogs;
 using Input.Observer.UI.Resources;

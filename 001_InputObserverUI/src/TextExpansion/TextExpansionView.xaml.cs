@@ -12,9 +12,7 @@ using Input.Observer.Config.Core.Lists;
 using Input.Observer.Config.Core.Shell;
 using Input.Observer.Config.Core.TextExpansion;
 using Input.Observer.Config.Core.Triggers;
-using Input.Observer.Config.Core.Values;
 using Input.Observer.UI.Actions;
-using Input.Observer.UI.App;
 using Input.Observer.UI.Controls;
 using Input.Observer.UI.Dialogs;
 using Input.Observer.UI.Plugins;
@@ -37,7 +35,7 @@ public partial class TextExpansionView : UserControl
 	{
 		ViewModel = viewModel;
 		CaptureService = captureService;
-		ScriptCatalog = ((App.App)System.Windows.Application.Current).Services
+		ScriptCatalog = ((App)System.Windows.Application.Current).Services
 			.GetRequiredService<IScriptCatalog>();
 		// These labels are set before DataContext is assigned, so the first binding pass already
 		// sees them.
@@ -72,9 +70,9 @@ public partial class TextExpansionView : UserControl
 
 	public TextExpansionView()
 		: this(
-			((App.App)System.Windows.Application.Current).Services
+			((App)System.Windows.Application.Current).Services
 				.GetRequiredService<TextExpansionPageViewModel>(),
-			((App.App)System.Windows.Application.Current).Services
+			((App)System.Windows.Application.Current).Services
 				.GetRequiredService<IKeyComboCaptureService>())
 	{
 	}
@@ -85,7 +83,7 @@ public partial class TextExpansionView : UserControl
 	public IScriptCatalog ScriptCatalog { get; }
 
 	public IReadOnlyList<ChoiceOption> ExecutionModeOptions =>
-		ActionEditorOptions.ExecutionModeChoices(includeAuto: true);
+		ActionEditorOptions.ExecutionModeChoices(includeAhk: true);
 
 	public IReadOnlyList<ChoiceOption> TypeOptions
 	{

@@ -280,17 +280,17 @@ public sealed partial class ActionEditorViewModel : ObservableObject, IDisposabl
         TriggerKind.Gesture =>
             trigger.Timing != ModifierTiming.Either
             || trigger.RegionCells.Count > 0
-            || (trigger.HasKeyboardModifiers && trigger.ModifierHandling != ModifierHandling.Ignore),
+            || (trigger.HasKeyboardModifiers && trigger.ModifierHandling != ModifierHandling.ReleaseAndRestore),
         TriggerKind.Hotkey =>
-            trigger.HotkeyMode != HotkeyMode.Press
-            || trigger.ModifierHandling != ModifierHandling.Ignore,
+            trigger.HotkeyMode != HotkeyMode.Registered
+            || trigger.ModifierHandling != ModifierHandling.ReleaseAndRestore,
         TriggerKind.Wheel =>
-            trigger.HasKeyboardModifiers && trigger.ModifierHandling != ModifierHandling.Ignore,
+            trigger.HasKeyboardModifiers && trigger.ModifierHandling != ModifierHandling.ReleaseAndRestore,
         TriggerKind.Chord =>
             (!trigger.IsKeyChord && trigger.Timing != ModifierTiming.After)
-            || (trigger.HasKeyboardModifiers && trigger.ModifierHandling != ModifierHandling.Ignore),
+            || (trigger.HasKeyboardModifiers && trigger.ModifierHandling != ModifierHandling.ReleaseAndRestore),
         TriggerKind.MouseSequence =>
-            trigger.HasKeyboardModifiers && trigger.ModifierHandling != ModifierHandling.Ignore,
+            trigger.HasKeyboardModifiers && trigger.ModifierHandling != ModifierHandling.ReleaseAndRestore,
         _ => false,
     };
     /// <summary>
@@ -875,17 +875,17 @@ public sealed partial class ActionEditorViewModel : ObservableObject, IDisposabl
                 {
                     TriggerKind.Chord => new ObjectListTriggerLine(TriggerLineSource.Mouse,
                         string.Empty,
-                        keycaps),
+                        keycaps, Qualifies: false),
                     TriggerKind.Gesture or TriggerKind.Wheel or TriggerKind.MouseSequence => new ObjectListTriggerLine(TriggerLineSource.Mouse,
                         _describer.Summary(trigger, Document),
-                        keycaps, HasMouseIcon: true),
+                        keycaps, Qualifies: true),
                     TriggerKind.Hotkey => new ObjectListTriggerLine(TriggerLineSource.Keyboard,
                         keycaps.Count == 0 ? _describer.Summary(trigger, Document) : string.Empty,
-                        keycaps),
+                        keycaps, Qualifies: false),
                     TriggerKind.PluginEvent => new ObjectListTriggerLine(TriggerLineSource.PluginEvent,
-                        _describer.Summary(trigger, Document), keycaps),
+                        _describer.Summary(trigger, Document), keycaps, Qualifies: false),
                     _ => new ObjectListTriggerLine(TriggerLineSource.TypedText,
-                        _describer.Summary(trigger, Document), keycaps),
+                        _describer.Summary(trigger, Document), keycaps, Qualifies: false),
                 });
             }
         }
@@ -987,8 +987,8 @@ public sealed partial class ActionEditorViewModel : ObservableObject, IDisposabl
         // One wheel trigger per direction modifier the gesture carries: up, down, or both.
         var replacements = new[]
             {
-                (ModifierKey: ModifierKey.Up, Direction: WheelDirection.Up),
-                (ModifierKey: ModifierKey.Down, Direction: WheelDirection.Down),
+                (ModifierKey: ModifierKey.WheelUp, Direction: WheelDirection.Up),
+                (ModifierKey: ModifierKey.WheelDown, Direction: WheelDirection.Down),
             }
             .Where(w => (gesture.Modifiers & w.ModifierKey) != 0)
             .Select(w => new TriggerModel
@@ -1052,7 +1052,7 @@ public sealed partial class ActionEditorViewModel : ObservableObject, IDisposabl
         {
             // Only press-mode hotkeys with a key set are probed; the stop-all combo and combos the
             // engine failed to register are reported elsewhere.
-            if (trigger.Kind != TriggerKind.Hotkey || trigger.HotkeyMode != HotkeyMode.Press || trigger.VirtualKey == 0)
+            if (trigger.Kind != TriggerKind.Hotkey || trigger.HotkeyMode != HotkeyMode.Registered || trigger.VirtualKey == 0)
             {
                 continue;
             }

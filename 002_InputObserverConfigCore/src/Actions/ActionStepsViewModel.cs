@@ -95,7 +95,7 @@ public sealed partial class ActionStepsViewModel : ObservableObject
     /// Root values are kept from the last parse and passed back on every write, so they survive
     /// edits to the rows.
     /// </summary>
-    private bool IsRecording => _rootValues.Any(v => v.Key == "generator" && v.Kind == StepValueKind.Text && v.Text == "macro_recorder");
+    private bool IsRecording => _rootValues.Any(v => v.Key == "generator" && v.Kind == StepLiteralKind.Text && v.Text == "macro_recorder");
 
     private bool CanConvertToScript => _script is not null
         && ExecutionMode == "steps"

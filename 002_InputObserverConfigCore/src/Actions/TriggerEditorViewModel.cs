@@ -11,6 +11,7 @@ using Input.Observer.Config.Core.Regions;
 using Input.Observer.Config.Core.TextExpansion;
 using Input.Observer.Config.Core.Plugins;
 using Input.Observer.Config.Core.Triggers;
+using Input.Observer.Config.Core.Wizard;
 
 namespace Input.Observer.Config.Core.Actions;
 

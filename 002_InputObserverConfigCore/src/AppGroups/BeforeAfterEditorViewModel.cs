@@ -21,13 +21,13 @@ public sealed class BeforeAfterEditorViewModel : ObservableObject, IDisposable
     /// The context values this scope exposes: those of gestures, hotkeys, text expansion,
     /// mouse buttons, the wheel and plugin events.
     /// </summary>
-    public IReadOnlyList<AhkContextVariable> ContextVariables { get; } = AhkContextVariables.For(
+    public IReadOnlyList<AhkContextVariable> ContextVariables { get; } = AhkContextVariables.For([
         AhkContextGroup.Gesture,
         AhkContextGroup.Hotkey,
         AhkContextGroup.TextExpansion,
         AhkContextGroup.MouseButton,
         AhkContextGroup.Wheel,
-        AhkContextGroup.PluginEvent);
+        AhkContextGroup.PluginEvent]);
 
     public BeforeAfterEditorViewModel(BeforeAfterBindingModel binding, IBuiltinCatalog catalog, bool isGlobalScope = false)
     {

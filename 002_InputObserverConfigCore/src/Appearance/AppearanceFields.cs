@@ -14,12 +14,12 @@ public static class AppearanceFields
     /// </summary>
     public static AppearanceSection SectionOf(AppearanceField field) => field switch
     {
-        AppearanceField.IconTheme
+        AppearanceField.Theme
             or AppearanceField.Language => AppearanceSection.ThemeAndLanguage,
-        AppearanceField.TrailDrawingMode
-            or AppearanceField.TrailShadowMode
-            or AppearanceField.TrailAlpha
-            or AppearanceField.TrailLineWidth
+        AppearanceField.TrailMode
+            or AppearanceField.TrailColor
+            or AppearanceField.TrailOpacity
+            or AppearanceField.TrailWidth
             or AppearanceField.TrailButtonOverrides
             or AppearanceField.TrailMinDrawDistance
             or AppearanceField.TrailMaxVisibleLength

@@ -269,7 +269,7 @@ public sealed partial class AppearancePageViewModel : ObservableObject, IDisposa
             var renderer = list.Renderer;
             // A renderer with styled trails advertises its list.
             var reportsStyles = renderer is not null
-                && (renderer.KnownClaims & (uint)PluginCapability.RendererStyles) != 0;
+                && (renderer.KnownClaims & (uint)PluginCapability.Styles) != 0;
             var styles = reportsStyles
                 ? await StyleList.ReadAsync(plugins, renderer!.Id)
                 : null;
@@ -596,6 +596,9 @@ public sealed partial class AppearancePageViewModel : ObservableObject, IDisposa
         }
     }
 
+    /// <summary>True when <see cref="RendererGap"/> names a reason, so the advisory shows.</summary>
+    public bool HasRendererGap => RendererGap is not null;
+
     /// <summary>The advisory's lead sentence, naming the serving renderer; empty when none.</summary>
     public string RendererGapTitle => !HasRendererGap
         ? string.Empty
@@ -639,7 +642,7 @@ public sealed partial class AppearancePageViewModel : ObservableObject, IDisposa
 
     /// <summary>True when the renderer advertises styles or customization.</summary>
     public bool CanCustomize => LiveOwners?.Renderer is { } renderer
-        && (renderer.KnownClaims & (uint)(PluginCapability.RendererStyles | PluginCapability.RendererCustomization)) != 0;
+        && (renderer.KnownClaims & (uint)(PluginCapability.Styles | PluginCapability.Settings)) != 0;
 
     /// <summary>Opens the renderer's settings: the gallery's shared window when it has one, else the targeted request.</summary>
     [RelayCommand]
@@ -804,7 +807,7 @@ public sealed partial class AppearancePageViewModel : ObservableObject, IDisposa
     /// </summary>
     private List<(AppearanceField Field, bool NonDefault)> GetFields() =>
     [
-        (AppearanceField.Theme, _shellState.Theme != AppTheme.System),
+        (AppearanceField.Theme, _shellState.Theme != AppThemeMode.System),
         (AppearanceField.Language, !string.IsNullOrEmpty(CultureOverride)),
         (AppearanceField.TrailMode, Modes.Trail != PresentationOwner.Internal),
         (AppearanceField.TrailColor, Trail.DefaultColorArgb != TrailDefaults.DefaultColorArgb),
@@ -941,6 +944,8 @@ public sealed partial class AppearancePageViewModel : ObservableObject, IDisposa
 
         if (e.PropertyName == nameof(AppShellState.Theme))
         {
+            // The document carries the theme into the saved configuration.
+            _store.Document.General.General.Theme = _shellState.Theme;
             RefreshFieldState();
         }
     }

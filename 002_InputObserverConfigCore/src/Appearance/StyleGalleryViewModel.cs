@@ -445,8 +445,8 @@ public sealed partial class StyleGalleryViewModel : ObservableObject
       StylePurchaseResult result = await _plugins.AddStylePurchaseAsync(bytes);
       List<string> names = [..result.StyleIds.Select(StyleNameFor)];
       ShowPurchaseNotice(_text?.StylePurchase(result.Outcome, names) ?? result.Outcome.ToString(),
-        problem: result.Outcome is not (StylePurchaseOutcome.Added or
-          StylePurchaseOutcome.AlreadyInstalled));
+        problem: result.Outcome is not (StylePurchaseOutcome.Saved or
+          StylePurchaseOutcome.AlreadyAdded));
     }
     catch (Exception ex)
     {
@@ -597,7 +597,7 @@ public sealed partial class StyleGalleryViewModel : ObservableObject
     try
     {
       PluginPreviewStartOutcome outcome = await _plugins.StartPreviewAsync(renderer.Id);
-      Notice = outcome is PluginPreviewStartOutcome.Started
+      Notice = outcome is PluginPreviewStartOutcome.Ok
         ? string.Empty
         : _text?.PreviewFailure(outcome) ?? outcome.ToString();
     }

@@ -360,7 +360,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
 
         // Duplicates by reference are dropped, so a row selected twice is counted once against the
         // row total.
-        var targets = selected.OfType<AutocorrectRow>().Distinct(ReferenceEqualityComparer.Instance).ToList();
+        var targets = selected.OfType<AutocorrectRow>().Distinct<AutocorrectRow>(ReferenceEqualityComparer.Instance).ToList();
         // Only a multi-row selection that covers every row counts as clearing the list; deleting
         // the last single row goes through without asking.
         if (targets.Count > 1 && targets.Count >= List.Rows.Count)

@@ -77,6 +77,29 @@ public static class CoverageRules
 	}
 
 	/// <summary>
+	/// Compares the profile filters of two actions as sets of profiles: an empty filter means
+	/// every profile.
+	/// </summary>
+	/// <param name="earlier">The profile IDs of one action.</param>
+	/// <param name="later">The profile IDs of the other.</param>
+	/// <returns>How the profiles the two actions run in relate.</returns>
+	public static Coverage CompareProfiles(IReadOnlyCollection<string> earlier, IReadOnlyCollection<string> later)
+	{
+		if (earlier.Count == 0 || later.Count == 0)
+		{
+			return earlier.Count == later.Count ? Coverage.Equal
+				: earlier.Count == 0 ? Coverage.Superset : Coverage.Subset;
+		}
+
+		var a = new HashSet<string>(earlier, StringComparer.Ordinal);
+		var b = new HashSet<string>(later, StringComparer.Ordinal);
+		if (a.SetEquals(b)) return Coverage.Equal;
+		if (a.IsSubsetOf(b)) return Coverage.Subset;
+		if (a.IsSupersetOf(b)) return Coverage.Superset;
+		return a.Overlaps(b) ? Coverage.Partial : Coverage.Disjoint;
+	}
+
+	/// <summary>
 	/// Compares the modifiers of two triggers as point sets: without modifiers,
 	/// the timing is irrelevant.
 	/// </summary>
@@ -85,8 +108,8 @@ public static class CoverageRules
 	/// <returns>When one side has no modifiers, Equal for the same modifiers and Disjoint otherwise; for the same modifiers, the result of CompareChordTimings; for differing modifiers, Disjoint when they share a modifier or have the same fixed timing, otherwise Partial.</returns>
 	public static Coverage CompareModifiers(TriggerModel earlier, TriggerModel later)
 	{
-		bool earlierNone = earlier.Modifiers == ModifierGroup.None;
-		bool laterNone = later.Modifiers == ModifierGroup.None;
+		bool earlierNone = earlier.Modifiers == ModifierKey.None;
+		bool laterNone = later.Modifiers == ModifierKey.None;
 		// Having no modifiers is its own point, so it is Equal only to another empty set and
 		// Disjoint from any chord, whatever the timing.
 		if (earlierNone || laterNone)

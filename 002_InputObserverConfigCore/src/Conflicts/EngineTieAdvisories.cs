@@ -78,11 +78,11 @@ public static class EngineTieAdvisories
             if (loser is null) continue;
 
             issues.Add(new ConfigIssue(
-                ConfigIssueCode.WheelModifierShadowed, ConfigIssueSection.Trigger,
-                GroupId: group.Id, ActionId: action.Id,
-                Field: "triggers",
-                Token: loser.Value.Item2 == WheelDirection.Up ? "up" : "down",
-                SecondGroupRefId: group.Id, SecondActionRefId: loser.Value.Item1.Id));
+                ConfigIssueCode.WheelModifierShadowed, ConfigIssueSection.Action,
+                GroupId: group.Id, ItemId: action.Id,
+                Key: "triggers",
+                Value: loser.Value.Item2 == WheelDirection.Up ? "up" : "down",
+                OtherGroupId: group.Id, OtherId: loser.Value.Item1.Id));
         }
     }
 
@@ -160,10 +160,10 @@ public static class EngineTieAdvisories
             // earlier-then-later order.
             if (isTie && flagged.Add((earlierAction, laterAction)))
                 issues.Add(new ConfigIssue(
-                    code, ConfigIssueSection.Trigger,
-                    GroupId: group.Id, ActionId: earlierAction.Id,
-                    Field: "triggers", Token: token,
-                    SecondGroupRefId: group.Id, SecondActionRefId: laterAction.Id));
+                    code, ConfigIssueSection.Action,
+                    GroupId: group.Id, ItemId: earlierAction.Id,
+                    Key: "triggers", Value: token,
+                    OtherGroupId: group.Id, OtherId: laterAction.Id));
         }
     }
 
@@ -201,7 +201,7 @@ public static class EngineTieAdvisories
         // two different groups.
         foreach (var group in document.ApplicationGroups)
         foreach (var lane in LiveHotkeys(group))
-            (lane.trigger.HotkeyMode == HotkeyListenMode.HeldDown ? heldDown : keyUp)
+            (lane.trigger.HotkeyMode == HotkeyMode.Registered ? heldDown : keyUp)
                 .Add((group, lane.action, lane.trigger));
 
         var reported = new List<TriggerModel>();
@@ -216,13 +216,13 @@ public static class EngineTieAdvisories
                 if (!SameCombo(earlier.trigger, later.trigger)) continue;
                 // Identical profile sets raise no issue.
                 if (CoverageRules.CompareProfiles(later.action.ProfileIds, earlier.action.ProfileIds)
-                    == SpecificityRelation.Identical)
+                    == Coverage.Equal)
                     continue;
                 issues.Add(new ConfigIssue(
-                    ConfigIssueCode.HotkeyBothModes, ConfigIssueSection.Trigger,
-                    GroupId: later.group.Id, ActionId: later.action.Id,
-                    Field: "triggers", Token: ComboToken(later.trigger),
-                    SecondGroupRefId: earlier.group.Id, SecondActionRefId: earlier.action.Id));
+                    ConfigIssueCode.HotkeyBothModes, ConfigIssueSection.Action,
+                    GroupId: later.group.Id, ItemId: later.action.Id,
+                    Key: "triggers", Value: ComboToken(later.trigger),
+                    OtherGroupId: earlier.group.Id, OtherId: earlier.action.Id));
                 reported.Add(later.trigger);
                 // Only the first key-up registration whose profile set differs is paired, so each
                 // held-down registration yields at most one issue.

@@ -1,6 +1,7 @@
 using Input.Observer.Config.Core.Gestures;
 using Input.Observer.Config.Core.General;
 using Input.Observer.Config.Core.Model;
+using Input.Observer.Config.Core.Triggers;
 using Input.Observer.Config.Core.Wizard;
 
 namespace Input.Observer.Config.Core.Conflicts;
@@ -76,7 +77,7 @@ public static class GestureCollisionDetector
     {
         foreach (var trigger in group.Actions.SelectMany(a => a.Triggers))
         {
-            if (trigger.Kind == LegacyGestureTriggerKind.Gesture && !ids.Contains(trigger.GestureId))
+            if (trigger.Kind == TriggerKind.Gesture && !ids.Contains(trigger.GestureId))
                 ids.Add(trigger.GestureId);
         }
     }
@@ -139,7 +140,7 @@ public static class GestureCollisionDetector
         {
             // With a region layout enabled, a trigger without cells can never fire, so it is not
             // treated as a match.
-            if (!action.Enabled || trigger.Kind != LegacyGestureTriggerKind.Gesture ||
+            if (!action.Enabled || trigger.Kind != TriggerKind.Gesture ||
                 trigger.GestureId != gestureId || trigger.Modifiers != 0 ||
                 (group.RegionLayout.Enabled && trigger.RegionCells.Count == 0))
                 continue;
@@ -157,8 +158,3 @@ public static class GestureCollisionDetector
         return empty ?? any;
     }
 }
-
-/// <summary>Wykryta kolizja gestu: narysowany <paramref name="Drawn"/> odpala akcję <paramref name="Action"/>
-/// (w grupie <paramref name="ActionGroup"/>) gestem <paramref name="Caught"/>.</summary>
-public sealed record GestureCollision(
-    GestureDefinitionModel Drawn, GestureDefinitionModel Caught, ActionModel Action, ApplicationGroupModel ActionGroup);

@@ -50,7 +50,7 @@ public static class GroupIssueDetector
                     // The pair is stored as (losing, winning) regardless of which side reported
                     // it, so each conflicting pair is added once even though both actions report
                     // it.
-                    var (dead, winner) = issue.ThisActionWins ? (action, other) : (other, action);
+                    var (dead, winner) = issue.ThisActionWins ? (other, action) : (action, other);
                     if (seen.Add((dead, winner)))
                         issues.Add(new GroupIssue(GroupIssueKind.GestureSameScope, ConflictSeverity.Warn,
                             dead, winner));

@@ -44,7 +44,7 @@ namespace Input.Observer.Config.Core.Conflicts
                         AnyShape: 0,
                         Profiles: profilesRank,
                         Button: ButtonRank(trigger),
-                        Timing: trigger.Modifiers == ModifierMask.None
+                        Timing: trigger.Modifiers == ModifierKey.None
                             ? 0
                             : TimingRank(trigger.Timing));
 

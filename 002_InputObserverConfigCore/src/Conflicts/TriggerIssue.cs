@@ -10,9 +10,9 @@ namespace Input.Observer.Config.Core.Conflicts
         TriggerIssueKind Kind,
         ConflictSeverity Severity,
         TriggerModel Trigger,
-        ActionModel OtherAction,
-        ApplicationGroupModel OtherGroup,
-        bool ThisActionWins,
+        ActionModel? OtherAction = null,
+        ApplicationGroupModel? OtherGroup = null,
+        bool ThisActionWins = false,
         ExpansionPatternCheck PatternCheck = default,
         string? SharedForm = null,
         WheelDirection WheelDirection = WheelDirection.Up);

@@ -169,9 +169,9 @@ public static partial class TriggerIssueDetector
                     issueKind,
                     ConflictSeverity.Warn,
                     trigger,
-                    conflictingAction: other,
-                    conflictingGroup: group,
-                    otherWins: otherIsLater));
+                    OtherAction: other,
+                    OtherGroup: group,
+                    ThisActionWins: !otherIsLater));
             }
         }
     }
@@ -214,7 +214,7 @@ public static partial class TriggerIssueDetector
 
         // A held-timing button chord is checked against ChordButton, not Button, as the
         // drawing-button clash.
-        if (!trigger.IsKeyChord && trigger.Timing == GestureTimingMode.Held && general.DrawButtons.Contains(trigger.ChordButton))
+        if (!trigger.IsKeyChord && trigger.Timing == ModifierTiming.Before && general.DrawButtons.Contains(trigger.ChordButton))
         {
             issues.Add(new TriggerIssue(TriggerIssueKind.ChordHeldDrawButton, ConflictSeverity.Danger, trigger));
         }
@@ -314,7 +314,7 @@ public static partial class TriggerIssueDetector
     {
         // Held gestures are skipped, so only gestures fired on release can be shadowed by a wheel
         // action.
-        if (trigger.Kind is not TriggerKind.Gesture || trigger.Timing is GestureTimingMode.Held || !action.Enabled
+        if (trigger.Kind is not TriggerKind.Gesture || trigger.Timing is ModifierTiming.Before || !action.Enabled
             || !group.Enabled || group.IsIgnored || !group.GesturesEnabled)
         {
             return null;
@@ -409,9 +409,9 @@ public static partial class TriggerIssueDetector
         if (ShadowingWheel(group, action, trigger) is (var wheel, var direction))
         {
             issues.Add(new TriggerIssue(
-                TriggerIssueKind.GestureShadowedByWheel, ConflictSeverity.Warn, trigger, wheel,
-                conflictingGroup: group,
-                focusedStep: direction));
+                TriggerIssueKind.WheelModifierShadowed, ConflictSeverity.Warn, trigger, wheel,
+                OtherGroup: group,
+                WheelDirection: direction));
         }
     }
 
@@ -549,11 +549,11 @@ public static partial class TriggerIssueDetector
                     if (otherTrigger.HotkeyMode != trigger.HotkeyMode)
                     {
                         // Reported only when the two actions' profiles can be active together.
-                        if (CoverageRules.CompareProfiles(action.ProfileIds, other.ProfileIds) is not CoverageOverlap.Disjoint)
+                        if (CoverageRules.CompareProfiles(action.ProfileIds, other.ProfileIds) is not Coverage.Disjoint)
                         {
                             issues.Add(new TriggerIssue(
                                 TriggerIssueKind.HotkeyCombo, ConflictSeverity.Warn, trigger,
-                                conflictingAction: other, conflictingGroup: otherGroup));
+                                OtherAction: other, OtherGroup: otherGroup));
                         }
                     }
                     else if (sameGroup && HotkeysTie(group, action, trigger, other, otherTrigger))
@@ -565,9 +565,9 @@ public static partial class TriggerIssueDetector
                             TriggerIssueKind.HotkeySameScope,
                             ConflictSeverity.Warn,
                             trigger,
-                            conflictingAction: other,
-                            conflictingGroup: otherGroup,
-                            otherWins: otherActionWins));
+                            OtherAction: other,
+                            OtherGroup: otherGroup,
+                            ThisActionWins: !otherActionWins));
                     }
                 }
             }
@@ -687,32 +687,56 @@ public static partial class TriggerIssueDetector
                     TriggerIssueKind.ExpansionSameScope,
                     ConflictSeverity.Warn,
                     trigger,
-                    conflictingAction: other,
-                    conflictingGroup: group,
-                    otherWins: otherIsLater));
+                    OtherAction: other,
+                    OtherGroup: group,
+                    ThisActionWins: !otherIsLater));
                 // An exact same-pattern tie is already reported, so the nested check is skipped to
                 // avoid a second issue for the same pair.
                 continue;
             }
 
             // Arguments are swapped here on purpose: this asks whether the other action's pattern
-            // ties with this one from the other side, which catches a pattern nested inside this
-            // trigger's pattern. The first non-null result names the nested action.
+            // ties with this one from the other side, which catches two different patterns that
+            // share a writing. The first non-null result is that shared writing.
             var nested = sourcesThis
                 .Select(t => ExpansionsTie(group, other, t, action, trigger))
                 .FirstOrDefault(name => name is not null);
             if (nested is not null)
             {
                 issues.Add(new TriggerIssue(
-                    TriggerIssueKind.ExpansionSameScope,
+                    TriggerIssueKind.ExpansionFormSameScope,
                     ConflictSeverity.Warn,
                     trigger,
-                    conflictingAction: other,
-                    conflictingGroup: group,
-                    otherWins: otherIsLater,
-                    nestedActionName: nested));
+                    OtherAction: other,
+                    OtherGroup: group,
+                    ThisActionWins: !otherIsLater,
+                    SharedForm: nested));
             }
         }
+    }
+
+    /// <summary>
+    /// Two expansions tie when a writing one answers to is also one the other answers to (the
+    /// plain pattern, or a case form of an expansion that follows case), and they overlap on
+    /// profiles with the same specificity rank.
+    /// </summary>
+    /// <returns>The first shared writing, in <paramref name="a"/>'s order; null when they don't tie.</returns>
+    public static string? ExpansionsTie(
+        ApplicationGroupModel group,
+        ActionModel aAction,
+        TriggerModel a,
+        ActionModel bAction,
+        TriggerModel b)
+    {
+        if (!CoverageRules.Overlaps(CoverageRules.CompareProfiles(aAction.ProfileIds, bAction.ProfileIds))
+            || Specificity.Of(group, aAction, a).CompareTo(Specificity.Of(group, bAction, b)) is not 0)
+        {
+            return null;
+        }
+
+        var bForms = ExpansionCaseForms.FormsOf(b).Prepend(b.Pattern).ToList();
+        return ExpansionCaseForms.FormsOf(a).Prepend(a.Pattern)
+            .FirstOrDefault(form => bForms.Contains(form, StringComparer.Ordinal));
     }
 
     private static bool CellsOverlap(TriggerModel a, TriggerModel b)

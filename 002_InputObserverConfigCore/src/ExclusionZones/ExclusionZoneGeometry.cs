@@ -31,7 +31,7 @@ public static class ExclusionZoneGeometry
     public static bool IsOnAnyMonitor(PixelRect zone, IReadOnlyList<MonitorInfo> monitors)
         => monitors.Any(m => m.Bounds.IntersectsWith(zone));
 
-    public static bool IsMonitorBound(ExclusionZoneAnchor anchor) => anchor != ExclusionZoneAnchor.Virtual;
+    public static bool IsMonitorBound(ExclusionZoneAnchor anchor) => anchor != ExclusionZoneAnchor.Fixed;
 
     /// <summary>
     /// Centres a quarter-size zone on the primary monitor, else the first, else a 1920x1080 area; a

@@ -94,7 +94,7 @@ public sealed partial class ExclusionZoneListViewModel : ObservableObject, IDisp
     /// <summary>The edge-mode pickers show only for relative-to-window zones.</summary>
     public bool ShowEdgeModes => SelectedZone?.Anchor == ExclusionZoneAnchor.RelativeToWindow;
 
-    public bool SelectedAnchorIsNonDefault => SelectedZone is { } selected && selected.Anchor != ExclusionZoneAnchor.DesktopPrimary;
+    public bool SelectedAnchorIsNonDefault => SelectedZone is { } selected && selected.Anchor != ExclusionZoneAnchor.Fixed;
 
     /// <summary>The monitor number the selected zone currently resolves under — the Advanced
     /// tab's "Select monitor" combobox value, recomputed at read time (§21.4.3).</summary>
@@ -157,7 +157,7 @@ public sealed partial class ExclusionZoneListViewModel : ObservableObject, IDisp
     {
         // Only DrawKey matters here because it decides whether a Key button counts as excluding a
         // draw input.
-        if (e.PropertyName == nameof(GeneralOptionModel.DrawKey))
+        if (e.PropertyName == nameof(GeneralSettings.DrawKey))
             RecomputeIssues();
     }
 
@@ -210,9 +210,9 @@ public sealed partial class ExclusionZoneListViewModel : ObservableObject, IDisp
             if (SelectedZone is { } zone)
             {
                 var rect = zone.Bounds;
-                // Width and height never drop below MinZoneSize before the resize constraint runs,
+                // Width and height never drop below MinSize before the resize constraint runs,
                 // so a typed 0 still leaves a usable zone.
-                rect.Width = Math.Max(ExclusionZoneGeometry.MinZoneSize, value);
+                rect.Width = Math.Max(ExclusionZoneGeometry.MinSize, value);
                 // The current bounds are the resize reference, letting the constraint tell which
                 // edge moved.
                 ResizeZone(zone, rect, zone.Bounds);
@@ -228,7 +228,7 @@ public sealed partial class ExclusionZoneListViewModel : ObservableObject, IDisp
             if (SelectedZone is { } zone)
             {
                 var rect = zone.Bounds;
-                rect.Height = Math.Max(ExclusionZoneGeometry.MinZoneSize, value);
+                rect.Height = Math.Max(ExclusionZoneGeometry.MinSize, value);
                 ResizeZone(zone, rect, zone.Bounds);
             }
         }

@@ -2,13 +2,13 @@ namespace Input.Observer.Config.Core.ExclusionZones;
 
 /// <summary>
 /// An axis-aligned rectangle in integer pixel coordinates, with the origin in
-/// the top-left and y growing downwards. Immutable.
+/// the top-left and y growing downwards.
 /// </summary>
 /// <param name="X">The left edge, in pixels.</param>
 /// <param name="Y">The top edge, in pixels.</param>
 /// <param name="Width">The width, in pixels.</param>
 /// <param name="Height">The height, in pixels.</param>
-public readonly record struct PixelRect(int X, int Y, int Width, int Height)
+public record struct PixelRect(int X, int Y, int Width, int Height)
 {
 	/// <summary>
 	/// The edge opposite to the left one, exclusive: X + Width.

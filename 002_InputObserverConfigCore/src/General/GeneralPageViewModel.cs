@@ -135,11 +135,12 @@ public partial class GeneralPageViewModel : ObservableObject
     private uint _lastNonNullCancelTimeoutMs = 500;
 
     /// <summary>
-    /// Write-only on purpose: the view learns the state through RaiseAllDerived, which notifies
-    /// this name whenever the settings change.
+    /// True while a cancel timeout is set; RaiseAllDerived notifies this name whenever the
+    /// settings change.
     /// </summary>
     public bool IsCancelTimeoutEnabled
     {
+        get => Settings?.General.CancelTimeoutMs is not null;
         set
         {
             if (Settings is null)

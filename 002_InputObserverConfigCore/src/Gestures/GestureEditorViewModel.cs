@@ -50,9 +50,9 @@ public interface ITrainingChannel
     Task<bool> GetActiveAsync();
 
     /// <summary>
-    /// The tuple elements are unnamed: the long is Item1 and the points are Item2.
+    /// The capture id of the last stroke (0 before any) and its points.
     /// </summary>
-    Task<(long, IReadOnlyList<GesturePoint>)> GetLastStrokeAsync();
+    Task<(long CaptureId, IReadOnlyList<GesturePoint> Points)> GetLastStrokeAsync();
 }
 
 /// <summary>

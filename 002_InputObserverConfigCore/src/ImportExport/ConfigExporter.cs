@@ -77,6 +77,122 @@ public static class ConfigExporter
     }
 
     /// <summary>
+    /// Writes what <paramref name="request"/> chose. An entire-config export is the whole document;
+    /// a selection carries the chosen sections and entities plus the gestures, profiles and
+    /// snippets they need. Actions whose group settings were not chosen travel in a container
+    /// table named in the export block's <c>action_container_group_ids</c>.
+    /// </summary>
+    public static ExportResult Export(ConfigDocument document, ExportRequest request, ConfigTomlSource? source)
+    {
+        var root = new TomlTable();
+        var header = new TomlTable();
+        root[ImportExportRules.ExportHeaderKey] = header;
+
+        if (request.EntireConfig)
+        {
+            header[ImportExportRules.ExportKindKey] = ImportExportRules.EntireConfigKindToken;
+            foreach (var (key, value) in ConfigTomlCodec.Write(document, source))
+                root[key] = value;
+            return Result(document, root, AllScripts(document));
+        }
+
+        header[ImportExportRules.ExportKindKey] = ImportExportRules.SelectionKindToken;
+        var sections = request.Sections;
+        void Section(ImportSections flag, string key, Func<TomlTable> write)
+        {
+            if (sections.HasFlag(flag)) root[key] = Stamp(write());
+        }
+        Section(ImportSections.General, ConfigTomlCodec.GeneralKey, () => ConfigTomlCodec.WriteGeneral(document.General.General));
+        Section(ImportSections.GestureMatching, ConfigTomlCodec.GestureMatchingKey, () => ConfigTomlCodec.WriteGestureMatching(document.General.Matching));
+        Section(ImportSections.TextExpansion, ConfigTomlCodec.TextExpansionKey, () => ConfigTomlCodec.WriteTextExpansion(document.General.TextExpansion));
+        Section(ImportSections.HintWindow, ConfigTomlCodec.HintWindowKey, () => ConfigTomlCodec.WriteHintWindow(document.HintWindow));
+        Section(ImportSections.GestureTrail, ConfigTomlCodec.GestureTrailKey, () => ConfigTomlCodec.WriteGestureTrail(document.GestureTrail));
+        Section(ImportSections.DisplayMessage, ConfigTomlCodec.DisplayMessageKey, () => ConfigTomlCodec.WriteDisplayMessage(document.DisplayMessage));
+
+        var scripts = new List<ActionScriptModel>();
+        // A global hook is written only while it is an explicit script; otherwise it has no table.
+        foreach (var (flag, key, binding) in new[]
+                 {
+                     (ImportSections.GlobalBefore, ConfigTomlCodec.GlobalBeforeActionKey, document.GlobalBefore),
+                     (ImportSections.GlobalAfter, ConfigTomlCodec.GlobalAfterActionKey, document.GlobalAfter),
+                 })
+        {
+            if (sections.HasFlag(flag) && ConfigTomlCodec.WriteGlobalBinding(binding, source) is { } hook)
+            {
+                root[key] = Stamp(hook);
+                scripts.Add(binding.Script);
+            }
+        }
+
+        var actions = request.Actions.ToList();
+        var groups = request.GroupSettings.ToList();
+        scripts.AddRange(actions.Select(a => a.Script));
+        scripts.AddRange(groups.SelectMany(g => new[] { g.Before.Script, g.After.Script }));
+
+        // Each group that owns a chosen action or was chosen itself is written once, in document
+        // order: in full when its settings were chosen, else as a bare container of its actions.
+        var groupTables = new List<TomlTable>();
+        var containerIds = new List<string>();
+        foreach (var group in document.ApplicationGroups)
+        {
+            var chosenActions = group.Actions.Where(actions.Contains).ToList();
+            if (groups.Contains(group))
+            {
+                var table = Stamp(ConfigTomlCodec.WriteGroup(group, source));
+                table["actions"] = TomlNodes.ToTableArray(chosenActions.Select(a => Stamp(ConfigTomlCodec.WriteAction(a, source))));
+                groupTables.Add(table);
+            }
+            else if (chosenActions.Count > 0)
+            {
+                groupTables.Add(ContainerTable(group, chosenActions, source));
+                containerIds.Add(group.Id);
+            }
+        }
+        header[ImportExportRules.ActionContainerGroupIdsKey] = TomlNodes.ToArray(containerIds);
+
+        var gestures = request.Gestures.ToList();
+        AddDistinct(gestures, ReferencedGestures(document, actions));
+        var profiles = request.Profiles.ToList();
+        AddDistinct(profiles, ReferencedProfiles(document, groups, actions));
+
+        foreach (var kind in request.GlobalEvents)
+            scripts.Add(document.GlobalEvent(kind).Script);
+        var snippets = request.Snippets.ToList();
+        scripts.AddRange(snippets.Select(s => s.Script));
+        AddDistinct(snippets, ReferencedSnippets(document, scripts));
+
+        if (gestures.Count > 0)
+            root[ConfigTomlCodec.GesturesKey] = TomlNodes.ToTableArray(gestures.Select(g => Stamp(ConfigTomlCodec.WriteGesture(g, source))));
+        if (profiles.Count > 0)
+            root[ConfigTomlCodec.GestureProfilesKey] = TomlNodes.ToTableArray(profiles.Select(p => Stamp(ConfigTomlCodec.WriteProfile(p, source))));
+        if (groupTables.Count > 0)
+            root[ConfigTomlCodec.ApplicationGroupsKey] = TomlNodes.ToTableArray(groupTables);
+        if (request.ExclusionZones.Count > 0)
+            root[ConfigTomlCodec.ExclusionZonesKey] = TomlNodes.ToTableArray(request.ExclusionZones.Select(z => Stamp(ConfigTomlCodec.WriteExclusionZone(z, source))));
+        if (request.GlobalEvents.Count > 0)
+            root[ConfigTomlCodec.GlobalEventsKey] = TomlNodes.ToTableArray(request.GlobalEvents.Distinct()
+                .Select(k => Stamp(ConfigTomlCodec.WriteGlobalEvent(document.GlobalEvent(k), source))));
+        if (snippets.Count > 0)
+            root[ConfigTomlCodec.SnippetsKey] = TomlNodes.ToTableArray(snippets.Select(s => Stamp(ConfigTomlCodec.WriteSnippet(s, source))));
+
+        return Result(document, root, scripts.Concat(snippets.Select(s => s.Script)));
+    }
+
+    /// <summary>
+    /// The text, the snippet names the bundled scripts call that the document does not have, and
+    /// whether any bundled script has a body.
+    /// </summary>
+    private static ExportResult Result(ConfigDocument document, TomlTable root, IEnumerable<ActionScriptModel> scripts)
+    {
+        var list = scripts.ToList();
+        var missing = list.SelectMany(SnippetCallSites.NamesCalledBy)
+            .Where(name => document.Snippets.All(s => s.Name != name))
+            .Distinct(StringComparer.Ordinal)
+            .ToList();
+        return new ExportResult(TomlNodes.Serialize(root), missing, list.Any(HasScript));
+    }
+
+    /// <summary>
     /// Snippet scripts are included along with group, event and global scripts.
     /// </summary>
     private static IEnumerable<ActionScriptModel> AllScripts(ConfigDocument document) =>

@@ -24,7 +24,7 @@ public sealed partial class ExportNode : ObservableObject
     public object Model { get; }
     public string Label { get; internal set; }
     public IReadOnlyList<ExportNode> Children => _children;
-    public bool IsLeaf => Kind is ExportNodeKind.SingleLayer or ExportNodeKind.Profile or ExportNodeKind.Preset;
+    public bool IsLeaf => Kind is not (ExportNodeKind.Category or ExportNodeKind.Group or ExportNodeKind.ActionCategory or ExportNodeKind.SnippetCategory);
     internal bool UserChecked { get; private set; }
     internal bool AutoChecked { get; set; }
 

@@ -14,7 +14,7 @@ public sealed partial class ImportItem : ObservableObject
     public required ImportMatch Match { get; init; }
 
     /// <summary>
-    /// Null means undecided; under merge, CanImport stays false while any Button item is null.
+    /// Null means undecided; under merge, CanImport stays false while any item that needs a decision is null.
     /// </summary>
     [ObservableProperty]
     public partial ImportDecision? Decision { get; set; }

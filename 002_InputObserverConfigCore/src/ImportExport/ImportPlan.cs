@@ -49,13 +49,13 @@ public sealed partial class ImportPlan : ObservableObject
     /// added, a merge is never capped even when the live count is already above 64.
     /// </summary>
     private int AddedProfileCount =>
-        Items.Count(i => i.Kind == ImportEntityKind.Profile && i.Decision is ImportDecision.ImportNew or ImportDecision.ImportAsCopy);
+        Items.Count(i => i.Kind == ImportEntityKind.Profile && i.Decision is ImportDecision.Add or ImportDecision.ImportAsCopy);
 
     // No problems, no unresolved references, not over the cap; under merge also every
     // item decided as required and every container with actions given a target group.
     public bool CanImport =>
         Problems.Count == 0 && Unresolved.Count == 0 && !ExceedsProfileCap && (ReplaceWholeConfig ||
-        (Items.All(i => i.Kind != ImportEntityKind.Button || i.Decision != null) &&
+        (Items.All(i => !i.NeedsDecision || i.Decision != null) &&
          Containers.All(c => c.TargetGroupId != null || !HasActionsIn(c))));
 
     // "apply to all remaining": only undecided cards, and only where
@@ -93,5 +93,5 @@ public sealed partial class ImportPlan : ObservableObject
     /// </summary>
     private bool HasActionsIn(ImportContainer container) =>
         Items.Any(i => i.Kind == ImportEntityKind.Action && i.ContainerKey == container.Key &&
-            i.Decision is null or ImportDecision.ImportNew or ImportDecision.ImportAsCopy);
+            i.Decision is null or ImportDecision.Add or ImportDecision.ImportAsCopy);
 }

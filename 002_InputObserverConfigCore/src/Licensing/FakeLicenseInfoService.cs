@@ -7,7 +7,7 @@ namespace Input.Observer.Config.Core.Licensing;
 public sealed class FakeLicenseInfoService : ILicenseInfoService
 {
     private LicenseInfo _current =
-        new(LicenseStatus.Trial, DaysRemaining: 23, Email: null, LicenseKey: null);
+        new(LicenseStatus.Trial, TrialDaysRemaining: 23, LicensedEmail: string.Empty, LicenseKey: null);
 
     public LicenseInfo Current => _current;
 
@@ -31,7 +31,7 @@ public sealed class FakeLicenseInfoService : ILicenseInfoService
         // The email and key are stored trimmed, so padded input activates with the same stored
         // values as unpadded input.
         _current = new LicenseInfo(
-            LicenseStatus.Licensed, DaysRemaining: null, email.Trim(), licenseKey.Trim());
+            LicenseStatus.Licensed, TrialDaysRemaining: null, email.Trim(), licenseKey.Trim());
         // Changed is raised only on success, after Current already holds the new licence, so
         // handlers read the updated status.
         Changed?.Invoke(this, EventArgs.Empty);

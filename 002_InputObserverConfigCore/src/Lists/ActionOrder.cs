@@ -59,14 +59,14 @@ public static class ActionOrder
     public static void ApplyHeaders(
         ObjectListItem item,
         ArrangedAction row,
-        bool showGroups,
+        bool ungrouped,
         string noCategoryHeader
     )
     {
-        // With groups hidden, both the header and its key are empty, so the rows from all groups
-        // flow together under the section headers alone.
-        item.OuterHeader = showGroups ? row.Group.Name : string.Empty;
-        item.OuterHeaderKey = showGroups ? GroupKey(row.Group) : string.Empty;
+        // Only a list of all groups (ungrouped) shows group headers; for one group both the header
+        // and its key are empty, so its rows sit under the section headers alone.
+        item.OuterHeader = ungrouped ? row.Group.Name : string.Empty;
+        item.OuterHeaderKey = ungrouped ? GroupKey(row.Group) : string.Empty;
         item.GroupHeader = !row.GroupHasCategories
             ? string.Empty
             : row.Category.Length > 0

@@ -13,7 +13,7 @@ public static class Bidi
 	public const char PopDirectionalIsolate = '\u2069';
 
 	/// Wraps text in left-to-right marks so it reads left to right inside a line.
-	public static string Ltr(string text) => text.Length == 0 ? text : LeftToRightMark + text + LeftToRightMark;
+	public static string Ltr(this string text) => text.Length == 0 ? text : LeftToRightMark + text + LeftToRightMark;
 
 	/// Wraps a probable person name for display inside other text, guessing
 	/// its direction from the first strong letter.

@@ -8,7 +8,7 @@ namespace Input.Observer.Config.Core.Model
 public partial class ActionScriptModel : ObservableObject
 {
     [ObservableProperty]
-    private string _engine = ActionScriptEngine.Steps;
+    private string _engine = ScriptEngines.Steps;
 
     [ObservableProperty]
     private string _stepsBody = string.Empty;

@@ -41,9 +41,9 @@ public sealed class ChannelConfigStore : IConfigStore
 
 	public const int MaxConfigTransferBytes = 8 * 1024 * 1024;
 
-	private const uint MaxAutocorrectListBytes = 8 * 1024 * 1024;
+	internal const uint MaxAutocorrectListBytes = 8 * 1024 * 1024;
 
-	private static readonly UTF8Encoding StrictUtf8 = new(encoderShouldEmitUTF8Identifier: false, throwOnInvalid: true);
+	private static readonly UTF8Encoding StrictUtf8 = new(encoderShouldEmitUTF8Identifier: false, throwOnInvalidBytes: true);
 
 	/// <summary>Tries per turn across engine restarts.</summary>
 	private const int ChunkAttempts = 3;
@@ -216,7 +216,7 @@ public sealed class ChannelConfigStore : IConfigStore
 						isRevert: true, overwrite, keepListUnsaved: false, cancellationToken);
 					// If the commit does not save, the revert stops here and the tree is left as
 					// the user had it.
-					if (result.Outcome is not (ConfigSaveOutcome.Saved or ConfigSaveOutcome.SavedApplyTimedOut))
+					if (result.Outcome is not (ConfigSaveOutcome.Saved or ConfigSaveOutcome.SavedNotApplied))
 						return result;
 				}
 
@@ -290,9 +290,9 @@ public sealed class ChannelConfigStore : IConfigStore
 			|| (list is not null && !await UploadListAsync(list, cancellationToken)))
 			return ConfigSaveResult.Failed(ConfigSaveFailure.UploadRefused, CommitOutcome.Ok);
 
-		// Every commit asks the engine to check the file after writing it; Force is added only
-		// when the caller chose to overwrite a change on disk.
-		var flags = CommitFlags.CheckPostflight
+		// Every commit asks the engine to apply the file live; Force is added only when the
+		// caller chose to overwrite a change on disk.
+		var flags = CommitFlags.ApplyLive
 			| (overwrite ? CommitFlags.Force : CommitFlags.None);
 		string? password = null;
 
@@ -311,7 +311,7 @@ public sealed class ChannelConfigStore : IConfigStore
 				case CommitOutcome.SavedApplyTimedOut:
 					_fingerprint = reply.Fingerprint;
 					if (list is not null)
-						_document!.AutocorrectList.MarkSaved(list, listRevision, keepUnsavedChanges: !isRevert);
+						_document!.AutocorrectList.MarkSaved(list, listRevision);
 					_changedOnDiskPending = false;
 					_committedTheme = theme;
 					// A successful revert leaves nothing applied, so a later close does not need
@@ -319,7 +319,7 @@ public sealed class ChannelConfigStore : IConfigStore
 					_hasApplied = !isRevert;
 					var outcome = reply.Outcome == CommitOutcome.Ok
 						? ConfigSaveOutcome.Saved
-						: ConfigSaveOutcome.SavedApplyTimedOut;
+						: ConfigSaveOutcome.SavedNotApplied;
 					if (isRevert)
 					{
 						// Reporting only: the revert's text is already the
@@ -374,8 +374,8 @@ public sealed class ChannelConfigStore : IConfigStore
 					// the loop continues until it succeeds or the user cancels.
 					password = await _passwordPrompt.PromptAsync(
 						reply.Outcome == CommitOutcome.NeedsPassword
-							? ConfigPasswordPromptReason.CommitPasswordRequired
-							: ConfigPasswordPromptReason.CommitPasswordWrong);
+							? ConfigPasswordPromptReason.SaveRequired
+							: ConfigPasswordPromptReason.SaveWrongPassword);
 					if (password is null)
 						return new ConfigSaveResult(ConfigSaveOutcome.PasswordCancelled, string.Empty);
 					continue;
@@ -733,7 +733,7 @@ public sealed class ChannelConfigStore : IConfigStore
 		_committedTheme = pending.Theme;
 		_hasApplied = !pending.IsRevert;
 		if (pending.List is not null)
-			_document!.AutocorrectList.MarkSaved(pending.List, pending.ListRevision, keepUnsavedChanges: !pending.IsRevert);
+			_document!.AutocorrectList.MarkSaved(pending.List, pending.ListRevision);
 		if (!pending.IsRevert)
 			_tracker!.ClearChangesUpTo(pending.Version, pending.KeepListUnsaved ? _document!.AutocorrectList : null);
 		Changed?.Invoke(this, new ConfigChangedEventArgs(_document!));
@@ -746,7 +746,7 @@ public sealed class ChannelConfigStore : IConfigStore
 		if (opened is null)
 			return new ReadOutcome(new ConfigStoreLoadResult(ConfigStoreLoadOutcome.PasswordCancelled, string.Empty));
 		if (opened.Outcome != SessionOpenOutcome.Ok)
-			return new ReadOutcome(new ConfigStoreLoadResult(ConfigStoreLoadOutcome.Failed, opened.Outcome.ToString(), opened.Outcome));
+			return new ReadOutcome(new ConfigStoreLoadResult(ConfigStoreLoadOutcome.Refused, opened.Outcome.ToString(), opened.Outcome));
 
 		var snapshot = await ReadSnapshotAsync(opened.SnapshotBytes, cancellationToken);
 		string text;
@@ -854,8 +854,8 @@ public sealed class ChannelConfigStore : IConfigStore
 					if (!allowPrompt)
 						return null;
 					password = await _passwordPrompt.PromptAsync(reply.Outcome == SessionOpenOutcome.NeedsPassword
-						? ConfigPasswordPromptReason.PasswordRequired
-						: ConfigPasswordPromptReason.PasswordWrong);
+						? ConfigPasswordPromptReason.OpenRequired
+						: ConfigPasswordPromptReason.OpenWrongPassword);
 					if (password is null)
 						return null;
 					continue;

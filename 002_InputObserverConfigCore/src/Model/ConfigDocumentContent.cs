@@ -56,7 +56,7 @@ public static class ConfigDocumentContent
         to.CopyFrom(from);
     }
 
-    public static void ReplaceAll<T>(ICollection<T> target, IEnumerable<T> items) {
+    public static void ReplaceAll<T>(this ICollection<T> target, IEnumerable<T> items) {
         // Materialized before Clear so that passing the target as its own source does not end up
         // empty.
         List<T> replacement = items.ToList();

@@ -115,36 +115,6 @@ public enum ExclusionZoneEdgeSize
 }
 
 /// <summary>
-/// The groups the global events are listed in.
-/// </summary>
-public enum GlobalEventGroup
-{
-    MouseAndWheel,
-    GestureOutcomes,
-    SystemAndLifecycle,
-}
-
-/// <summary>
-/// The kinds of global event.
-/// </summary>
-public enum GlobalEventKind
-{
-    MouseLeft,
-    MouseMiddle,
-    MouseRight,
-    MouseX1,
-    MouseX2,
-    WheelVertical,
-    WheelHorizontal,
-    Load,
-    Unload,
-    HardwareChanged,
-    ForegroundChanged,
-    Release,
-    NoMatch,
-}
-
-/// <summary>
 /// A node of the configuration tree.
 /// </summary>
 public interface IConfigNode

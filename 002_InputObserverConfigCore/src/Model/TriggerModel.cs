@@ -55,7 +55,7 @@ public partial class TriggerModel : ObservableObject, IConfigNode
 	/// &amp;&amp; binds tighter than ||: Drag always references a gesture, Wheel only when
 	/// GestureId is non-empty.
 	/// </summary>
-	public bool ReferencesGesture => Kind == TriggerKind.Drag
+	public bool ReferencesGesture => Kind == TriggerKind.Gesture
 	                                 || Kind == TriggerKind.Wheel && GestureId.Length > 0;
 
 	public bool IsSingleTap => SequenceSecondButton is null;

@@ -1,10 +1,5 @@
 using System;
 
-using Input.Observer.Config.Com;
-using Input.Observer.Config.Common.Truth;
-using Input.Observer.Config.Model;
-using Input.Observer.Config.Model.Resolution;
-using Input.Observer.Config.Validation;
 
 namespace Input.Observer.Config.Core.Persistence;
 

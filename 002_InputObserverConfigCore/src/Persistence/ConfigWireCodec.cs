@@ -166,7 +166,7 @@ internal static class ConfigWireCodec
             ushort listed = reader.ReadUInt16();
             // The capacity is capped at 64 so a forged count cannot force a large allocation
             // before the reads run out.
-            var items = new List<ConfigIssue>(Math.Min(listed, 64));
+            var items = new List<ConfigIssue>(Math.Min((int)listed, 64));
             for (ushort i = 0; i < listed; i++)
             {
                 // Each issue is a two-byte code, a one-byte section, then six length-prefixed
@@ -231,8 +231,8 @@ internal static class ConfigWireCodec
     /// Bounds every read chunk reply has to satisfy before it's trusted, named for the failure text.
     private static void RequireChunkReplyFits(string what, byte outcome, uint offset, uint total, uint length, uint maxTotal)
     {
-        // Outcomes are assumed to be numbered contiguously with OffsetPastEnd as the highest.
-        if (outcome > (byte)ChunkReadOutcome.OffsetPastEnd)
+        // Outcomes are assumed to be numbered contiguously with SnapshotReleased as the highest.
+        if (outcome > (byte)ChunkReadOutcome.SnapshotReleased)
         {
             throw new InvalidDataException($"{what}: unknown read outcome {outcome}.");
         }
@@ -314,8 +314,8 @@ internal static class ConfigWireCodec
     private static UploadOutcome ReadUploadOutcome(SessionPayloadReader reader)
     {
         byte code = reader.ReadByte();
-        // Outcomes above Busy are unknown; the enum is assumed contiguous from zero.
-        if (code > (byte)UploadOutcome.Busy)
+        // Outcomes above Overflow are unknown; the enum is assumed contiguous from zero.
+        if (code > (byte)UploadOutcome.Overflow)
         {
             throw new InvalidDataException($"Unknown upload outcome {code}.");
         }
@@ -471,8 +471,8 @@ internal static class ConfigWireCodec
                 throw new InvalidDataException("A plugin product's id or key doesn't match its claim.");
             }
 
-            // An unlicensed product must report state 0; states above Grace are unknown.
-            if (rawState > (byte)PluginProductState.Grace || (!licensed && rawState != 0))
+            // An unlicensed product must report state 0; states above Trial are unknown.
+            if (rawState > (byte)PluginProductState.Trial || (!licensed && rawState != 0))
             {
                 throw new InvalidDataException($"Plugin product state {rawState} is malformed.");
             }
@@ -511,7 +511,7 @@ internal static class ConfigWireCodec
     {
         var reader = new SessionPayloadReader(payload);
         byte outcome = reader.ReadByte();
-        if (outcome > (byte)StylePurchaseOutcome.Declined)
+        if (outcome > (byte)StylePurchaseOutcome.SavedNoLicense)
         {
             throw new InvalidDataException($"Purchase outcome {outcome} is out of range.");
         }

@@ -242,17 +242,3 @@ public enum ConfigIssueSection : byte
     Autocorrect,
 }
 
-/// <summary>
-/// The texts configuration issues are shown with.
-/// </summary>
-public interface IConfigIssueText
-{
-    string Get(string key);
-
-    string GlobalEventTitle(string kindToken);
-
-    /// <summary>
-    /// The key is passed as a raw uint virtual-key code together with the modifier flags.
-    /// </summary>
-    string Hotkey(ModifierKey modifiers, uint virtualKey);
-}

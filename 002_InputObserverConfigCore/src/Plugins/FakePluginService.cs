@@ -33,11 +33,11 @@ public sealed class FakePluginService : IPluginService
     {
         [StylesId] =
         [
-            new StyleInfo(1, StyleFlags.Selectable | StyleFlags.Audible, Slug: "comet", Name: "Comet"),
-            new StyleInfo(6, StyleFlags.Selectable | StyleFlags.Audible | StyleFlags.Locked,
-                Slug: "neonglow", Name: "Neon glow"),
-            new StyleInfo(12, StyleFlags.None, Slug: "sleigh", Name: "Sleigh Ride"),
-            new StyleInfo(0x8000_0001, StyleFlags.Selectable, Slug: "auto", Name: "Auto"),
+            new StyleInfo(1, StyleFlags.Free | StyleFlags.Sounds, Key: "comet", Name: "Comet"),
+            new StyleInfo(6, StyleFlags.Sounds | StyleFlags.Locked,
+                Key: "neonglow", Name: "Neon glow"),
+            new StyleInfo(12, StyleFlags.None, Key: "sleigh", Name: "Sleigh Ride"),
+            new StyleInfo(0x8000_0001, StyleFlags.Free | StyleFlags.Meta, Key: "auto", Name: "Auto"),
         ],
     };
 
@@ -52,22 +52,22 @@ public sealed class FakePluginService : IPluginService
         new(StylesId, "Input.Observer.Styles", @"C:\Program Files\Input.Observer\Input.Observer.Styles.exe",
             Enabled: true, AutoDisabledDueToFailure: false,
             CurrentlyHealthy: true, Capabilities: StyleClaims,
-            StoppedByPlugin: false, DisplayName: string.Empty, Slug: string.Empty,
+            StoppedByPlugin: false, BuiltinPrefix: string.Empty, EngineKey: string.Empty,
             Dormant: false, Starting: false,
-            ActiveSeconds: 0, ExceededActiveLimit: false, KnownClaims: StyleClaims),
+            LastKnownClaims: StyleClaims),
         new("00000000-0000-4000-8000-000000000302", "Sample Renderer",
             @"C:\Program Files\Sample Renderer\SampleRenderer.exe",
             Enabled: true, AutoDisabledDueToFailure: true,
             CurrentlyHealthy: false, Capabilities: 0,
-            StoppedByPlugin: false, DisplayName: string.Empty, Slug: string.Empty,
+            StoppedByPlugin: false, BuiltinPrefix: string.Empty, EngineKey: string.Empty,
             Dormant: false, Starting: false,
-            ActiveSeconds: 0, ExceededActiveLimit: false, KnownClaims: 0),
+            LastKnownClaims: 0),
         new("00000000-0000-4000-8000-000000000303", "Trail Recorder", @"D:\Tools\TrailRecorder\TrailRecorder.exe",
             Enabled: false, AutoDisabledDueToFailure: false,
             CurrentlyHealthy: false, Capabilities: 0,
-            StoppedByPlugin: false, DisplayName: string.Empty, Slug: string.Empty,
+            StoppedByPlugin: false, BuiltinPrefix: string.Empty, EngineKey: string.Empty,
             Dormant: false, Starting: false,
-            ActiveSeconds: 0, ExceededActiveLimit: false, KnownClaims: 0),
+            LastKnownClaims: 0),
     ];
 
     public string RendererId { get; set; } = StylesId;
@@ -123,9 +123,9 @@ public sealed class FakePluginService : IPluginService
             _plugins.Add(new(EventSampleId, "MIDI Input", @"C:\Program Files\MIDI Input\MidiInput.exe",
                 Enabled: true, AutoDisabledDueToFailure: false,
                 CurrentlyHealthy: true, Capabilities: 7168,
-                StoppedByPlugin: false, DisplayName: "Midi", Slug: string.Empty,
+                StoppedByPlugin: false, BuiltinPrefix: "Midi", EngineKey: string.Empty,
                 Dormant: false, Starting: false,
-                ActiveSeconds: 0, ExceededActiveLimit: false, KnownClaims: 7168));
+                LastKnownClaims: 7168));
             Products[EventSampleId] = (EventSampleProductId, "midi-input", PluginProductState.Locked);
         }
         if (includeExtensionSample)
@@ -134,9 +134,9 @@ public sealed class FakePluginService : IPluginService
                 @"C:\Program Files\Sample Plugin\SamplePlugin.exe",
                 Enabled: true, AutoDisabledDueToFailure: false,
                 CurrentlyHealthy: true, Capabilities: 48,
-                StoppedByPlugin: false, DisplayName: "Sample", Slug: "sample",
+                StoppedByPlugin: false, BuiltinPrefix: "Sample", EngineKey: "sample",
                 Dormant: false, Starting: false,
-                ActiveSeconds: 0, ExceededActiveLimit: false, KnownClaims: 0));
+                LastKnownClaims: 0));
         }
         if (includeDormantSample)
         {
@@ -144,10 +144,9 @@ public sealed class FakePluginService : IPluginService
                 @"C:\Program Files\Neon Renderer\NeonRenderer.exe",
                 Enabled: true, AutoDisabledDueToFailure: false,
                 CurrentlyHealthy: false, Capabilities: 0,
-                StoppedByPlugin: false, DisplayName: string.Empty, Slug: string.Empty,
+                StoppedByPlugin: false, BuiltinPrefix: string.Empty, EngineKey: string.Empty,
                 Dormant: false, Starting: false,
-                ActiveSeconds: 0, ExceededActiveLimit: false,
-                KnownClaims: 67));
+                LastKnownClaims: 67));
         }
     }
 
@@ -243,16 +242,16 @@ public sealed class FakePluginService : IPluginService
 
     /// <summary>Hands each presentation the renderer claims over to the plugin.</summary>
     private void TakeModes(uint claims) => Modes = new(
-        (claims & PluginClaims.Drawing) != 0 ? PresentationOwner.Plugin : Modes.Trail,
-        (claims & PluginClaims.Hint) != 0 ? PresentationOwner.Plugin : Modes.Hint,
-        (claims & PluginClaims.DisplayMessage) != 0 ? PresentationOwner.Plugin : Modes.Message);
+        (claims & (uint)PluginCapability.Drawing) != 0 ? PresentationOwner.Plugin : Modes.Trail,
+        (claims & (uint)PluginCapability.Hint) != 0 ? PresentationOwner.Plugin : Modes.Hint,
+        (claims & (uint)PluginCapability.DisplayMessage) != 0 ? PresentationOwner.Plugin : Modes.Message);
 
     /// <summary>What the plugin presents right now: only a healthy renderer, only what it claims and was given.</summary>
     private uint OwnedBy(PluginInfo plugin)
     {
         // Only the chosen renderer owns anything, and only while healthy; with RendererId empty
         // nothing is owned.
-        if (plugin.Id != RendererId || plugin.Status != PluginRuntimeStatus.Healthy) return 0;
+        if (plugin.Id != RendererId || plugin.Status != PluginStatus.Healthy) return 0;
         uint owned = 0;
         foreach (var claim in new[] { PluginCapability.Drawing, PluginCapability.Hint, PluginCapability.DisplayMessage })
             if (Modes.For(claim) == PresentationOwner.Plugin && (plugin.Capabilities & (uint)claim) != 0) owned |= (uint)claim;
@@ -282,9 +281,9 @@ public sealed class FakePluginService : IPluginService
         var added = new PluginInfo(Guid.NewGuid().ToString("D"), name, exePath,
             Enabled: true, AutoDisabledDueToFailure: false,
             CurrentlyHealthy: true, Capabilities: claims,
-            StoppedByPlugin: false, DisplayName: string.Empty, Slug: string.Empty,
+            StoppedByPlugin: false, BuiltinPrefix: string.Empty, EngineKey: string.Empty,
             Dormant: false, Starting: false,
-            ActiveSeconds: 0, ExceededActiveLimit: false, KnownClaims: claims);
+            LastKnownClaims: claims);
         // A new plugin goes to the front of the roster, ahead of the first-party styles.
         _plugins.Insert(0, added);
         // A plugin that can draw becomes the renderer at once and takes over every presentation it
@@ -356,7 +355,7 @@ public sealed class FakePluginService : IPluginService
         // edits persist across calls.
         if (HostedSettings.TryGetValue(pluginId, out var custom)) return custom;
         List<(SettingsSection Section, List<SettingField> Fields)> pages = [
-            (new("auto", "Style and calendar", 0, string.Empty, IsStyle: false), [
+            (new("auto", "Style and calendar", 0, string.Empty, SoundOn: false), [
                 new SettingField(SettingKind.Note, string.Empty, "These settings tune Auto.", 0, 0, 0, [], null, null, false),
                 Field(SettingKind.Choice, "auto_today", "Auto draws today",
                     SettingValue.OfText(SettingKind.Choice, "sleigh"),
@@ -369,13 +368,13 @@ public sealed class FakePluginService : IPluginService
                         new SettingChoice("south", "Southern"),
                     ]),
             ]),
-            (new("hint", "Hint panel", 0, string.Empty, IsStyle: false), [
+            (new("hint", "Hint panel", 0, string.Empty, SoundOn: false), [
                 Field(SettingKind.Text, "hint_action_font_family", "Action font", SettingValue.OfText(SettingKind.Text, "Segoe UI")),
                 Field(SettingKind.Int, "hint_action_font_size_pt", "Action size", SettingValue.OfInt(15), 6, 72),
                 Field(SettingKind.Color, "hint_background_color_argb", "Background", SettingValue.OfColor(0xFF_14_14_17)),
                 Field(SettingKind.Double, "hint_opacity", "Opacity", SettingValue.OfDouble(0.88), 0.05, 1.0, 2),
             ]),
-            (new("sounds", "Sounds", 0, string.Empty, IsStyle: false), [
+            (new("sounds", "Sounds", 0, string.Empty, SoundOn: false), [
                 Field(SettingKind.Bool, "style_sounds", "Play styles' sounds", SettingValue.Of(true)),
                 Field(SettingKind.FilePath, "sound_gesture_start_wav_path", "Start sound", SettingValue.OfText(SettingKind.FilePath, string.Empty)),
             ]),
@@ -387,7 +386,7 @@ public sealed class FakePluginService : IPluginService
                 // The sound switch key doubles as the section's SoundToggleKey, which SetValue and
                 // ResetSection use to keep SoundOn in step.
                 var sound = $"{style.Key}_sounds";
-                pages.Add((new SettingsSection(style.Key, style.Name, style.Id, sound, IsStyle: true), new List<SettingField>
+                pages.Add((new SettingsSection(style.Key, style.Name, style.Id, sound, SoundOn: true), new List<SettingField>
                 {
                     Heading(style.Name),
                     Field(SettingKind.Double, $"{style.Key}_size", "Size", SettingValue.OfDouble(1), 0.25, 3, 2),
@@ -519,11 +518,11 @@ public sealed class FakePluginService : IPluginService
         // A preview needs a healthy or dormant plugin that is known to claim at least one of
         // drawing, hint or message.
         var result = plugin is null ? PluginPreviewStartOutcome.UnknownPlugin
-            : (!plugin.CurrentlyHealthy && !plugin.Dormant) ? PluginPreviewStartOutcome.Unavailable
-            : (plugin.KnownClaims & (PluginClaims.Drawing | PluginClaims.Hint | PluginClaims.DisplayMessage)) == 0
-                ? PluginPreviewStartOutcome.NothingToShow
-            : PluginPreviewStartOutcome.Started;
-        if (result == PluginPreviewStartOutcome.Started) PreviewPluginId = pluginId;
+            : (!plugin.CurrentlyHealthy && !plugin.Dormant) ? PluginPreviewStartOutcome.NotConnected
+            : (plugin.KnownClaims & ((uint)PluginCapability.Drawing | (uint)PluginCapability.Hint | (uint)PluginCapability.DisplayMessage)) == 0
+                ? PluginPreviewStartOutcome.NothingToPreview
+            : PluginPreviewStartOutcome.Ok;
+        if (result == PluginPreviewStartOutcome.Ok) PreviewPluginId = pluginId;
         return Task.FromResult(result);
     }
 
@@ -533,7 +532,7 @@ public sealed class FakePluginService : IPluginService
     {
         // The style is recorded only when the preview actually starts.
         var outcome = await StartPreviewAsync(pluginId, cancellationToken);
-        if (outcome == PluginPreviewStartOutcome.Started)
+        if (outcome == PluginPreviewStartOutcome.Ok)
             PreviewStyleId = styleId;
         return outcome;
     }
@@ -551,17 +550,17 @@ public sealed class FakePluginService : IPluginService
         // Bit 128 is always required, plus the claim for each part asked for, and the plugin must
         // know all of them; for example, Trail and Hint need 128, Drawing and Hint together.
         var claims = 128u
-            | (parts.HasFlag(StyleDemoParts.Trail) ? PluginClaims.Drawing : 0)
-            | (parts.HasFlag(StyleDemoParts.Hint) ? PluginClaims.Hint : 0)
-            | (parts.HasFlag(StyleDemoParts.Message) ? PluginClaims.DisplayMessage : 0);
+            | (parts.HasFlag(StyleDemoParts.Trail) ? (uint)PluginCapability.Drawing : 0)
+            | (parts.HasFlag(StyleDemoParts.Hint) ? (uint)PluginCapability.Hint : 0)
+            | (parts.HasFlag(StyleDemoParts.Message) ? (uint)PluginCapability.DisplayMessage : 0);
         // The requested parts are recorded even when the demo then fails to start.
         DemoParts = parts;
         var plugin = _plugins.FirstOrDefault(p => p.Id == pluginId);
         var result = plugin is null ? PluginPreviewStartOutcome.UnknownPlugin
-            : (!plugin.CurrentlyHealthy && !plugin.Dormant) ? PluginPreviewStartOutcome.Unavailable
-            : (plugin.KnownClaims & claims) != claims ? PluginPreviewStartOutcome.NothingToShow
-            : PluginPreviewStartOutcome.Started;
-        if (result != PluginPreviewStartOutcome.Started) return Task.FromResult(result);
+            : (!plugin.CurrentlyHealthy && !plugin.Dormant) ? PluginPreviewStartOutcome.NotConnected
+            : (plugin.KnownClaims & claims) != claims ? PluginPreviewStartOutcome.NothingToPreview
+            : PluginPreviewStartOutcome.Ok;
+        if (result != PluginPreviewStartOutcome.Ok) return Task.FromResult(result);
         PreviewPluginId = pluginId;
         Demo = (styleId, region);
         DemoStarts++;
@@ -618,8 +617,8 @@ public sealed class FakePluginService : IPluginService
                 return Task.FromResult(false);
         }
 
-        // Default removes the entry, so only buttons with a non-default trail are listed.
-        if (trail == ButtonTrail.Default) ButtonStyles.Remove(button);
+        // Inherit, the default, removes the entry, so only buttons with a non-default trail are listed.
+        if (trail == ButtonTrail.Inherit) ButtonStyles.Remove(button);
         else ButtonStyles[button] = trail == ButtonTrail.Style
             ? new(button, trail, pluginId, styleId) : new(button, trail, string.Empty, 0u);
         return Task.FromResult(true);
@@ -638,7 +637,8 @@ public sealed class FakePluginService : IPluginService
         return Task.FromResult(true);
     }
 
-    /// <summary>Set to make the next purchase hand back this outcome — the rest read as saved.</summary>
+    /// <summary>Set to make the next purchase hand back this outcome. The rest read as not a
+    /// purchase: only the engine can check a seller's signed file, so the fake unlocks nothing.</summary>
     public StylePurchaseResult? NextStylePurchase { get; set; }
 
     public Task<StylePurchaseResult> AddStylePurchaseAsync(byte[] bytes, CancellationToken cancellationToken = default)
@@ -646,8 +646,8 @@ public sealed class FakePluginService : IPluginService
         ThrowIfFailing();
         StylePurchases.Add(bytes);
         var result = NextStylePurchase
-            ?? new StylePurchaseResult(StylePurchaseOutcome.Saved, [.. bytes.Select(b => (uint)b).Distinct()]);
-        // A forced result is used once, after which purchases read as saved again.
+            ?? new StylePurchaseResult(StylePurchaseOutcome.NotAPurchase, []);
+        // A forced result is used once, after which purchases read as not a purchase again.
         NextStylePurchase = null;
         if (result.Outcome == StylePurchaseOutcome.Saved)
             foreach (var (plugin, styles) in StyleLists.ToList())
@@ -703,7 +703,8 @@ public sealed class FakePluginService : IPluginService
         }).ToList());
     }
 
-    /// <summary>Set to make the next purchase hand back this outcome — the rest read as saved.</summary>
+    /// <summary>Set to make the next purchase hand back this outcome. The rest read as not a
+    /// purchase: only the engine can check a publisher's signed file, so no product becomes owned.</summary>
     public PurchaseResult? NextPurchase { get; set; }
 
     /// <summary>Simulates an engine too old to take purchases.</summary>
@@ -717,9 +718,7 @@ public sealed class FakePluginService : IPluginService
         if (EngineTooOldForPurchases) return Task.FromResult<PurchaseResult?>(null);
         Purchases.Add(bytes);
         var result = NextPurchase
-            ?? new PurchaseResult(StylePurchaseOutcome.Saved,
-                [.. bytes.Select(b => (uint)b).Distinct()],
-                [.. Products.Values.Select(p => p.Id)]);
+            ?? new PurchaseResult(StylePurchaseOutcome.NotAPurchase, [], []);
         NextPurchase = null;
         if (result.Outcome == StylePurchaseOutcome.Saved)
         {

@@ -71,7 +71,7 @@ public sealed class PluginCatalogRefresher(IPluginService service, EngineBuiltin
         {
             // Only plugins that declare a prefix and the Builtins capability are queried; others
             // still appear, with no entries, so their identity stays in the vocabulary.
-            var entries = plugin.BuiltinPrefix.Length > 0 && (plugin.Capabilities & PluginCapabilities.Builtins) != 0
+            var entries = plugin.BuiltinPrefix.Length > 0 && (plugin.Capabilities & (uint)PluginCapability.Builtins) != 0
                 ? await ReadCatalogAsync(_service, plugin.Id, culture, cancellationToken)
                 : [];
             vocabulary.Add(new PluginVocabulary(plugin.Id, plugin.DisplayName, plugin.BuiltinPrefix, plugin.EngineKey, entries));
@@ -117,7 +117,7 @@ public sealed class PluginCatalogRefresher(IPluginService service, EngineBuiltin
             // Any inconsistent page discards the whole catalogue: an empty page would loop
             // forever, a changed total or overrunning page means the data shifted mid-read, and
             // the entry ceiling bounds memory.
-            if (page.Outcome != PluginCatalogOutcome.Success || page.FirstEntry != next || page.Builtins.Count == 0
+            if (page.Outcome != PluginCatalogOutcome.Ok || page.FirstEntry != next || page.Builtins.Count == 0
                 || page.TotalEntries > MaxCatalogEntries || total is { } t && page.TotalEntries != t
                 || next + page.Builtins.Count > page.TotalEntries)
             {

@@ -103,7 +103,7 @@ public sealed class PluginEventDirectory
             }
 
             // An empty page would stop next from advancing and loop forever, so it is rejected.
-            if (page.Outcome != PluginOperationOutcome.Success ||
+            if (page.Outcome != PluginCatalogOutcome.Ok ||
                 page.FirstEntry != next ||
                 page.Events.Count == 0 ||
                 page.TotalEntries > MaxEvents ||

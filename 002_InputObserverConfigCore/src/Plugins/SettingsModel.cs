@@ -10,24 +10,6 @@ using System.Collections.Generic;
 
 namespace Input.Observer.Config.Core.Plugins;
 
-/// Which control a field renders as.
-public enum SettingKind : byte
-{
-    /// <summary>
-    /// The explicit byte values fix each kind's identity, so existing members keep their numbers
-    /// when kinds are added.
-    /// </summary>
-    Toggle    = 0,
-    Int       = 1,
-    Float     = 2,
-    Color     = 3,
-    /// A fixed set of named values (Field.Choices).
-    Choice    = 4,
-    /// Free text, or float seconds when SecondsAsFloat.
-    Text      = 5,
-    /// Multi-line text.
-    TextArea  = 6,
-}
 
 /// A typed field value.  Exactly the field of Kind is meaningful;
 /// Text covers Choice (its value), Text and TextArea.
@@ -42,13 +24,13 @@ public sealed record SettingValue(SettingKind Kind,
     /// Each factory sets Kind and the one matching slot; the rest keep their zero defaults (false,
     /// 0, 0.0, empty text), so equality compares those too.
     /// </summary>
-    public static SettingValue Of(bool value)        => new(SettingKind.Toggle, Bool: value);
+    public static SettingValue Of(bool value)        => new(SettingKind.Bool, Bool: value);
     public static SettingValue OfInt(long value)     => new(SettingKind.Int, Int: value);
     /// <summary>
     /// A Text field with SecondsAsFloat is also carried this way, as whole seconds.
     /// </summary>
     public static SettingValue OfDouble(double value)
-        => new(SettingKind.Float, Double: value);
+        => new(SettingKind.Double, Double: value);
     /// <summary>
     /// The colour is packed ARGB in one uint, alpha in the top byte.
     /// </summary>
@@ -88,19 +70,6 @@ public sealed record SettingField(SettingKind Kind,
                                   SettingValue Default,
                                   bool ReadOnly = false);
 
-/// What a hosted settings request asks for.
-public enum SettingsOp : byte
-{
-    /// Report the whole catalogue.
-    ListSections = 1,
-    /// Report one section's own fields (its Sections entry's page card,
-    /// taken from FirstField to its Count).
-    GetSection = 2,
-    /// Change one field (Key), then deliver its own section (FirstField).
-    Set = 3,
-    /// Restore one section's defaults (Key), then deliver it (FirstField).
-    ResetSection = 4,
-}
 
 /// The request a hosted entry point receives (json on the wire):
 ///   {"op":"sections"}
@@ -124,7 +93,7 @@ public sealed record HostedSettingsRequest(SettingsOp Op,
     /// reading Value should expect it only for Set.
     /// </summary>
     public static HostedSettingsRequest Set(string fieldKey, SettingValue value)
-        => new(SettingsOp.Set, Key: fieldKey, Value: value);
+        => new(SettingsOp.SetValue, Key: fieldKey, Value: value);
     /// <summary>
     /// FirstField is left at 0 here, though the section delivered after a reset is located by
     /// FirstField.

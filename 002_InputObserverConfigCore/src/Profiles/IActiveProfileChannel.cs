@@ -4,7 +4,7 @@ namespace Input.Observer.Config.Core.Profiles;
 public interface IActiveProfileChannel
 {
     /// <summary>The active profile and the profiles there are.</summary>
-    Task<(string, IReadOnlyList<string>)> GetAsync();
+    Task<(string Active, IReadOnlyList<string> Profiles)> GetAsync();
 
     /// <summary>Makes a profile the active one.</summary>
     Task<ActiveProfileSwitchOutcome> SwitchAsync(string profileId);

@@ -12,8 +12,8 @@ public interface IActiveProfileService
     /// <summary>Whether a profile can be made the active one.</summary>
     bool CanActivate(string profileId);
 
-    /// <summary>Makes a profile the active one.</summary>
-    Task<bool> SetActiveAsync(string profileId);
+    /// <summary>Makes a profile the active one; null or empty leaves no profile active.</summary>
+    Task<bool> SetActiveAsync(string? profileId);
 
     /// <summary>Reads the active profile again.</summary>
     Task RefreshAsync();

@@ -229,7 +229,7 @@ public sealed class EngineRecorderService : IRecorderService, IDisposable
 
         // Unless the stop was refused or the engine was unreachable, this client no longer records;
         // RefreshStateAsync settles the rest from the next snapshot.
-        if (reply.Outcome is not (RecorderStopOutcome.NotRecording or RecorderStopOutcome.OwnedElsewhere
+        if (reply.Outcome is not (RecorderStopOutcome.NotRecording or RecorderStopOutcome.Temporary
             or RecorderStopOutcome.Unavailable))
         {
             SetState(() => IsRecording = false);

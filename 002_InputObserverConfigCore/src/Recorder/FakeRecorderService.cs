@@ -103,9 +103,8 @@ public sealed class FakeRecorderService : IRecorderService
 
     public System.Threading.Tasks.Task<RecorderStartOutcome> StartAsync()
     {
-        // A second start while running or starting is reported as AlreadyRecordingElsewhere, not
-        // as an error.
-        if (IsRecording || IsStarting) return System.Threading.Tasks.Task.FromResult(RecorderStartOutcome.AlreadyRecordingElsewhere);
+        // A second start while running or starting is reported as AlreadyActive, not as an error.
+        if (IsRecording || IsStarting) return System.Threading.Tasks.Task.FromResult(RecorderStartOutcome.AlreadyActive);
         IsRecording = true;
         _elapsed.Restart();
         StateChanged?.Invoke(this, System.EventArgs.Empty);

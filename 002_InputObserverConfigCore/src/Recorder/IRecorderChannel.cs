@@ -9,9 +9,9 @@ public interface IRecorderChannel
     Task<RecorderStartOutcome> StartAsync();
 
     /// <summary>
-    /// The string comes back with the outcome, read as part of the stop reply.
+    /// The saved recording's path comes back with the outcome, read as part of the stop reply.
     /// </summary>
-    Task<(RecorderStopOutcome, string)> StopAsync();
+    Task<(RecorderStopOutcome Outcome, string Path)> StopAsync();
 
     /// <summary>
     /// The engine's own state, which may differ from what this app started.

@@ -6,7 +6,7 @@ public enum RecorderStartOutcome : byte
     /// <summary>
     /// Unavailable is 255, apart from the engine's own outcomes, for no reply at all.
     /// </summary>
-    Ok = 0,
+    Started = 0,
     AlreadyActive = 1,
     MainThreadCallTimedOut = 2,
     Unavailable = 255,

@@ -14,6 +14,6 @@ public sealed record SandboxRunResult(
 {
     /// <summary>엔진 미가용/비활성 sentinel. 빈 이벤트 + 오류 outcome.</summary>
     public static SandboxRunResult Unavailable { get; } = new(
-        SandboxRunOutcome.EngineError, Array.Empty<string>(), string.Empty,
+        SandboxRunOutcome.Unavailable, Array.Empty<string>(), string.Empty,
         SandboxEvent.NoStep, false, Array.Empty<SandboxEvent>());
 }

@@ -66,14 +66,14 @@ public sealed class EngineBuiltinCatalog : IScriptCatalog, IBuiltinCatalog {
             .GroupBy(c => c.Name[..c.Name.IndexOf('.')], StringComparer.Ordinal)
             .Select(g => new ScriptNamespace(
                 Name: g.Key,
-                MemberNames: g.Select(c => c.Name[(c.Name.IndexOf('.') + 1)..]).ToList(),
+                Members: g.Select(c => c.Name[(c.Name.IndexOf('.') + 1)..]).ToList(),
                 Description: constantDocs.Namespaces.GetValueOrDefault(g.Key),
                 // Only members with a documented meaning carry a description.
                 MemberDescriptions: g
                     .Where(c => constantDocs.Members.ContainsKey(c.Name))
                     .ToDictionary(c => c.Name[(c.Name.IndexOf('.') + 1)..],
                         c => constantDocs.Members[c.Name], StringComparer.Ordinal),
-                MemberValues: g.ToDictionary(c => c.Name[(c.Name.IndexOf('.') + 1)..], c => c.Value, StringComparer.Ordinal)))
+                Values: g.ToDictionary(c => c.Name[(c.Name.IndexOf('.') + 1)..], c => c.Value, StringComparer.Ordinal)))
             .ToList();
         _nativeBuiltins = builtins;
         _nativeAreas = areas;
@@ -86,7 +86,7 @@ public sealed class EngineBuiltinCatalog : IScriptCatalog, IBuiltinCatalog {
         // later cannot add or restore a recipe.
         _recipes = RecipeMap
             .Where(r => _byName.ContainsKey(r.Builtin))
-            .Select(r => (new RecipeCategory(r.Id, text.RecipeLabel(r.Id), r.Glyph), r.Builtin))
+            .Select(r => (new RecipeCategory(r.Id, text.RecipeLabel(r.Id) ?? r.Id, r.Glyph), r.Builtin))
             .ToList();
         Recipes = _recipes.Select(r => r.Category).ToList();
     }

@@ -4,13 +4,13 @@ namespace Input.Observer.Config.Core.Scripts;
 public interface IBuiltinTextProvider
 {
     /// <summary>
-    /// Each method returns the display text for the name or id it is given.
+    /// Each method returns the display text for the name or id it is given, or null when it has none.
     /// </summary>
-    string FriendlyName(string builtin);
+    string? FriendlyName(string builtin);
 
-    string Description(string builtin);
+    string? Description(string builtin);
 
-    string ParameterLabel(string builtin, string parameter);
+    string? ParameterLabel(string builtin, string parameter);
 
-    string RecipeLabel(string recipeId);
+    string? RecipeLabel(string recipeId);
 }

@@ -6,7 +6,7 @@ public interface IScriptCompleter
     /// <summary>
     /// Manual is true when the user asked for completions rather than typing.
     /// </summary>
-    CompletionResult Complete(string text, int caret, bool manual);
+    CompletionResult? Complete(string text, int caret, bool manual);
 
     IReadOnlyList<CompletionItem> ChainedList(CompletionItem accepted);
 

@@ -37,7 +37,7 @@ public static class ScriptCallTip
     /// The call the caret sits inside, found by scanning the text before the caret for the
     /// innermost unclosed named parenthesis and the commas at its depth. Strings and comments are
     /// skipped so a comma or a parenthesis written inside one is not counted as a boundary.
-    public static ScriptCallContext FindCall(string text, int caret)
+    public static ScriptCallContext? FindCall(string text, int caret)
     {
         // Clamp the caret so that a caret beyond the text, or a negative one, scans the whole text
         // or nothing, rather than running past the end.
@@ -107,7 +107,7 @@ public static class ScriptCallTip
     /// The signature help model for a call, or null when the name is not a known builtin, in which
     /// case there is no window to show. An unknown name is the normal state while the user is still
     /// typing it, so this is a lookup miss rather than an error to report.
-    public static CallTipModel Build(IScriptCatalog catalog, ScriptCallContext context)
+    public static CallTipModel? Build(IScriptCatalog catalog, ScriptCallContext context)
     {
         var builtin = catalog.FindBuiltin(context.Name);
         if (builtin is null)

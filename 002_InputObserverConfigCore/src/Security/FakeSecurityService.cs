@@ -18,21 +18,21 @@ public sealed class FakeSecurityService : ISecurityService
     public bool HasAutocorrectList { get; set; } = true;
 
     /// <summary>
-    /// PasswordSet is always false and EncryptedByThisClient always mirrors Encrypted. Only
+    /// The config, license and console files always exist and are all encrypted or all plain. Only
     /// encryption, disparity, cache seconds and the autocorrect toggle vary.
     /// </summary>
     public Task<SecurityStatus> GetStatusAsync(CancellationToken cancellationToken = default) =>
         Task.FromResult(new SecurityStatus(
-            ClientOpen: true,
-            ConnectionLost: false,
-            ServerReachable: true,
-            Encrypted: _encrypted,
-            PasswordSet: false,
-            EncryptedByThisClient: _encrypted,
+            ConfigExists: true,
+            LicenseExists: true,
+            ConsoleExists: true,
+            ConfigEncrypted: _encrypted,
+            LicenseEncrypted: _encrypted,
+            ConsoleEncrypted: _encrypted,
             HasDisparity: _hasDisparity,
             PasswordCacheSeconds: _passwordCacheSeconds)
         {
-            Autocorrect = HasAutocorrectList ? new AutocorrectFileStatus(Present: true, Encrypted: _encrypted) : null,
+            Autocorrect = HasAutocorrectList ? new AutocorrectFileStatus(Exists: true, Encrypted: _encrypted) : null,
         });
 
     public Task<SetPasswordOutcome> SetPasswordAsync(string newPassword, CancellationToken cancellationToken = default)
@@ -118,7 +118,7 @@ public sealed class FakeSecurityService : ISecurityService
         return Task.FromResult(ReconcileDisparityOutcome.Ok);
     }
 
-    public Task<(SetPasswordCacheSecondsOutcome Outcome, uint Effective)> SetPasswordCacheSecondsAsync(uint seconds,
+    public Task<(SetPasswordCacheSecondsOutcome Outcome, uint CurrentValue)> SetPasswordCacheSecondsAsync(uint seconds,
         CancellationToken cancellationToken = default)
     {
         // Every value is accepted as is, including 0, and the stored value is reported back as the

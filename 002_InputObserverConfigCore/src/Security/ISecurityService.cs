@@ -22,5 +22,5 @@ public interface ISecurityService
     /// <summary>
     /// Also returns the number of seconds actually kept, which may differ from the one asked for.
     /// </summary>
-    Task<(SetPasswordCacheSecondsOutcome, uint)> SetPasswordCacheSecondsAsync(uint seconds, CancellationToken cancellationToken = default);
+    Task<(SetPasswordCacheSecondsOutcome Outcome, uint CurrentValue)> SetPasswordCacheSecondsAsync(uint seconds, CancellationToken cancellationToken = default);
 }

@@ -35,7 +35,7 @@ public static partial class ArgumentValidator
 
     /// <summary>Known value constant for either script-parameter domain.</summary>
     public static bool IsConstantFor(ParameterValueKind kind, string text)
-        => kind is ParameterValueKind.AxisFlag or ParameterValueKind.Button or ParameterValueKind.Any && ScriptConstantNames.IsKnown(text?.Trim());
+        => kind is ParameterValueKind.Integer or ParameterValueKind.Any && ScriptConstantNames.IsKnown(text?.Trim());
 
     /// <summary>Known value constant for a typed literal kind.</summary>
     public static bool IsConstantFor(StepLiteralKind kind, string text)
@@ -77,7 +77,7 @@ public static partial class ArgumentValidator
         // text.
         return parameter.Kind switch
         {
-            ParameterValueKind.Bool => (trimmed == "true" || trimmed == "false" ? ArgumentError.None : ArgumentError.NotBool),
+            ParameterValueKind.Bool => (trimmed == "true" || trimmed == "false" ? ArgumentError.None : ArgumentError.NotBoolean),
             ParameterValueKind.Integer => ScriptConstantNames.IsShaped(trimmed) ? ArgumentError.UnknownConstant : (IsInteger(trimmed) ? ArgumentError.None : ArgumentError.NotInteger),
             ParameterValueKind.Real => ScriptConstantNames.IsShaped(trimmed) ? ArgumentError.UnknownConstant : (double.TryParse(trimmed, NumberStyles.Float, CultureInfo.InvariantCulture, out _) ? ArgumentError.None : ArgumentError.NotNumber),
             _ => ArgumentError.None,
@@ -106,7 +106,7 @@ public static partial class ArgumentValidator
         // 1e999, give NotNumber.
         return kind switch
         {
-            StepLiteralKind.Bool => (trimmed == "true" || trimmed == "false" ? ArgumentError.None : ArgumentError.NotBool),
+            StepLiteralKind.Bool => (trimmed == "true" || trimmed == "false" ? ArgumentError.None : ArgumentError.NotBoolean),
             StepLiteralKind.Integer => ScriptConstantNames.IsShaped(trimmed) ? ArgumentError.UnknownConstant : (IsInteger(trimmed) ? ArgumentError.None : ArgumentError.NotInteger),
             _ => double.TryParse(trimmed, NumberStyles.Float, CultureInfo.InvariantCulture, out double number) && double.IsFinite(number) ? ArgumentError.None : ArgumentError.NotNumber,
         };

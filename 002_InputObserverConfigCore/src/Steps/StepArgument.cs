@@ -14,8 +14,8 @@ public partial class StepArgument(ParameterInfo parameter, string text) : Observ
     [NotifyPropertyChangedFor(nameof(Error), nameof(CanMoveIntoVariable))]
     private string _text = text;
 
-    /// <summary>Why this argument doesn't fit its parameter, or null when it does.</summary>
-    public ArgumentError? Error => ArgumentValidator.Validate(Parameter, Text);
+    /// <summary>Why this argument doesn't fit its parameter, or <see cref="ArgumentError.None"/> when it does.</summary>
+    public ArgumentError Error => ArgumentValidator.Validate(Parameter, Text);
 
     /// <summary>
     /// Whether this argument keeps the step from being saved — see

@@ -1,8 +1,5 @@
 namespace Input.Observer.Config.Core.Steps;
 
-/// <summary>Common UI/data base for one executable profile-step item.</summary>
-public abstract record StepData;
-
 /// <summary>Structured loop marker with its integer source text and start condition.</summary>
 public sealed record StepRepeatData(StepRepeatKind Kind, string TimesText, StepConditionData Condition) : StepData;
 

@@ -695,7 +695,7 @@ public static class StepsBodyCodec
 		// A one-key const table with a non-string or unknown name is an error, not a miss, so
 		// callers must check reason after a null.
 		if (raw is string name && ScriptConstantNames.IsKnown(name)) return name;
-		reason = new StepsProblem(StepsProblemCode.ConstantNotName, 0, raw?.ToString() ?? "");
+		reason = new StepsProblem(StepsProblemCode.UnknownConstant, 0, raw?.ToString() ?? "");
 		return null;
 	}
 

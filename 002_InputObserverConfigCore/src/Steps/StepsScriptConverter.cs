@@ -21,7 +21,7 @@ public static partial class StepsScriptConverter
 		// Only a repeat by count can be written back as a for loop; a repeat of any other kind
 		// would lose its meaning, so it is refused.
 		return steps.All(s => s is not (StepExitRepeatData or StepStopData)
-			&& s is not StepRepeatData { Kind: not StepRepeatKind.Count });
+			&& s is not StepRepeatData { Kind: not StepRepeatKind.Times });
 	}
 
 	/// <summary>

@@ -25,7 +25,7 @@ namespace Input.Observer.Config.Core.TextExpansion;
 /// {_CursorPos_}. Only meaningful for templates that use <c>{_CursorPos_}</c>.
 /// </param>
 public sealed record ExpansionSpec(ExpansionType Type, string Payload,
-    bool RestoreClipboard, int DelayMs, bool CursorRightToLeft = false)
+    bool RestoreClipboard = true, int DelayMs = ExpansionSpec.DefaultDelayMs, bool CursorRightToLeft = false)
 {
     /// <summary>
     /// Default restore delay in milliseconds, used by Empty and available wherever a new spec needs
@@ -47,8 +47,8 @@ public static class ExpansionTypes
     /// <summary>True for the shapes this editor can compile and recognize.</summary>
     public static bool IsCompiled(ExpansionType type) => type switch
     {
-        ExpansionType.Text or ExpansionType.TrueType or ExpansionType.Keys
-            or ExpansionType.Template => true,
+        ExpansionType.Text or ExpansionType.TextClipboard or ExpansionType.Rtf
+            or ExpansionType.Html => true,
         _                             => false,
     };
 
@@ -56,5 +56,5 @@ public static class ExpansionTypes
     /// True for the shapes whose payload is literal text shown verbatim.
     /// </summary>
     public static bool IsPlainText(ExpansionType type) =>
-        type is ExpansionType.Text or ExpansionType.TrueType;
+        type is ExpansionType.Text or ExpansionType.TextClipboard;
 }

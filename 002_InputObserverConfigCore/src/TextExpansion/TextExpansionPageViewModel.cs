@@ -256,7 +256,7 @@ public sealed partial class TextExpansionPageViewModel: ObservableObject, IDispo
 	public bool IsHtmlType => Type == ExpansionType.Html;
 
 	public bool IsClipboardType => Type is
-		ExpansionType.Text or ExpansionType.Rtf or ExpansionType.Html;
+		ExpansionType.TextClipboard or ExpansionType.Rtf or ExpansionType.Html;
 
 	/// <summary>A compiled text's one free edit is its ending key; everything else
 	/// is a hand-written body the author owns.</summary>

@@ -134,7 +134,7 @@ public sealed class EngineHeldHotkeys : IDisposable
 
                 foreach (var trigger in action.Triggers)
                 {
-                    if (trigger.Kind == TriggerKind.Hotkey && trigger.HotkeyMode == HotkeyMode.Register && trigger.VirtualKey != 0)
+                    if (trigger.Kind == TriggerKind.Hotkey && trigger.HotkeyMode == HotkeyMode.Registered && trigger.VirtualKey != 0)
                     {
                         combos.Add((trigger.Modifiers & ComboModifiers, trigger.VirtualKey));
                     }

@@ -6,5 +6,5 @@ public interface IHotkeyRegistrationChannel
     /// <summary>
     /// Each entry pairs the modifiers with the virtual key.
     /// </summary>
-    Task<IReadOnlyList<(ModifierKey, uint)>> GetFailedAsync();
+    Task<IReadOnlyList<(ModifierKey Modifiers, uint VirtualKey)>> GetFailedAsync();
 }

@@ -45,7 +45,7 @@ public static class GestureAdvisor
                 gesture,
                 UsedBy: usedBy,
                 SharedWith: PlainUsers(global, gesture.Id).FirstOrDefault().Action,
-                usedBy is null ? groupUsers.FirstOrDefault().Action : null);
+                OverridesGlobal: usedBy is null ? groupUsers.FirstOrDefault().Action : null);
         })];
     }
 

@@ -102,7 +102,7 @@ public static class HotkeyAdvisor
         {
             // The finding kind differs depending on whether the document has unsaved changes.
             findings.Add(new HotkeyFinding(
-                hasUnsavedChanges ? HotkeyFindingKind.TakenByAnother : HotkeyFindingKind.TakenByAnotherStored,
+                hasUnsavedChanges ? HotkeyFindingKind.TakenOutsideMaybeUnsaved : HotkeyFindingKind.TakenOutside,
                 ConflictSeverity.Danger));
         }
 

@@ -95,6 +95,19 @@ public sealed partial class NewItemWizardViewModel : ObservableObject
     /// </summary>
     public bool CanGoNext => !IsFinishStep && IsComplete(Step);
 
+    /// <summary>
+    /// Whether one screen's answers let the wizard go on: Kind needs a kind, Scope, Trigger and
+    /// Does their own checks, and Finish a name.
+    /// </summary>
+    public bool IsComplete(WizardStep step) => step switch
+    {
+        WizardStep.Kind => Kind is not null,
+        WizardStep.Scope => IsScopeComplete,
+        WizardStep.Trigger => IsTriggerComplete,
+        WizardStep.Does => IsDoesComplete,
+        _ => Name.Trim().Length > 0,
+    };
+
     [RelayCommand]
     void Next()
     {
@@ -250,7 +263,7 @@ public sealed partial class NewItemWizardViewModel : ObservableObject
     /// </summary>
     public ApplicationGroupModel? TargetGroup => Decision switch
     {
-        { Outcome: ScopeOutcome.Found } => Decision.Group,
+        { Outcome: ScopeOutcome.UseGroup } => Decision.Group,
         { Outcome: ScopeOutcome.CreateGroup, DisabledMatch: { } disabled } when UseDisabledMatch => disabled,
         _ => null,
     };
@@ -330,7 +343,7 @@ public sealed partial class NewItemWizardViewModel : ObservableObject
         WizardKind.GestureAction => IsDrawingNewGesture
             ? NewGestureExamples.Count >= 3 && NewGestureName.Trim().Length > 0
             : SelectedGesture is { IsUsed: false },
-        WizardKind.HotkeyAction => KeyComboGrammar.TryParse(HotkeyCombo, out _, out _, literalPlus: true)
+        WizardKind.HotkeyAction => KeyComboGrammar.TryParse(HotkeyCombo, out _, out _, allowAnyKey: true)
                                    && !HotkeyFindings.Any(f => f.Blocks),
         WizardKind.TextExpansion => !ExpansionFindings.Any(f => f.Blocks),
         _ => true,
@@ -426,7 +439,7 @@ public sealed partial class NewItemWizardViewModel : ObservableObject
     void RefreshHotkeyFindings()
     {
         HotkeyFindings.Clear();
-        if (KeyComboGrammar.TryParse(HotkeyCombo, out var modifiers, out var key, literalPlus: true))
+        if (KeyComboGrammar.TryParse(HotkeyCombo, out var modifiers, out var key, allowAnyKey: true))
         {
             // Findings are recomputed on every edit and only when the combo parses; an unparsable
             // combo leaves the list empty, and IsTriggerComplete then fails on the parse.
@@ -600,11 +613,11 @@ public sealed partial class NewItemWizardViewModel : ObservableObject
 
         switch (decision.Outcome)
         {
-            case ScopeOutcome.Found:
+            case ScopeOutcome.UseGroup:
                 group = decision.Group!;
                 if (decision.GroupDisabled && TurnOnGroup) group.Enabled = true;
                 break;
-            // Reached only for outcomes other than Found. Reusing a disabled match turns that
+            // Reached only for outcomes other than UseGroup. Reusing a disabled match turns that
             // group on whatever TurnOnGroup says, and execution then falls through to the
             // TurnOnKind step below.
             case var _ when UseDisabledMatch && decision.DisabledMatch is { } disabled:
@@ -686,7 +699,7 @@ public sealed partial class NewItemWizardViewModel : ObservableObject
             case WizardKind.HotkeyAction:
                 // The parse result is ignored because IsTriggerComplete already required it to
                 // succeed before CanCreate allowed Create to get here.
-                KeyComboGrammar.TryParse(HotkeyCombo, out var modifiers, out var key, literalPlus: true);
+                KeyComboGrammar.TryParse(HotkeyCombo, out var modifiers, out var key, allowAnyKey: true);
                 return new TriggerModel
                 {
                     Kind = TriggerKind.Hotkey,

@@ -3,29 +3,6 @@ namespace Input.Observer.Config.Core.Wizard;
 using Input.Observer.Config.Core.Model;
 using Input.Observer.Config.Core.Qualifiers;
 
-/// <summary>
-/// How a wizard run relates to the configuration: which group it configures,
-/// whether it adds one, or whether it must not run at all.
-/// </summary>
-public enum ScopeOutcome
-{
-    /// <summary>
-    /// The window's group is used as it stands; the decision carries its disabled, kind-off,
-    /// profile and fullscreen notes.
-    /// </summary>
-    UseGroup,
-    CreateGroup,
-    /// <summary>
-    /// Only an ignore run yields this: the window is already matched by an ignore group.
-    /// </summary>
-    AlreadyIgnored,
-    /// <summary>
-    /// Nothing may be added; CanProceed is false, and Group holds the blocking group when there is
-    /// one.
-    /// </summary>
-    Blocked
-}
-
 /// <param name="Outcome">What the run does.</param>
 /// <param name="Group">The group the run configures; <see langword="null"/> until one is added.</param>
 /// <param name="InsertIndex">Where a new group goes in the document's group list.</param>

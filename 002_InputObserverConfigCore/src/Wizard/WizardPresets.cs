@@ -3,62 +3,6 @@ namespace Input.Observer.Config.Core.Wizard;
 using Input.Observer.Config.Core.Steps;
 
 /// <summary>
-/// Ready-made actions the wizard offers, each a set of steps to compose.
-/// </summary>
-public enum WizardPreset
-{
-    /// <summary>A step to arrange by hand — nothing prefilled.</summary>
-    Empty,
-
-    /// <summary>Simulate a key combination.</summary>
-    PressKeys,
-
-    /// <summary>Maximize, or undo a maximize.</summary>
-    MaximizeRestore,
-
-    /// <summary>Minimize.</summary>
-    Minimize,
-
-    /// <summary>Send to the next display.</summary>
-    NextScreen,
-
-    /// <summary>Toggle always-on-top.</summary>
-    ToggleTopmost,
-
-    /// <summary>Close.</summary>
-    CloseWindow,
-
-    /// <summary>Run a program or command line.</summary>
-    OpenProgram,
-
-    /// <summary>Type text.</summary>
-    TypeText,
-
-    /// <summary>The clipboard text, pasted plain.</summary>
-    PasteAsPlainText,
-
-    /// <summary>Back, via the browser's alt-left shortcut.</summary>
-    Back,
-
-    /// <summary>Forward, via the browser's alt-right shortcut.</summary>
-    Forward
-}
-
-/// <summary>
-/// The text a preset asks for, if any.
-/// </summary>
-public enum WizardPresetInput
-{
-    /// <summary>
-    /// The preset builds its steps without any typed text.
-    /// </summary>
-    None,
-    KeyCombo,
-    Command,
-    Text
-}
-
-/// <summary>
 /// Maps presets to the text they need and to the steps they build.
 /// </summary>
 public static class WizardPresets

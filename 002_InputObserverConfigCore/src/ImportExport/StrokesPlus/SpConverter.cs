@@ -595,7 +595,7 @@ public sealed class SpConverter
                     Kind = TriggerKind.Hotkey,
                     Modifiers = modifiers,
                     VirtualKey = (uint)hotkey.Key,
-                    HotkeyMode = hotkey.NotGlobal ? HotkeyMode.KeyRollover : HotkeyMode.Global,
+                    HotkeyMode = hotkey.NotGlobal ? HotkeyMode.Unregistered : HotkeyMode.Registered,
                     ConsumeFinalKey = !hotkey.NotGlobal || hotkey.Consume,
                 });
             }
@@ -814,11 +814,11 @@ public sealed class SpConverter
         // The no-match action has no switch of its own, so it fires whenever it has a body.
         Event(GlobalEventKind.Release, _sp.StrokeReleaseAction, _sp.FireOnRelease, false);
         Event(GlobalEventKind.NoMatch, _sp.NoMatchAction, true, false);
-        foreach ((GlobalEventKind kind, SpBaseAction? action, string field) in new[]
+        foreach ((SpBaseAction? action, string field) in new[]
         {
-            (GlobalEventKind.WindowCreated, _sp.WindowCreatedAction, "WindowCreatedAction"),
-            (GlobalEventKind.WindowDestroyed, _sp.WindowDestroyedAction, "WindowDestroyedAction"),
-            (GlobalEventKind.LanguageChanged, _sp.LanguageChangedAction, "LanguageChangedAction"),
+            (_sp.WindowCreatedAction, "WindowCreatedAction"),
+            (_sp.WindowDestroyedAction, "WindowDestroyedAction"),
+            (_sp.LanguageChangedAction, "LanguageChangedAction"),
         })
         {
             if (HasBody(action))
@@ -852,11 +852,11 @@ public sealed class SpConverter
             Top = rectangle.Y,
             Right = rectangle.X + Math.Max(rectangle.Width, 0),
             Bottom = rectangle.Y + Math.Max(rectangle.Height, 0),
-            Anchor = zone.Relative ? ExclusionZoneAnchor.Capture : zone.RelativeToScreen ? ExclusionZoneAnchor.Screen : ExclusionZoneAnchor.Desktop,
-            LeftMode = zone.ScaleLeft ? ExclusionZoneEdgePosition.Fraction : ExclusionZoneEdgePosition.Fixed,
-            TopMode = zone.ScaleTop ? ExclusionZoneEdgePosition.Fraction : ExclusionZoneEdgePosition.Fixed,
-            WidthMode = zone.ScaleWidth ? ExclusionZoneEdgeSize.Fraction : zone.FixedRightBorder ? ExclusionZoneEdgeSize.FixedFraction : ExclusionZoneEdgeSize.Fixed,
-            HeightMode = zone.ScaleHeight ? ExclusionZoneEdgeSize.Fraction : zone.FixedBottomBorder ? ExclusionZoneEdgeSize.FixedFraction : ExclusionZoneEdgeSize.Fixed,
+            Anchor = zone.Relative ? ExclusionZoneAnchor.RelativeToWindow : zone.RelativeToScreen ? ExclusionZoneAnchor.RelativeToScreen : ExclusionZoneAnchor.Fixed,
+            LeftMode = zone.ScaleLeft ? ExclusionZoneEdgePosition.Scale : ExclusionZoneEdgePosition.FixedEdge,
+            TopMode = zone.ScaleTop ? ExclusionZoneEdgePosition.Scale : ExclusionZoneEdgePosition.FixedEdge,
+            WidthMode = zone.ScaleWidth ? ExclusionZoneEdgeSize.Scale : zone.FixedRightBorder ? ExclusionZoneEdgeSize.FixedEdge : ExclusionZoneEdgeSize.Fixed,
+            HeightMode = zone.ScaleHeight ? ExclusionZoneEdgeSize.Scale : zone.FixedBottomBorder ? ExclusionZoneEdgeSize.FixedEdge : ExclusionZoneEdgeSize.Fixed,
             VerticalWheel = zone.VerticalMouseWheelScroll,
             HorizontalWheel = zone.HorizontalMouseWheelScroll,
         };

@@ -171,19 +171,6 @@ public enum SpNoteKind
 }
 
 /// <summary>
-/// Translates an imported action body.
-/// </summary>
-public interface ISpBodyTranslator
-{
-    /// <summary>
-    /// The script comes in as JavaScript text, and both methods give the same result type.
-    /// </summary>
-    SpTranslation TranslateScript(string javaScript);
-
-    SpTranslation TranslateSteps(IReadOnlyList<SpActionStep> steps);
-}
-
-/// <summary>
 /// The texts the import writes into notes.
 /// </summary>
 public interface ISpImportText

@@ -4,16 +4,6 @@ using Input.Observer.Config.Core.Triggers;
 namespace Input.Observer.Config.Core.Scripts.AutoHotkey;
 
 /// AHK engine-injected context variables: the IO_* variables (spec §5.4, §8.6).
-public enum AhkContextGroup {
-    Common,
-    Gesture,
-    Hotkey,
-    TextExpansion,
-    MouseButton,
-    Wheel,
-    PluginEvent
-}
-
 public sealed record AhkContextVariable(string Name, AhkContextGroup Group);
 
 public static class AhkContextVariables {
