@@ -148,7 +148,6 @@ public partial class App : Application
         services.AddSingleton<Config.Core.Actions.ITriggerDescriber, Actions.TriggerDescriber>();
         services.AddSingleton<IGlobalEventTextProvider, GlobalEvents.GlobalEventTextProvider>();
         services.AddSingleton<IConfigIssueText, ConfigIssueText>();
-        services.AddSingleton<IAppVersionProvider, AssemblyAppVersionProvider>();
         services.AddSingleton<IKeyComboCaptureService, Controls.KeyboardKeyComboCaptureService>();
         return services.BuildServiceProvider();
     }

@@ -68,6 +68,7 @@ public static class ServiceCollectionExtensions
         services.AddSingleton<Plugins.IPluginService, Plugins.FakePluginService>();
         services.AddSingleton<Plugins.PluginEventDirectory>();
         services.AddSingleton<Licensing.ILicenseInfoService, Licensing.FakeLicenseInfoService>();
+        services.AddSingleton<About.IAppVersionProvider, About.AssemblyAppVersionProvider>();
         services.AddTransient<About.AboutPageViewModel>();
         services.AddSingleton<Recorder.IRecorderService, Recorder.FakeRecorderService>();
         services.AddTransient<Recorder.RecorderPageViewModel>();

@@ -6,8 +6,6 @@ namespace Input.Observer.UI.Controls
     // Content-field disclosure (notes and the like). The expansion follows whether Text is empty.
     public partial class NotesDisclosure : UserControl, System.Windows.Markup.IComponentConnector
     {
-        internal TextBox NotesBox;
-
         /// <summary>
         /// Two-way by default, so a binding on Text writes edits back without naming a Mode.
         /// </summary>

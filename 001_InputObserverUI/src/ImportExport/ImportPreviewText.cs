@@ -1,3 +1,4 @@
+using System.Globalization;
 using Input.Observer.Config.Core.GlobalEvents;
 using Input.Observer.Config.Core.Model;
 using Input.Observer.Config.Core.ImportExport;
@@ -35,9 +36,9 @@ public sealed class StrokesPlusImportText(IGlobalEventTextProvider eventText) : 
     {
         Config.Core.ImportExport.StrokesPlus.SpNoteKind.NeedsPorting => Strings.StrokesPlusNoteNeedsPorting,
         Config.Core.ImportExport.StrokesPlus.SpNoteKind.UnknownGesture => string.Format(CultureInfo.CurrentCulture, Strings.StrokesPlusNoteUnknownGestureFormat, detail),
-        Config.Core.ImportExport.StrokesPlus.SpNoteKind.ButtonOnly => Strings.StrokesPlusNoteButtonOnlyAction,
-        Config.Core.ImportExport.StrokesPlus.SpNoteKind.KeyMissing => Strings.StrokesPlusNoteHotkeyWithoutKey,
-        Config.Core.ImportExport.StrokesPlus.SpNoteKind.NeedsPunctuation => Strings.StrokesPlusNoteExpansionNeedsPunctuationOff,
+        Config.Core.ImportExport.StrokesPlus.SpNoteKind.ButtonOnlyAction => Strings.StrokesPlusNoteButtonOnlyAction,
+        Config.Core.ImportExport.StrokesPlus.SpNoteKind.HotkeyWithoutKey => Strings.StrokesPlusNoteHotkeyWithoutKey,
+        Config.Core.ImportExport.StrokesPlus.SpNoteKind.ExpansionNeedsPunctuationOff => Strings.StrokesPlusNoteExpansionNeedsPunctuationOff,
         _ => Strings.StrokesPlusNoteExpansionWithoutToken
     };
 
@@ -75,18 +76,18 @@ public sealed class StrokesPlusImportText(IGlobalEventTextProvider eventText) : 
     /// <summary>The position of a kind in the summary.</summary>
     static int Order(Config.Core.ImportExport.StrokesPlus.SpReportKind kind) => kind switch
     {
-        Config.Core.ImportExport.StrokesPlus.SpReportKind.DocumentedAction => 0,
-        Config.Core.ImportExport.StrokesPlus.SpReportKind.DisabledGroup => 1,
+        Config.Core.ImportExport.StrokesPlus.SpReportKind.ActionNeedsPorting => 0,
+        Config.Core.ImportExport.StrokesPlus.SpReportKind.GroupDisabledNoCriteria => 1,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.UnknownGesture => 2,
-        Config.Core.ImportExport.StrokesPlus.SpReportKind.ButtonOnly => 3,
-        Config.Core.ImportExport.StrokesPlus.SpReportKind.KeyMissing => 4,
+        Config.Core.ImportExport.StrokesPlus.SpReportKind.ButtonOnlyAction => 3,
+        Config.Core.ImportExport.StrokesPlus.SpReportKind.HotkeyWithoutKey => 4,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.ExpansionWithoutToken => 5,
-        Config.Core.ImportExport.StrokesPlus.SpReportKind.NeedsPunctuation => 6,
+        Config.Core.ImportExport.StrokesPlus.SpReportKind.ExpansionNeedsPunctuationOff => 6,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.UnsupportedCriterion => 7,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.ApproximateCriterion => 8,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.UnsupportedEvent => 9,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.UnsupportedSetting => 10,
-        Config.Core.ImportExport.StrokesPlus.SpReportKind.RichBehavior => 11,
+        Config.Core.ImportExport.StrokesPlus.SpReportKind.DroppedFeature => 11,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.EmptyGesture => 12,
         _ => 13
     };
@@ -102,17 +103,17 @@ public sealed class StrokesPlusImportText(IGlobalEventTextProvider eventText) : 
     {
         Config.Core.ImportExport.StrokesPlus.SpReportKind.UnsupportedCriterion => Strings.StrokesPlusReportUnsupportedCriterion,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.ApproximateCriterion => Strings.StrokesPlusReportApproximateCriterion,
-        Config.Core.ImportExport.StrokesPlus.SpReportKind.DisabledGroup => Strings.StrokesPlusReportGroupDisabledNoCriteria,
-        Config.Core.ImportExport.StrokesPlus.SpReportKind.DocumentedAction => Strings.StrokesPlusReportActionNeedsPorting,
+        Config.Core.ImportExport.StrokesPlus.SpReportKind.GroupDisabledNoCriteria => Strings.StrokesPlusReportGroupDisabledNoCriteria,
+        Config.Core.ImportExport.StrokesPlus.SpReportKind.ActionNeedsPorting => Strings.StrokesPlusReportActionNeedsPorting,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.UnknownGesture => Strings.StrokesPlusReportUnknownGesture,
-        Config.Core.ImportExport.StrokesPlus.SpReportKind.ButtonOnly => Strings.StrokesPlusReportButtonOnlyAction,
-        Config.Core.ImportExport.StrokesPlus.SpReportKind.KeyMissing => Strings.StrokesPlusReportHotkeyWithoutKey,
+        Config.Core.ImportExport.StrokesPlus.SpReportKind.ButtonOnlyAction => Strings.StrokesPlusReportButtonOnlyAction,
+        Config.Core.ImportExport.StrokesPlus.SpReportKind.HotkeyWithoutKey => Strings.StrokesPlusReportHotkeyWithoutKey,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.ExpansionWithoutToken => Strings.StrokesPlusReportExpansionWithoutToken,
-        Config.Core.ImportExport.StrokesPlus.SpReportKind.NeedsPunctuation => Strings.StrokesPlusReportExpansionNeedsPunctuationOff,
+        Config.Core.ImportExport.StrokesPlus.SpReportKind.ExpansionNeedsPunctuationOff => Strings.StrokesPlusReportExpansionNeedsPunctuationOff,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.InactiveGesture => Strings.StrokesPlusReportInactiveGesture,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.EmptyGesture => Strings.StrokesPlusReportEmptyGesture,
         Config.Core.ImportExport.StrokesPlus.SpReportKind.UnsupportedEvent => Strings.StrokesPlusReportUnsupportedEvent,
-        Config.Core.ImportExport.StrokesPlus.SpReportKind.RichBehavior => Strings.StrokesPlusReportDroppedFeature,
+        Config.Core.ImportExport.StrokesPlus.SpReportKind.DroppedFeature => Strings.StrokesPlusReportDroppedFeature,
         _ => Strings.StrokesPlusReportUnsupportedSetting
     };
 
