@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.IO;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
@@ -385,7 +386,31 @@ public partial class ShellWindow : Window
 
     private void OnImportStrokesPlusClick(object sender, RoutedEventArgs e)
     {
-        // Completed with the StrokesPlus reader.
+        var picker = new OpenFileDialog { Title = Strings.StrokesPlusImportTitle, Filter = Strings.StrokesPlusFileFilter };
+        if (picker.ShowDialog(this) != true)
+        {
+            return;
+        }
+
+        var fileName = Path.GetFileName(picker.FileName);
+        var read = Config.Core.ImportExport.StrokesPlus.SpSettingsReader.ReadFile(picker.FileName);
+        if (read.Settings is null)
+        {
+            var message = read.Problem switch
+            {
+                Config.Core.ImportExport.StrokesPlus.SpReadProblem.LegacyBinary => string.Format(Strings.StrokesPlusLegacyBinaryFormat, fileName),
+                Config.Core.ImportExport.StrokesPlus.SpReadProblem.TooLarge => string.Format(Strings.StrokesPlusFileTooLargeFormat, fileName,
+                    SizeText.Mebibytes(Config.Core.ImportExport.StrokesPlus.SpSettingsReader.MaxFileBytes)),
+                _ => string.Format(Strings.StrokesPlusNotSettingsFormat, fileName),
+            };
+            MessageDialog.Show(this, Strings.StrokesPlusImportTitle, message, MessageDialogKind.Error);
+            return;
+        }
+
+        var text = new ImportExport.StrokesPlusImportText(_services.GetRequiredService<IGlobalEventTextProvider>());
+        var result = Config.Core.ImportExport.StrokesPlus.SpConverter.Convert(read.Settings,
+            new Config.Core.ImportExport.StrokesPlus.SpBodyTranslator(_services.GetRequiredService<Config.Core.Steps.IBuiltinCatalog>()), text);
+        Preview(result.File!, fileName, new ImportPreviewDialog.ImportReport(text.Summary(result.Report), text.Full(result.Report)), presetDecisions: true);
     }
 
     /// <summary>Shows the import preview for a read file; an import applied to the document rebuilds the page.</summary>

@@ -47,6 +47,7 @@ public static class ServiceCollectionExtensions
         services.AddTransient<AppGroups.AppGroupsPageViewModel>();
         services.AddTransient<IgnoreGroups.IgnoreGroupsPageViewModel>();
         services.AddTransient<ExclusionZones.ExclusionZonesPageViewModel>();
+        services.AddSingleton<GlobalEvents.IGlobalEventTextProvider, GlobalEvents.FakeGlobalEventTextProvider>();
         services.AddTransient<GlobalEvents.GlobalEventsPageViewModel>();
         // Scripts-page check-before-save.
         services.AddSingleton<Scripts.IScriptParseService, Scripts.FakeScriptParseService>();
@@ -66,6 +67,7 @@ public static class ServiceCollectionExtensions
         services.AddSingleton<Plugins.PluginCatalogRefresher>();
         // Script-plugin event manifests.
         services.AddSingleton<Plugins.IPluginService, Plugins.FakePluginService>();
+        services.AddSingleton<Plugins.IPluginTextProvider, Plugins.InvariantPluginTextProvider>();
         services.AddSingleton<Plugins.PluginEventDirectory>();
         services.AddSingleton<Licensing.ILicenseInfoService, Licensing.FakeLicenseInfoService>();
         services.AddSingleton<About.IAppVersionProvider, About.AssemblyAppVersionProvider>();
@@ -77,6 +79,8 @@ public static class ServiceCollectionExtensions
         // Layouts live only in memory and are lost when the process exits.
         services.AddSingleton<Sandbox.ISandboxLayoutStore, Sandbox.InMemorySandboxLayoutStore>();
         services.AddTransient<Sandbox.SandboxPageViewModel>();
+        services.AddSingleton<Security.ISecurityService, Security.FakeSecurityService>();
+        services.AddSingleton<Security.ISecurityTextProvider, Security.InvariantSecurityTextProvider>();
         services.AddTransient<Security.SecurityPageViewModel>();
         services.AddSingleton<ImportExport.IConfigImportValidator, ImportExport.FakeConfigImportValidator>();
         services.AddSingleton<Triggers.IHotkeyAvailabilityService, Triggers.FakeHotkeyAvailabilityService>();

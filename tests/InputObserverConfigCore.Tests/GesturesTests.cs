@@ -197,22 +197,20 @@ public class GesturesTests
     [InlineData(90, 80, GestureLeadKind.Clear, 10)]
     [InlineData(82, 78.5, GestureLeadKind.Close, 3.5)]
     [InlineData(70, 85, GestureLeadKind.Beaten, 15)]
-    public void TheLeadComparesTheTargetWithItsBestRival(double target, double rival, GestureLeadKind kind, double margin)
+    // Nothing would be handed over: the target on top under the threshold, or a rival on top
+    // under it.
+    [InlineData(70, 60, null, 0)]
+    [InlineData(60, 70, null, 0)]
+    public void TheLeadComparesTheTargetWithItsBestRival(double target, double rival, GestureLeadKind? kind, double margin)
     {
         var lead = GestureLead.From("t", [("t", "Target", target), ("r", "Rival", rival)], 75);
 
-        Assert.NotNull(lead);
-        Assert.Equal(kind, lead.Kind);
-        Assert.Equal(margin, lead.Margin, 6);
-        Assert.Equal("Rival", lead.OtherName);
-    }
-
-    [Theory]
-    [InlineData(70, 60)]
-    [InlineData(60, 70)]
-    public void NoLeadIsReportedWhenNothingWouldBeHandedOver(double target, double rival)
-    {
-        Assert.Null(GestureLead.From("t", [("t", "Target", target), ("r", "Rival", rival)], 75));
+        Assert.Equal(kind, lead?.Kind);
+        if (lead is not null)
+        {
+            Assert.Equal(margin, lead.Margin, 6);
+            Assert.Equal("Rival", lead.OtherName);
+        }
     }
 
     private sealed class FixedScoring(Func<IReadOnlyList<GesturePoint>, double> byPattern) : IGestureScoringService

@@ -11,21 +11,7 @@ namespace Input.Observer.Config.Core.Tests;
 
 public class GroupsTests
 {
-    // The program registers the UI's global-event texts; this stands in for them.
-    private static ServiceProvider Services()
-    {
-        var services = new ServiceCollection().AddConfigCoreServices();
-        services.AddSingleton<IGlobalEventTextProvider, PlainGlobalEventText>();
-        return services.BuildServiceProvider();
-    }
-
-    private sealed class PlainGlobalEventText : IGlobalEventTextProvider
-    {
-        public string Title(GlobalEventKind kind) => kind.ToString();
-        public string GroupTitle(GlobalEventGroup group) => group.ToString();
-        public string Behavior(GlobalEventKind kind, bool isDrawButton) => string.Empty;
-        public string ScriptSummary(string engine, int itemCount, bool hasScript) => engine;
-    }
+    private static ServiceProvider Services() => new ServiceCollection().AddConfigCoreServices().BuildServiceProvider();
 
     [Fact]
     public async Task ANewGroupWithAWindowRuleMovesUpAndConvertsToIgnoredAndBack()

@@ -2,6 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Input.Observer.Config.Core.Licensing;
 using Input.Observer.UI.ConfigPipe;
+using LicenseStatus = Input.Observer.Config.Core.Licensing.LicenseStatus;
 
 namespace Input.Observer.UI.About;
 
@@ -62,12 +63,12 @@ public sealed class ChannelLicenseInfoService : ILicenseInfoService
         }
         var status = info.Status switch
         {
-            Input.Observer.UI.ConfigPipe.LicenseStatus.Licensed => Input.Observer.Config.Core.Licensing.LicenseStatus.Licensed,
-            Input.Observer.UI.ConfigPipe.LicenseStatus.Expired => Input.Observer.Config.Core.Licensing.LicenseStatus.Expired,
-            _ => Input.Observer.Config.Core.Licensing.LicenseStatus.Trial,
+            Input.Observer.UI.ConfigPipe.LicenseStatus.Licensed => LicenseStatus.Licensed,
+            Input.Observer.UI.ConfigPipe.LicenseStatus.Expired => LicenseStatus.Expired,
+            _ => LicenseStatus.Trial,
         };
         var current = new LicenseInfo(status,
-            status == Input.Observer.Config.Core.Licensing.LicenseStatus.Trial ? info.TrialDaysRemaining : null,
+            status == LicenseStatus.Trial ? info.TrialDaysRemaining : null,
             info.LicensedEmail, info.LicenseKey.Length > 0 ? info.LicenseKey : null);
         if (current != Current)
         {

@@ -15,7 +15,7 @@ public sealed class ChannelTrainingChannel : ITrainingChannel
     /// Only the switch outcome is returned; the state reported in the reply is dropped.
     /// </summary>
     public Task<TrainingSwitchOutcome> SetActiveAsync(bool active)
-        => Turn(async () => (await ConfigPipeClient.SetTrainingModeAsync(active)).Outcome);
+        => Turn(async () => (TrainingSwitchOutcome)(uint)(await ConfigPipeClient.SetTrainingModeAsync(active)).Outcome);
 
     public Task<bool> GetActiveAsync()
         => Turn(() => ConfigPipeClient.GetTrainingModeStateAsync());

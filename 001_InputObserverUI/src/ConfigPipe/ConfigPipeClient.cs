@@ -474,12 +474,12 @@ public static class ConfigPipeClient
 		for (var i = 0; i < collisionCount; i++)
 			collidingNames.Add(reader.ReadString(PluginDisplayNameChars));
 		reader.RequireEnd();
-		// NewPluginId is reported only for an Added outcome; for any other outcome the id read is
+		// NewPluginId is reported only for an Ok outcome; for any other outcome the id read is
 		// dropped.
 		return new AddPluginResult
 		{
 			Outcome = outcome,
-			NewPluginId = outcome == AddPluginOutcome.Added ? newPluginId : null,
+			NewPluginId = outcome == AddPluginOutcome.Ok ? newPluginId : null,
 			CollidingPluginNames = collidingNames
 		};
 	}

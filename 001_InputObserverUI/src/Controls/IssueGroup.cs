@@ -40,15 +40,15 @@ public sealed class IssueGroup : INotifyPropertyChanged
 
 	public string Note { get; init; } = string.Empty;
 
-	public ICommand? ResolveCommand { get; init; }
+	public ICommand? ResolveCommand { get; set; }
 
-	public object? ResolveCommandParameter { get; init; }
+	public object? ResolveCommandParameter { get; set; }
 
-	public string ResolveLabel { get; init; } = string.Empty;
+	public string ResolveLabel { get; set; } = string.Empty;
 
 	public bool IsFolded => _rows.Count > 0;
 
-	public bool IsCollapsible { get; init; }
+	public bool IsCollapsible { get; set; }
 
 	public bool IsExpanded { get; private set; }
 

@@ -342,7 +342,7 @@ public partial class ObjectListRow
 
     /// <summary>
     /// Builds one wrapping line per trigger: a source icon, an optional text pill, the keycaps,
-    /// then an overflow pill. Sources other than mouse, keyboard and audio use the text-box icon.
+    /// then an overflow pill. Sources other than mouse, keyboard and plugin events use the text-box icon.
     /// </summary>
     private void UpdateTriggerLines()
     {
@@ -355,7 +355,7 @@ public partial class ObjectListRow
             {
                 TriggerLineSource.Mouse => "IconMouse",
                 TriggerLineSource.Keyboard => "IconKeyboard",
-                TriggerLineSource.Audio => "IconPlay",
+                TriggerLineSource.PluginEvent => "IconPlay",
                 _ => "IconTextBox",
             }));
             // Text must not be null here. An empty string means no text pill.

@@ -759,7 +759,7 @@ public partial class ScriptEditor : UserControl
             // instead.
             if (item.Chain != CompletionChain.None)
                 OpenCompletionWindow(Editor.CaretOffset, _engine.ChainedList(item));
-            else if (item.Kind == CompletionKind.Function)
+            else if (item.Kind == CompletionKind.Builtin)
                 ShowSignatureForWordBeforeCaret();
         });
     }

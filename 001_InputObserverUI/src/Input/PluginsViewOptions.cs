@@ -17,7 +17,7 @@ internal static class PluginsViewOptions
         {
             new(PluginStatusFilter.All, Strings.PluginsFilterAllOption),
             new(PluginStatusFilter.Healthy, Strings.PluginsFilterHealthyOption),
-            new(PluginStatusFilter.Attention, Strings.PluginsFilterAttentionOption),
+            new(PluginStatusFilter.NeedsAttention, Strings.PluginsFilterAttentionOption),
             new(PluginStatusFilter.Disabled, Strings.PluginsFilterDisabledOption),
         };
 }

@@ -169,6 +169,11 @@ namespace Input.Observer.UI.Plugins
             }
         }
 
+        private async void OnStopPreviewClick(object sender, RoutedEventArgs e)
+        {
+            await this.ViewModel.StopPreviewAsync();
+        }
+
         private void OnCopyNameClick(object sender, RoutedEventArgs e)
         {
             if ((sender as FrameworkElement)?.Tag is not string text || text.Length == 0)

@@ -18,7 +18,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using WpfUserControl = System.Windows.Controls.UserControl;
 using UiStrings = Input.Observer.UI.Resources.Strings;
-using YesNoChoices = Input.Observer.UI.Controls.YesNoChoices;
 namespace Input.Observer.UI.Recorder;
 internal static class RecorderOptions {
     /// <summary>The two pages of the switcher.</summary>

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO;
 using Input.Observer.Config.Core.Qualifiers;
 using Input.Observer.Config.Core.Wizard;
 using Input.Observer.UI.Interop;

@@ -144,7 +144,9 @@ public sealed partial class AppGroupsPageViewModel : GroupListPageViewModel
 
     // --- List ----------------------------------------------------------------
 
-    protected override bool IsListed(ApplicationGroupModel group) => !group.IsIgnored;
+    /// <summary>Ordinary groups, and the global group even when it ignores windows, since the
+    /// ignore groups page leaves it out.</summary>
+    protected override bool IsListed(ApplicationGroupModel group) => !group.IsIgnored || group.IsGlobal;
 
     protected override ApplicationGroupModel CreateGroup() => new();
 
@@ -176,13 +178,20 @@ public sealed partial class AppGroupsPageViewModel : GroupListPageViewModel
             BeforeEditor = new BeforeAfterEditorViewModel(group.IsGlobal ? Document.GlobalBefore : group.Before, _catalog, group.IsGlobal);
             AfterEditor = new BeforeAfterEditorViewModel(group.IsGlobal ? Document.GlobalAfter : group.After, _catalog, group.IsGlobal);
             if (!group.IsGlobal)
-                Zones = new ExclusionZoneListViewModel(group.ExclusionZones, Document, _monitorLayout);
+                Zones = new ExclusionZoneListViewModel(group.ExclusionZones, Document, _monitorLayout) { CopyNameFormat = CopyNameFormat };
         }
         ConvertToIgnoredCommand.NotifyCanExecuteChanged();
         OnPropertyChanged(nameof(IsGlobalSelected));
         OnPropertyChanged(nameof(RegionMode));
         OnPropertyChanged(nameof(IsCustomRegions));
         RaiseTabs();
+    }
+
+    protected override void OnDocumentChanged()
+    {
+        OnPropertyChanged(nameof(RegionMode));
+        OnPropertyChanged(nameof(IsCustomRegions));
+        OnPropertyChanged(nameof(HasNonDefaultValues));
     }
 
     private void DisposeEditors()

@@ -285,6 +285,12 @@ public abstract partial class GroupListPageViewModel : ObservableObject, IDispos
         RefreshIssues();
         MoveUpCommand.NotifyCanExecuteChanged();
         MoveDownCommand.NotifyCanExecuteChanged();
+        OnDocumentChanged();
+    }
+
+    /// <summary>Called after an edit that kept the listed groups, for state the page derives from them.</summary>
+    protected virtual void OnDocumentChanged()
+    {
     }
 
     partial void OnNoRulesSubtitleChanged(string value) => RefreshRows();

@@ -206,7 +206,7 @@ public static class ConfigExporter
         .Concat(document.Snippets.Select(s => s.Script));
 
     private static TomlTable ContainerTable(
-        ApplicationGroupModel group, IEnumerable<ActionModel> actions, ConfigTomlSource source) =>
+        ApplicationGroupModel group, IEnumerable<ActionModel> actions, ConfigTomlSource? source) =>
         new()
         {
             ["id"] = group.Id,

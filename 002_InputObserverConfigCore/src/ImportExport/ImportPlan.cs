@@ -32,7 +32,7 @@ public sealed partial class ImportPlan : ObservableObject
         ReplaceWholeConfig ? MissingSnippetsWhenReplacing : MissingSnippetsWhenMerging;
 
     /// <summary>
-    /// Example: 60 live profiles with 5 decided ImportNew gives 65 under merge, over the cap of 64;
+    /// Example: 60 live profiles with 5 decided Add gives 65 under merge, over the cap of 64;
     /// replace counts only the file's profiles.
     /// </summary>
     public int ProfileCountAfterImport => ReplaceWholeConfig

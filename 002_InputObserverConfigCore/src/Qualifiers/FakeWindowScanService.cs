@@ -17,12 +17,9 @@ public sealed class FakeWindowScanService : IWindowScanService
         new("Book1 - Excel", "XLMAIN", "EXCEL.EXE", @"C:\Program Files\Microsoft Office\root\Office16\EXCEL.EXE"),
     ];
 
-    /// <summary>The windows this instance counts among; the sample list unless replaced.</summary>
-    public IReadOnlyList<IdentifiedWindow> Windows { get; set; } = DefaultWindows;
-
     public Task<WindowScanResult> CountMatchesAsync(QualifierRule rule, CancellationToken cancellationToken)
     {
         cancellationToken.ThrowIfCancellationRequested();
-        return Task.FromResult(QualifierMatcher.Count(rule, Windows));
+        return Task.FromResult(QualifierMatcher.Count(rule, DefaultWindows));
     }
 }

@@ -4,8 +4,7 @@ namespace Input.Observer.Config.Core.Qualifiers;
 public interface IWindowIdentifyService
 {
     /// <summary>
-    /// Completes when the user has pointed at a window; null when no window was picked;
-    /// the token aborts the wait.
+    /// Completes when the user has pointed at a window; the token aborts the wait.
     /// </summary>
     Task<IdentifiedWindow?> IdentifyAsync(CancellationToken cancellationToken);
 }

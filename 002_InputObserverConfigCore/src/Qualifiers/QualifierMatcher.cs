@@ -19,13 +19,10 @@ public static class QualifierMatcher
     /// </summary>
     public static WindowScanResult Count(QualifierRule rule, IReadOnlyList<IdentifiedWindow> windows)
     {
-        if (rule.Value.Length == 0)
-            return new WindowScanResult(0);
-        var regex = rule.MatchType is QualifierMatchType.Regex or QualifierMatchType.Wildcard ? TryBuild(rule) : null;
-        if (rule.MatchType is QualifierMatchType.Regex or QualifierMatchType.Wildcard && regex is null)
+        if (rule.MatchType is QualifierMatchType.Regex or QualifierMatchType.Wildcard
+            && rule.Value.Length > 0 && TryBuild(rule) is null)
             return new WindowScanResult(0, NotCountable: true);
-        var count = windows.Count(w => regex?.IsMatch(w.ValueFor(rule.Kind)) ?? Compare(rule, w.ValueFor(rule.Kind)) == true);
-        return new WindowScanResult(count);
+        return new WindowScanResult(windows.Count(w => Matches(rule, w)));
     }
 
     // Null when the rule's pattern does not compile.

@@ -54,6 +54,8 @@ public class TextArea : Control
             BorderThickness = new Thickness(0),
             Padding = new Thickness(2, 0, 0, 0),
             Background = Brushes.Transparent,
+            // The selection stays shown while the find bar has the focus.
+            IsInactiveSelectionHighlightEnabled = true,
         };
         Box.SetBinding(TextBox.CaretBrushProperty, new Binding(nameof(Foreground)) { Source = this });
         ApplyForeground();
