@@ -149,6 +149,7 @@ public partial class App : Application
         services.AddSingleton<IGlobalEventTextProvider, GlobalEvents.GlobalEventTextProvider>();
         services.AddSingleton<IConfigIssueText, ConfigIssueText>();
         services.AddSingleton<IKeyComboCaptureService, Controls.KeyboardKeyComboCaptureService>();
+        services.AddSingleton<IWizardTextProvider, Wizard.WizardTextProvider>();
         return services.BuildServiceProvider();
     }
 

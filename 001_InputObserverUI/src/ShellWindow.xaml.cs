@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
 using Input.Observer.Config.Core.Actions;
+using Input.Observer.Config.Core.General;
 using Input.Observer.Config.Core.GlobalEvents;
 using Input.Observer.Config.Core.ImportExport;
 using Input.Observer.Config.Core.Model;
@@ -225,6 +226,11 @@ public partial class ShellWindow : Window
     private async Task<bool> SaveAsync(bool overwrite = false)
     {
         var result = await _store.SaveAsync(overwrite);
+        if (result.Outcome is ConfigSaveOutcome.Saved or ConfigSaveOutcome.SavedNotApplied)
+        {
+            _services.GetRequiredService<StartupRegistrationDraft>().Apply();
+        }
+
         switch (result.Outcome)
         {
             case ConfigSaveOutcome.Saved:
@@ -292,6 +298,7 @@ public partial class ShellWindow : Window
         var result = await _store.DiscardAsync();
         if (result.Outcome is ConfigSaveOutcome.Saved or ConfigSaveOutcome.SavedNotApplied)
         {
+            _services.GetRequiredService<StartupRegistrationDraft>().RevertToOpened();
             ReloadPage();
             return;
         }
@@ -331,6 +338,7 @@ public partial class ShellWindow : Window
                     return;
                 case UnsavedChangesDialogResult.Discard:
                     await _store.DiscardAsync(closing: true);
+                    _services.GetRequiredService<StartupRegistrationDraft>().RevertToOpened();
                     break;
             }
         }
