@@ -1,6 +1,7 @@
 using Input.Observer.Config.Core.Model;
 using Input.Observer.Config.Core.Profiles;
 using Input.Observer.Config.Core.Recorder;
+using Input.Observer.Config.Core.Snippets;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Input.Observer.Config.Core.Tests;
@@ -23,8 +24,9 @@ public class RecorderProfilesTests
     {
         using var services = Services();
         var page = await LoadedRecorder(services);
-        (string Name, string Body, string Engine)? snippet = null;
-        page.CreateSnippetFromRecording = (name, body, engine) => snippet = (name, body, engine);
+        // The shell hands the recording to the Snippets page.
+        var snippets = services.GetRequiredService<SnippetsPageViewModel>();
+        page.CreateSnippetFromRecording = (name, body, engine) => snippets.CreateFromRecording(name, body, engine);
 
         await page.StartCommand.ExecuteAsync(null);
         Assert.True(page.IsRecording);
@@ -37,9 +39,9 @@ public class RecorderProfilesTests
         Assert.Equal("open notes", page.SelectedRecording!.Name);
         Assert.Contains(page.Items, i => i.Tag is RecordingSummary { Name: "open notes" });
         page.CreateSnippetCommand.Execute(null);
-        Assert.Equal("open notes", snippet!.Value.Name);
-        Assert.Equal("steps", snippet.Value.Engine);
-        Assert.Contains("KeyboardPressKeyCombo", snippet.Value.Body);
+        var snippet = services.GetRequiredService<IConfigStore>().Document.Snippets.Single(s => s.Name == "open notes");
+        Assert.Equal("steps", snippet.Script.Engine);
+        Assert.Contains("KeyboardPressKeyCombo", snippet.Script.StepsBody);
     }
 
     [Theory]

@@ -10,11 +10,11 @@ public sealed class ConfigPasswordPrompt : IConfigPasswordPrompt
 {
     public Task<string?> PromptAsync(ConfigPasswordPromptReason reason)
     {
-        // Any reason other than Open or Save gets the wrong-password wording.
+        // Any reason other than a required password on open or save gets the wrong-password wording.
         var prompt = reason switch
         {
-            ConfigPasswordPromptReason.Open => Strings.ConfigPasswordPromptOpen,
-            ConfigPasswordPromptReason.Save => Strings.ConfigPasswordPromptSave,
+            ConfigPasswordPromptReason.OpenRequired => Strings.ConfigPasswordPromptOpen,
+            ConfigPasswordPromptReason.SaveRequired => Strings.ConfigPasswordPromptSave,
             _ => Strings.ConfigPasswordPromptWrong,
         };
         // Prefers the active window and falls back to the main window.

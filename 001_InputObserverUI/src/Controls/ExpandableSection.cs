@@ -112,7 +112,7 @@ public sealed class ExpandableSection : Border
 
         // The glyph follows the button's Foreground, so style states recolour it.
         _glyph.SetBinding(System.Windows.Shapes.Shape.FillProperty,
-            new Binding(nameof(Foreground)) { Source = _toggle });
+            new Binding(nameof(System.Windows.Controls.Control.Foreground)) { Source = _toggle });
         _toggle.Click += (_, _) => Toggle();
 
         _chrome.Children.Add(_bodyHost);

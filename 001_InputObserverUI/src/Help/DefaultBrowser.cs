@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Text;
 
 namespace Input.Observer.UI.Help;

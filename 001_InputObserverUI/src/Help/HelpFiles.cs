@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 using Input.Observer.Config.Core.General;
 
 namespace Input.Observer.UI.Help;

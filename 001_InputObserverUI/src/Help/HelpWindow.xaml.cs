@@ -283,6 +283,15 @@ public partial class HelpWindow : Window
         OpenExternally(e.Uri);
     }
 
+    /// <summary>Opens an address that is not the help file in the default browser.</summary>
+    private static void OpenExternally(string address)
+    {
+        if (Uri.TryCreate(address, UriKind.Absolute, out var uri))
+        {
+            DefaultBrowser.Open(uri);
+        }
+    }
+
     private void OnNewWindowRequested(object? sender, CoreWebView2NewWindowRequestedEventArgs e)
     {
         // Marking the request handled suppresses the popup. Help links load in this window, and

@@ -24,4 +24,12 @@ public partial class HostedSettingsWindow : Window
     }
 
     private void OnCloseClick(object sender, RoutedEventArgs e) => Close();
+
+    /// <summary>Picks a file for a file-path field; cancelling keeps the path it had.</summary>
+    private void OnBrowseClick(object sender, RoutedEventArgs e)
+    {
+        if (sender is not FrameworkElement { DataContext: SettingFieldViewModel field }) return;
+        var dialog = new Microsoft.Win32.OpenFileDialog { Filter = Input.Observer.UI.Resources.Strings.HostedSettingsFileFilter };
+        if (dialog.ShowDialog(this) == true) field.TextValue = dialog.FileName;
+    }
 }

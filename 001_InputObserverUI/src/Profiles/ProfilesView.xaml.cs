@@ -28,6 +28,10 @@ public partial class ProfilesView : UserControl
         viewModel.ProfileCapLabel = Strings.ProfilesBannerCap;
         InitializeComponent();
         DataContext = viewModel;
+        // The engine's active profile and the profiles it knows are read on each visit; the page
+        // recounts when the service reports the change.
+        Loaded += async (_, _) =>
+            await ((App)Application.Current).Services.GetRequiredService<IActiveProfileService>().RefreshAsync();
     }
 
     /// <summary>

@@ -276,7 +276,7 @@ public sealed class LoadingOverlay : FrameworkElement
                     Stopwatch.GetElapsedTime(_shownAt, now).TotalSeconds, _pen!, _fill!);
                 dc.Pop();
             }
-            finally { dc.Dispose(); }
+            finally { dc.Close(); }
         }
     }
 }
