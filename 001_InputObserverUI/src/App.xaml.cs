@@ -150,6 +150,12 @@ public partial class App : Application
         services.AddSingleton<IConfigIssueText, ConfigIssueText>();
         services.AddSingleton<IKeyComboCaptureService, Controls.KeyboardKeyComboCaptureService>();
         services.AddSingleton<IWizardTextProvider, Wizard.WizardTextProvider>();
+        services.AddSingleton<IAppVersionProvider, About.AppVersionProvider>();
+        services.AddSingleton<Config.Core.Licensing.ILicenseInfoService, About.ChannelLicenseInfoService>();
+        services.AddSingleton<Config.Core.Plugins.IPluginService, Plugins.ChannelPluginService>();
+        services.AddSingleton<Config.Core.Plugins.IPluginTextProvider, Plugins.PluginTextProvider>();
+        services.AddSingleton<Config.Core.Profiles.IActiveProfileChannel, ChannelActiveProfileChannel>();
+        services.AddSingleton<Config.Core.Profiles.IActiveProfileService, Config.Core.Profiles.EngineActiveProfileService>();
         return services.BuildServiceProvider();
     }
 

@@ -123,6 +123,12 @@ public partial class ShellWindow : Window
             case Gestures.GesturesView gestures: gestures.OpenActionRequested += OpenAction; break;
         }
 
+        switch (page.DataContext)
+        {
+            case Config.Core.Recorder.RecorderPageViewModel recorder: recorder.CreateSnippetFromRecording = CreateSnippet; break;
+            case Config.Core.Sandbox.SandboxPageViewModel sandbox: sandbox.CreateSnippet = CreateSnippet; break;
+        }
+
         if (page.DataContext is IRememberedSelection remembered && _pages.TryGetValue(item.Id, out var selection))
         {
             remembered.RestoreSelection(selection);
@@ -155,6 +161,13 @@ public partial class ShellWindow : Window
     {
         Navigate("actions");
         ((PageHost.Content as FrameworkElement)?.DataContext as ActionEditorViewModel)?.Reveal(group, action);
+    }
+
+    /// <summary>Turns a recording or a sandbox run into a new snippet on the snippets page.</summary>
+    private void CreateSnippet(string name, string body, string engine)
+    {
+        Navigate("snippets");
+        ((PageHost.Content as FrameworkElement)?.DataContext as Config.Core.Snippets.SnippetsPageViewModel)?.CreateFromRecording(name, body, engine);
     }
 
     /// <summary>Builds the page again from the store (after a reload or a discard), keeping its selection.</summary>
