@@ -132,6 +132,7 @@ public partial class App : Application
         services.AddSingleton<IRecorderChannel, ChannelRecorderChannel>();
         services.AddSingleton<IRecorderService, EngineRecorderService>();
         services.AddSingleton<IHotkeyRegistrationChannel, ChannelHotkeyRegistrationChannel>();
+        services.AddSingleton<IHotkeyAvailabilityService, Actions.NativeHotkeyAvailabilityService>();
         services.AddSingleton<IScriptParseService, ChannelScriptParseService>();
         services.AddSingleton<ISandboxChannel, ChannelSandboxChannel>();
         services.AddSingleton<ISandboxLayoutStore, SandboxLayoutStore>();
