@@ -92,17 +92,6 @@ public partial class App : Application
         }
     }
 
-    protected override void OnExit(ExitEventArgs e)
-    {
-        if (_store is { IsLoaded: true })
-        {
-            _store.StopHeartbeat();
-            _store.CloseAsync().GetAwaiter().GetResult();
-        }
-
-        base.OnExit(e);
-    }
-
     /// <summary>Takes the session token and the help topic from the command line.</summary>
     private static HelpTopic? ReadArguments(string[] args)
     {

@@ -346,8 +346,7 @@ public partial class ShellWindow : Window
                     return;
                 case UnsavedChangesDialogResult.Save when !await SaveAsync():
                     return;
-                case UnsavedChangesDialogResult.SaveToFile:
-                    Export();
+                case UnsavedChangesDialogResult.SaveToFile when !Export():
                     return;
                 case UnsavedChangesDialogResult.Discard:
                     await _store.DiscardAsync(closing: true);
@@ -358,6 +357,7 @@ public partial class ShellWindow : Window
 
         LeavePage();
         SaveUiSettings();
+        await _store.CloseAsync();
         _closeConfirmed = true;
         Close();
     }
@@ -384,7 +384,7 @@ public partial class ShellWindow : Window
 
     private void OnExportClick(object sender, RoutedEventArgs e) => Export();
 
-    private void Export() => ExportDialog.Run(this, _services.GetRequiredService<ExportDialogViewModel>(),
+    private bool Export() => ExportDialog.Run(this, _services.GetRequiredService<ExportDialogViewModel>(),
         _services.GetRequiredService<ConfigImportService>(), _services.GetRequiredService<IGlobalEventTextProvider>());
 
     private void OnImportClick(object sender, RoutedEventArgs e)
