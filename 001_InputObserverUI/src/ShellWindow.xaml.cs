@@ -59,7 +59,7 @@ public partial class ShellWindow : Window
             .AddValueChanged(Rail, (_, _) => ShowPage(Rail.SelectedItem));
         ShowPage(Rail.SelectedItem);
 
-        _store.Changed += (_, _) => UpdateStatus();
+        _store.Changed += (_, _) => Dispatcher.Invoke(UpdateStatus);
         _store.ConnectionStateChanged += (_, _) => Dispatcher.Invoke(UpdateStatus);
         _store.EngineIssuesChanged += (_, _) => Dispatcher.Invoke(UpdateStatus);
         UpdateStatus();
