@@ -60,7 +60,11 @@ public partial class AutocorrectPageView : UserControl
         }
     }
 
-    private void RefreshShownText() => ShownText.Text = string.Format(CultureInfo.CurrentCulture, Strings.AutocorrectShownFormat, ViewModel.VisibleRows.Count, ViewModel.List.Rows.Count);
+    private void RefreshShownText()
+    {
+        ShownText.Text = string.Format(CultureInfo.CurrentCulture, Strings.AutocorrectShownFormat, ViewModel.VisibleRows.Count, ViewModel.List.Rows.Count);
+        EntryCountText.Text = CountText.Of(ViewModel.EntryCount, "AutocorrectCountOne", "AutocorrectCountFormat");
+    }
 
     private string? PickImportFile()
     {
