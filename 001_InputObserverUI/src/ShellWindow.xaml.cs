@@ -395,10 +395,28 @@ public partial class ShellWindow : Window
             return;
         }
 
-        var read = ConfigImportReader.Read(File.ReadAllBytes(picker.FileName));
+        ImportReadResult read;
+        try
+        {
+            read = ConfigImportReader.Read(File.ReadAllBytes(picker.FileName));
+        }
+        catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
+        {
+            MessageDialog.Show(this, Strings.ImportPreviewTitle, string.Format(Strings.ImportReadErrorFormat, ex.Message), MessageDialogKind.Error);
+            return;
+        }
+
         if (read.File is null)
         {
-            MessageDialog.Show(this, Strings.ImportPreviewTitle, string.Format(Strings.ImportReadErrorFormat, read.Detail), MessageDialogKind.Error);
+            var message = read.Problem switch
+            {
+                ImportReadProblem.Encrypted => Strings.ImportProblemEncrypted,
+                ImportReadProblem.NotToml => string.Format(Strings.ImportProblemNotTomlFormat, read.Detail),
+                ImportReadProblem.NewerSchema => string.Format(Strings.ImportProblemNewerSchemaFormat, read.Detail),
+                ImportReadProblem.NothingToImport => Strings.ImportProblemNothingToImport,
+                _ => string.Format(Strings.ImportReadErrorFormat, read.Detail),
+            };
+            MessageDialog.Show(this, Strings.ImportPreviewTitle, message, MessageDialogKind.Error);
             return;
         }
 
@@ -414,7 +432,17 @@ public partial class ShellWindow : Window
         }
 
         var fileName = Path.GetFileName(picker.FileName);
-        var read = Config.Core.ImportExport.StrokesPlus.SpSettingsReader.ReadFile(picker.FileName);
+        Config.Core.ImportExport.StrokesPlus.SpReadResult read;
+        try
+        {
+            read = Config.Core.ImportExport.StrokesPlus.SpSettingsReader.ReadFile(picker.FileName);
+        }
+        catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
+        {
+            MessageDialog.Show(this, Strings.StrokesPlusImportTitle, string.Format(Strings.ImportReadErrorFormat, ex.Message), MessageDialogKind.Error);
+            return;
+        }
+
         if (read.Settings is null)
         {
             var message = read.Problem switch
