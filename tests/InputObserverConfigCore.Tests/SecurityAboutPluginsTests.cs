@@ -109,6 +109,24 @@ public class SecurityAboutPluginsTests
     }
 
     [Fact]
+    public async Task ThePluginsSearchAndStatusFilterNarrowTheRows()
+    {
+        using var services = Services();
+        var page = services.GetRequiredService<PluginsPageViewModel>();
+        await page.RefreshAsync();
+
+        page.StatusFilter = PluginStatusFilter.NeedsAttention;
+        Assert.Equal(new[] { "Sample Renderer" }, page.Rows.Select(r => r.DisplayName));
+
+        page.StatusFilter = PluginStatusFilter.All;
+        page.SearchText = "trail";
+        Assert.Equal(new[] { "Trail Recorder" }, page.Rows.Select(r => r.DisplayName));
+
+        page.StatusFilter = PluginStatusFilter.Healthy;
+        Assert.Empty(page.Rows);
+    }
+
+    [Fact]
     public async Task AnUnconfirmedDisableLeavesThePluginEnabled()
     {
         using var services = Services();

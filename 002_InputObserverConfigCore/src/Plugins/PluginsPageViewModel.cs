@@ -1,9 +1,11 @@
 using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using Input.Observer.Config.Core.Lists;
 using Input.Observer.Config.Core.Model;
 using Input.Observer.Config.Core.Scripts;
 using Input.Observer.Config.Core.Shell;
+using Input.Observer.Config.Core.Tables;
 
 namespace Input.Observer.Config.Core.Plugins;
 
@@ -20,6 +22,7 @@ public sealed partial class PluginsPageViewModel : ObservableObject
     private readonly IConfigStore _store;
     private readonly AppShellState _shellState;
     private IReadOnlyList<PluginProductInfo> _products = [];
+    private readonly List<PluginRowViewModel> _allRows = [];
 
     public PluginsPageViewModel(IPluginService service, IPluginTextProvider text, IConfigStore store, AppShellState shellState)
     {
@@ -31,8 +34,17 @@ public sealed partial class PluginsPageViewModel : ObservableObject
 
     public AppShellState ShellState => _shellState;
 
-    /// <summary>One row per plugin, in the engine's order.</summary>
+    /// <summary>The rows the search text and the status filter show, in the engine's order.</summary>
     public ObservableCollection<PluginRowViewModel> Rows { get; } = [];
+
+    /// <summary>Shows only the plugins whose name holds every word typed.</summary>
+    [ObservableProperty] private string _searchText = string.Empty;
+
+    [ObservableProperty] private PluginStatusFilter _statusFilter;
+
+    partial void OnSearchTextChanged(string value) => ApplyFilter();
+
+    partial void OnStatusFilterChanged(PluginStatusFilter value) => ApplyFilter();
 
     /// <summary>The plugin that draws the visual; empty for none.</summary>
     [ObservableProperty] private string _rendererId = string.Empty;
@@ -111,15 +123,32 @@ public sealed partial class PluginsPageViewModel : ObservableObject
             _products = [];
         }
         RendererId = list.RendererId;
-        Rows.Clear();
+        _allRows.Clear();
         foreach (var plugin in list.Plugins)
         {
-            Rows.Add(new PluginRowViewModel(plugin, _text, plugin.Id == list.RendererId,
+            _allRows.Add(new PluginRowViewModel(plugin, _text, plugin.Id == list.RendererId,
                 _products.FirstOrDefault(p => p.PluginId == plugin.Id)));
         }
-        HasStartingRows = Rows.Any(r => r.Status == PluginStatus.Starting);
-        OnPropertyChanged(nameof(HasRows));
+        HasStartingRows = _allRows.Any(r => r.Status == PluginStatus.Starting);
+        ApplyFilter();
         await RefreshPreviewStateAsync();
+    }
+
+    /// <summary>Healthy shows the rows in a normal state, NeedsAttention those with a warning.</summary>
+    private void ApplyFilter()
+    {
+        Rows.Clear();
+        foreach (var row in _allRows.Where(r => ObjectListFilter.Matches(SearchText, r.DisplayName) && StatusFilter switch
+        {
+            PluginStatusFilter.Healthy => r.RowState == DataTableRowState.Normal,
+            PluginStatusFilter.NeedsAttention => r.RowState == DataTableRowState.Warn,
+            PluginStatusFilter.Disabled => r.RowState == DataTableRowState.Disabled,
+            _ => true,
+        }))
+        {
+            Rows.Add(row);
+        }
+        OnPropertyChanged(nameof(HasRows));
     }
 
     /// <summary>Reads which plugin's preview is on screen, and marks its row.</summary>
@@ -135,7 +164,7 @@ public sealed partial class PluginsPageViewModel : ObservableObject
             previewId = null;
         }
         IsPreviewActive = previewId is not null;
-        foreach (var row in Rows)
+        foreach (var row in _allRows)
         {
             row.IsPreviewing = row.Id == previewId;
         }
@@ -294,7 +323,7 @@ public sealed partial class PluginsPageViewModel : ObservableObject
         {
             var result = await _service.AddPurchaseAsync(bytes);
             var names = result.ProductIds
-                .Select(id => Rows.FirstOrDefault(r => _products.Any(p => p.ProductId == id && p.PluginId == r.Id))?.DisplayName)
+                .Select(id => _allRows.FirstOrDefault(r => _products.Any(p => p.ProductId == id && p.PluginId == r.Id))?.DisplayName)
                 .OfType<string>()
                 .ToList();
             Notice = _text.AddonPurchase(result.Outcome, names);
