@@ -141,6 +141,7 @@ public sealed class PluginTextProvider : IPluginTextProvider
             ? Format(Strings.PluginsPurchaseSavedFormat,
                 string.Join(CultureInfo.CurrentCulture.TextInfo.ListSeparator + " ", addonNames.Select(Bidi.Name)))
             : Strings.PluginsPurchaseSaved,
+        StylePurchaseOutcome.AlreadyAdded => Strings.StylePurchaseAlreadyAdded,
         StylePurchaseOutcome.SavedOtherLicense => Strings.PluginsPurchaseOtherLicense,
         StylePurchaseOutcome.SavedNoLicense => Strings.PluginsPurchaseNoLicense,
         StylePurchaseOutcome.SaveFailed => Strings.PluginsSettingsSaveFailed,
