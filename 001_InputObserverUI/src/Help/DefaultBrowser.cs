@@ -21,10 +21,11 @@ public static class DefaultBrowser
         }
 
         // Failures to start are swallowed, so Open never throws Win32Exception or
-        // InvalidOperationException.
+        // InvalidOperationException. A web address is started whole; a file by its path, which the
+        // shell opens without the fragment.
         try
         {
-            Process.Start(new ProcessStartInfo(address.LocalPath) { UseShellExecute = true });
+            Process.Start(new ProcessStartInfo(address.IsFile ? address.LocalPath : address.AbsoluteUri) { UseShellExecute = true });
         }
         catch (Exception ex) when (ex is System.ComponentModel.Win32Exception or InvalidOperationException)
         {
