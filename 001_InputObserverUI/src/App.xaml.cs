@@ -44,13 +44,26 @@ public partial class App : Application
     protected override async void OnStartup(StartupEventArgs e)
     {
         base.OnStartup(e);
-        if (ConfigUiWindowActivation.ActivateExistingInstance())
+        var helpTopic = ReadArguments(e.Args);
+        if (ConfigUiWindowActivation.ActivateExistingInstance(activate: helpTopic is null))
         {
+            // A topic goes to the help window already open, or is shown from this launch until its window closes.
+            if (helpTopic is { } handedOn)
+            {
+                var helpState = new AppShellState { Theme = new UiSettingsStore().Load().LastTheme ?? AppThemeMode.System };
+                ThemeManager.Attach(helpState);
+                HelpLauncher.Open(HelpTopics.Hash(handedOn), helpState);
+                if (HelpWindow.Current is { } help)
+                {
+                    help.Closed += (_, _) => Shutdown();
+                    return;
+                }
+            }
+
             Shutdown();
             return;
         }
 
-        var helpTopic = ReadArguments(e.Args);
         Services = BuildServices();
         _store = Services.GetRequiredService<ChannelConfigStore>();
 

@@ -9,8 +9,9 @@ internal static class ConfigUiWindowActivation
 {
     /// <summary>
     /// Finds the top-level window carrying the Config UI main window marker property, restores it if minimized and brings it to the foreground.
+    /// With <paramref name="activate"/> false it only tells whether one runs.
     /// </summary>
-    internal static bool ActivateExistingInstance()
+    internal static bool ActivateExistingInstance(bool activate = true)
     {
         var found = IntPtr.Zero;
         NativeMethods.EnumWindows((hWnd, _) =>
@@ -26,9 +27,9 @@ internal static class ConfigUiWindowActivation
             return true;
         }, IntPtr.Zero);
 
-        if (found == IntPtr.Zero)
+        if (found == IntPtr.Zero || !activate)
         {
-            return false;
+            return found != IntPtr.Zero;
         }
 
         // Restore it first, because bringing a minimized window to the foreground leaves it
