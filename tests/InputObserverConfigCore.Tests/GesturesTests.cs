@@ -1,3 +1,4 @@
+using Input.Observer.Config.Core.Conflicts;
 using Input.Observer.Config.Core.General;
 using Input.Observer.Config.Core.Gestures;
 using Input.Observer.Config.Core.Model;
@@ -62,6 +63,17 @@ public class GesturesTests
         page.DeleteGestureCommand.Execute(null);
 
         Assert.Contains(store.Document.Gestures, g => g.Id == FixtureConfig.GestureCircle);
+    }
+
+    [Fact]
+    public void TwoActionsTyingOnAGestureAreMarkedAsConflictsInUsedBy()
+    {
+        using var services = Services();
+        // "Close tab" and "Close tab (legacy)" draw the check mark in the same Chrome scope.
+        var page = Page(services, FixtureConfig.GestureCheck);
+
+        Assert.Equal(2, page.UsedBy.Count);
+        Assert.All(page.UsedBy, u => Assert.Equal(TriggerIssueKind.GestureSameScope, u.Conflict?.Kind));
     }
 
     [Fact]

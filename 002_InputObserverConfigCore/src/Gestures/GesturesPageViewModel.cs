@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Globalization;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using Input.Observer.Config.Core.Conflicts;
 using Input.Observer.Config.Core.Localization;
 using Input.Observer.Config.Core.Model;
 using Input.Observer.Config.Core.Shell;
@@ -261,13 +262,15 @@ public sealed partial class GesturesPageViewModel : ObservableObject
 
     #region Selected gesture
 
-    /// <summary>Every action that draws the gesture, in group and action order.</summary>
+    /// <summary>Every action that draws the gesture, in group and action order, with the most
+    /// serious trigger issue of the trigger that draws it.</summary>
     private List<GestureUsage> FindUsages(GestureDefinitionModel gesture) =>
     [
         .. from g in Document.ApplicationGroups
            from a in g.Actions
            where a.Triggers.Any(t => t.ReferencesGesture && t.GestureId == gesture.Id)
-           select new GestureUsage(a.Name, g.Name, a.Enabled, g, a),
+           select new GestureUsage(a.Name, g.Name, a.Enabled, g, a, TriggerIssueDetector.Detect(Document, g, a)
+               .Where(i => i.Trigger.ReferencesGesture && i.Trigger.GestureId == gesture.Id).MaxBy(i => i.Severity)),
     ];
 
     private void RefreshSelectionDetails()
