@@ -337,10 +337,12 @@ public partial class ShellWindow : Window
         }
 
         e.Cancel = true;
-        if (_store.UnsavedChangeCount > 0 || _store.HasUnsavedTheme)
+        // A pending "Start with Windows" change counts as one more unsaved change.
+        var unsaved = _store.UnsavedChangeCount + (_services.GetRequiredService<StartupRegistrationDraft>().HasPendingChange ? 1 : 0);
+        if (unsaved > 0 || _store.HasUnsavedTheme)
         {
             var connected = _store.ConnectionState == ConfigConnectionState.Connected;
-            switch (UnsavedChangesDialog.Show(this, _store.UnsavedChangeCount, connected, _store.HasAppliedChanges))
+            switch (UnsavedChangesDialog.Show(this, unsaved, connected, _store.HasAppliedChanges))
             {
                 case UnsavedChangesDialogResult.KeepEditing:
                     return;
