@@ -51,6 +51,7 @@ public partial class ShellWindow : Window
 
         Rail.IsCollapsed = settings.NavRailCollapsed;
         Rail.IsAdvancedMode = _shellState.IsAdvancedMode;
+        Mode.DataContext = _shellState;
         _shellState.PropertyChanged += OnShellStateChanged;
         Rail.Sections = _sections;
         var items = _sections.SelectMany(s => s.Items).Where(i => i.IsEnabled && !i.OpensWindow).ToList();
