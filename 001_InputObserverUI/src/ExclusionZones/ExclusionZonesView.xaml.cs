@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Media;
 using Input.Observer.Config.Core;
 using Input.Observer.Config.Core.ExclusionZones;
@@ -161,4 +163,12 @@ internal sealed class NativeMonitorLayoutService : IMonitorLayoutService
             .Select((m, index) => new MonitorInfo(index + 1, m.Bounds, m.IsPrimary))
             .ToList();
     }
+}
+
+/// <summary>Minus the number bound; moves the preview by the virtual desktop's left and top.</summary>
+public sealed class NegateConverter : IValueConverter
+{
+    public object Convert(object? value, Type targetType, object? parameter, CultureInfo culture) => -System.Convert.ToDouble(value, culture);
+
+    public object ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture) => throw new NotSupportedException();
 }
