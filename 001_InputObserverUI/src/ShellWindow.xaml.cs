@@ -51,7 +51,8 @@ public partial class ShellWindow : Window
 
         Rail.IsCollapsed = settings.NavRailCollapsed;
         Rail.IsAdvancedMode = _shellState.IsAdvancedMode;
-        Mode.DataContext = _shellState;
+        // The rail's action area binds the shell state (the mode switch).
+        ((FrameworkElement)Rail.ActionContent!).DataContext = _shellState;
         _shellState.PropertyChanged += OnShellStateChanged;
         Rail.Sections = _sections;
         var items = _sections.SelectMany(s => s.Items).Where(i => i.IsEnabled && !i.OpensWindow).ToList();
