@@ -51,6 +51,8 @@ public partial class ShellWindow : Window
 
         Rail.IsCollapsed = settings.NavRailCollapsed;
         Rail.IsAdvancedMode = _shellState.IsAdvancedMode;
+        // The rail's action area binds the shell state (the mode switch).
+        ((FrameworkElement)Rail.ActionContent!).DataContext = _shellState;
         _shellState.PropertyChanged += OnShellStateChanged;
         Rail.Sections = _sections;
         var items = _sections.SelectMany(s => s.Items).Where(i => i.IsEnabled && !i.OpensWindow).ToList();
@@ -337,10 +339,12 @@ public partial class ShellWindow : Window
         }
 
         e.Cancel = true;
-        if (_store.UnsavedChangeCount > 0 || _store.HasUnsavedTheme)
+        // A pending "Start with Windows" change counts as one more unsaved change.
+        var unsaved = _store.UnsavedChangeCount + (_services.GetRequiredService<StartupRegistrationDraft>().HasPendingChange ? 1 : 0);
+        if (unsaved > 0 || _store.HasUnsavedTheme)
         {
             var connected = _store.ConnectionState == ConfigConnectionState.Connected;
-            switch (UnsavedChangesDialog.Show(this, _store.UnsavedChangeCount, connected, _store.HasAppliedChanges))
+            switch (UnsavedChangesDialog.Show(this, unsaved, connected, _store.HasAppliedChanges))
             {
                 case UnsavedChangesDialogResult.KeepEditing:
                     return;
