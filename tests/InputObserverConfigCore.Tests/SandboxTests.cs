@@ -64,6 +64,27 @@ public class SandboxTests
     }
 
     [Fact]
+    public async Task AMessageBoxTakesTheGivenAnswerAndAClipboardReadTheStartingText()
+    {
+        var page = Page();
+        page.ClipboardText = "copied";
+        page.AddMessageBoxAnswerCommand.Execute(null);
+        page.MessageBoxAnswers[0].Answer = SandboxMessageBoxAnswer.No;
+        page.Editor.Steps.StepsBody = Steps("fn = \"UIShowMessageBox\"\nargs = [\"Save?\", \"Notes\", \"YesNo\", \"Question\"]")
+            + "\n[[steps]]\nid = 2\nop = \"set\"\nlocal = \"clip\"\ncall = { fn = \"ClipboardGetText\", args = [] }\n"
+            + "\n[[steps]]\nid = 3\nop = \"call\"\nfn = \"UtilityPrint\"\nargs = [\"$clip\"]\n";
+
+        await page.RunCommand.ExecuteAsync(null);
+        page.StepCommand.Execute(null);
+
+        Assert.Equal(("Notes", "Save?", SandboxMessageBoxAnswer.No),
+            (page.ShownMessageBox.Title, page.ShownMessageBox.Message, page.ShownMessageBox.Answer));
+        Assert.Equal(SandboxMessageBoxAnswer.No, page.ShownMessageBoxButtons.Single(b => b.IsChosen).Answer);
+        page.StepCommand.Execute(null);
+        Assert.Equal(["copied"], page.OutputLines);
+    }
+
+    [Fact]
     public async Task ABodyOverTheLimitIsRefusedBeforeItRuns()
     {
         var page = Page();
