@@ -151,6 +151,7 @@ public partial class ShellWindow : Window
         }
 
         PageHost.Content = null;
+        (viewModel as Config.Core.Sandbox.SandboxPageViewModel)?.Persist();
         (viewModel as IDisposable)?.Dispose();
         _pageId = null;
     }

@@ -96,11 +96,8 @@ public partial class SandboxView : UserControl
             }
         };
         Loaded += (_, _) => ViewModel.Load();
-        Unloaded += (_, _) =>
-        {
-            _clock.Stop();
-            ViewModel.Persist();
-        };
+        // The shell persists the view model before it disposes it; Unloaded comes after that.
+        Unloaded += (_, _) => _clock.Stop();
     }
 
     /// <summary>Used when the view is created from XAML; the view model comes from the service container.</summary>
