@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Input.Observer.Config.Core.Sandbox;
@@ -17,6 +18,8 @@ public partial class SandboxView : UserControl
 {
     private readonly DispatcherTimer _clock;
     private DateTime _lastTick;
+    /// <summary>Where a window drag is, on the desktop canvas, as far as the window has followed.</summary>
+    private Point _dragFrom;
 
     public SandboxView(SandboxPageViewModel viewModel)
     {
@@ -127,6 +130,31 @@ public partial class SandboxView : UserControl
         if (sender is FrameworkElement { DataContext: SandboxDesktopWindow window })
         {
             ViewModel.SelectWindow(window.Id);
+            _dragFrom = e.GetPosition(DesktopCanvas);
+            ((UIElement)sender).CaptureMouse();
+        }
+    }
+
+    private void OnDesktopWindowMouseMove(object sender, MouseEventArgs e)
+    {
+        if (sender is FrameworkElement { IsMouseCaptured: true, DataContext: SandboxDesktopWindow window })
+        {
+            var at = e.GetPosition(DesktopCanvas);
+            // The window moves by whole pixels; the rest stays in _dragFrom for the next move.
+            var dx = Math.Round(at.X - _dragFrom.X);
+            var dy = Math.Round(at.Y - _dragFrom.Y);
+            ViewModel.MoveWindowBy(window.Id, dx, dy);
+            _dragFrom.Offset(dx, dy);
+        }
+    }
+
+    private void OnDesktopWindowMouseUp(object sender, MouseButtonEventArgs e) => ((UIElement)sender).ReleaseMouseCapture();
+
+    private void OnDesktopWindowResize(object sender, DragDeltaEventArgs e)
+    {
+        if (sender is FrameworkElement { DataContext: SandboxDesktopWindow window })
+        {
+            ViewModel.ResizeWindowBy(window.Id, e.HorizontalChange, e.VerticalChange);
         }
     }
 }
