@@ -119,4 +119,18 @@ public class SnippetsTests
 
         Assert.False(page.Editor!.ParseCommand.CanExecute(null));
     }
+
+    [Fact]
+    public void TheShownSnippetIsConvertedToScriptWithAConfirmationGivenAfterItsEditor()
+    {
+        var (page, _) = Build();
+        Select(page, "toast-and-log");
+        var asked = false;
+        page.ConfirmConvertToScript = _ => asked = true;
+
+        page.Editor!.Steps.ExecutionMode = "script";
+
+        Assert.True(asked);
+        Assert.Contains("UIShowDisplayMessage", page.SelectedSnippet!.Script.ScriptBody);
+    }
 }

@@ -96,9 +96,14 @@ public sealed partial class SnippetsPageViewModel : ObservableObject, IDisposabl
         Snippets.Select(s => s.Category).Where(c => c.Length > 0).Distinct(StringComparer.CurrentCultureIgnoreCase).Count();
 
     /// <summary>
-    /// Confirms converting a steps body to script — forwarded to the editor's steps mode each time a snippet is selected.
+    /// Confirms converting a steps body to script — forwarded to the editor's steps mode each time a snippet is selected,
+    /// and to the editor in place when set.
     /// </summary>
-    public Func<bool, bool>? ConfirmConvertToScript { get; set; }
+    public Func<bool, bool>? ConfirmConvertToScript
+    {
+        get;
+        set { field = value; Editor?.Steps.ConfirmConvertToScript = value; }
+    }
 
     public bool HasSelectedSnippet => SelectedSnippet != null;
 
@@ -126,7 +131,7 @@ public sealed partial class SnippetsPageViewModel : ObservableObject, IDisposabl
         if (Editor != null)
         {
             // The confirmation is handed over on each selection because every selection builds a
-            // fresh editor; changing the property later does not reach an existing editor.
+            // fresh editor; setting the property later reaches the editor in place through its setter.
             Editor.Steps.ConfirmConvertToScript = ConfirmConvertToScript;
         }
         OnPropertyChanged(nameof(Editor));
