@@ -82,6 +82,20 @@ public class GroupsTests
         Assert.DoesNotContain(GroupIssueDetector.Detect(page.Document, chrome), i => i.Kind == GroupIssueKind.Shadowed);
     }
 
+    [Fact]
+    public void CustomRegionsCanBePickedAfterAPreset()
+    {
+        using var services = Services();
+        var page = services.GetRequiredService<AppGroupsPageViewModel>();
+        page.Select(page.Groups.Single(g => g.Name == "Chrome"));
+        page.RegionMode = RegionLayoutMode.Quadrants;
+
+        page.RegionMode = RegionLayoutMode.Custom;
+
+        Assert.Equal(RegionLayoutMode.Custom, page.RegionMode);
+        Assert.True(page.IsCustomRegions);
+    }
+
     [Theory]
     [InlineData(QualifierKind.ExecutableName, QualifierMatchType.Exact, "NOTEPAD.EXE", false, true)]
     [InlineData(QualifierKind.ExecutableName, QualifierMatchType.Exact, "NOTEPAD.EXE", true, false)]
