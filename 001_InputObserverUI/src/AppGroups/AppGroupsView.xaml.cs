@@ -67,6 +67,7 @@ public partial class AppGroupsView : UserControl
         viewModel.NoRulesSubtitle = Strings.AppGroupsNoRulesSubtitle;
         viewModel.MoreRulesFormat = Strings.AppGroupsMoreRulesFormat;
         viewModel.BlockerActionNameFormat = Strings.AppGroupsBlockerActionNameFormat;
+        viewModel.NewZoneNameFormat = Strings.ExclusionZonesNewZoneNameFormat;
         // Set before InitializeComponent so the page is already in place while the XAML is built.
         PageScope.SetPage(this, this);
         InitializeComponent();

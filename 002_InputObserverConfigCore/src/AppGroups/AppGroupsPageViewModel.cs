@@ -63,6 +63,11 @@ public sealed partial class AppGroupsPageViewModel : GroupListPageViewModel
     /// the page-wide ones.</summary>
     [ObservableProperty] private ExclusionZoneListViewModel? _zones;
 
+    /// <summary>The name of a new zone, a single <c>{0}</c> for its number.</summary>
+    [ObservableProperty] private string _newZoneNameFormat = "{0}";
+
+    partial void OnNewZoneNameFormatChanged(string value) => Zones?.NewZoneNameFormat = value;
+
     public bool IsGlobalSelected => SelectedGroup?.IsGlobal == true;
 
     // --- Tabs ----------------------------------------------------------------
@@ -180,7 +185,7 @@ public sealed partial class AppGroupsPageViewModel : GroupListPageViewModel
             BeforeEditor = new BeforeAfterEditorViewModel(group.IsGlobal ? Document.GlobalBefore : group.Before, _catalog, group.IsGlobal);
             AfterEditor = new BeforeAfterEditorViewModel(group.IsGlobal ? Document.GlobalAfter : group.After, _catalog, group.IsGlobal);
             if (!group.IsGlobal)
-                Zones = new ExclusionZoneListViewModel(group.ExclusionZones, Document, _monitorLayout) { CopyNameFormat = CopyNameFormat };
+                Zones = new ExclusionZoneListViewModel(group.ExclusionZones, Document, _monitorLayout) { CopyNameFormat = CopyNameFormat, NewZoneNameFormat = NewZoneNameFormat };
         }
         ConvertToIgnoredCommand.NotifyCanExecuteChanged();
         OnPropertyChanged(nameof(IsGlobalSelected));
