@@ -7,7 +7,7 @@ namespace Input.Observer.UI.Controls;
 
 /// <summary>
 /// The <see cref="ScriptEditor"/> editing an action's steps as a flat script instead of as
-/// rows.
+/// rows, under the switch between rows and code and the steps' problems.
 /// </summary>
 public partial class StepsCodeView : UserControl
 {
