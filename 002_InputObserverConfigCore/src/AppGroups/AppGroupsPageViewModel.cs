@@ -63,6 +63,11 @@ public sealed partial class AppGroupsPageViewModel : GroupListPageViewModel
     /// the page-wide ones.</summary>
     [ObservableProperty] private ExclusionZoneListViewModel? _zones;
 
+    /// <summary>The name of a new zone, a single <c>{0}</c> for its number.</summary>
+    [ObservableProperty] private string _newZoneNameFormat = "{0}";
+
+    partial void OnNewZoneNameFormatChanged(string value) => Zones?.NewZoneNameFormat = value;
+
     public bool IsGlobalSelected => SelectedGroup?.IsGlobal == true;
 
     // --- Tabs ----------------------------------------------------------------
@@ -134,6 +139,8 @@ public sealed partial class AppGroupsPageViewModel : GroupListPageViewModel
             {
                 case RegionLayoutMode.Halves: layout.Rows = 1; layout.Cols = 2; break;
                 case RegionLayoutMode.Quadrants: layout.Rows = 2; layout.Cols = 2; break;
+                // A preset's grid would read back as that preset, so Custom leaves it for 3x3.
+                case RegionLayoutMode.Custom when RegionMode != RegionLayoutMode.Custom: layout.Rows = 3; layout.Cols = 3; break;
             }
             OnPropertyChanged();
             OnPropertyChanged(nameof(IsCustomRegions));
@@ -178,7 +185,7 @@ public sealed partial class AppGroupsPageViewModel : GroupListPageViewModel
             BeforeEditor = new BeforeAfterEditorViewModel(group.IsGlobal ? Document.GlobalBefore : group.Before, _catalog, group.IsGlobal);
             AfterEditor = new BeforeAfterEditorViewModel(group.IsGlobal ? Document.GlobalAfter : group.After, _catalog, group.IsGlobal);
             if (!group.IsGlobal)
-                Zones = new ExclusionZoneListViewModel(group.ExclusionZones, Document, _monitorLayout) { CopyNameFormat = CopyNameFormat };
+                Zones = new ExclusionZoneListViewModel(group.ExclusionZones, Document, _monitorLayout) { CopyNameFormat = CopyNameFormat, NewZoneNameFormat = NewZoneNameFormat };
         }
         ConvertToIgnoredCommand.NotifyCanExecuteChanged();
         OnPropertyChanged(nameof(IsGlobalSelected));
