@@ -139,8 +139,8 @@ public sealed partial class AppGroupsPageViewModel : GroupListPageViewModel
             {
                 case RegionLayoutMode.Halves: layout.Rows = 1; layout.Cols = 2; break;
                 case RegionLayoutMode.Quadrants: layout.Rows = 2; layout.Cols = 2; break;
-                // A preset's grid would read back as that preset, so Custom leaves it for 3x3.
-                case RegionLayoutMode.Custom when RegionMode != RegionLayoutMode.Custom: layout.Rows = 3; layout.Cols = 3; break;
+                // A preset's grid would read back as that preset, so Custom leaves it for the model's default 1x1.
+                case RegionLayoutMode.Custom when RegionMode != RegionLayoutMode.Custom: layout.Rows = 1; layout.Cols = 1; break;
             }
             OnPropertyChanged();
             OnPropertyChanged(nameof(IsCustomRegions));
