@@ -148,6 +148,7 @@ public partial class GestureStrokePreview : UserControl
         {
             if (length[i] <= cut)
             {
+                if (length[i] == length[i - 1]) continue;
                 drawn.Add(points[i]);
                 distance.Add(length[i]);
                 continue;
