@@ -147,6 +147,16 @@ public sealed partial class ActionEditorViewModel : ObservableObject, IDisposabl
         General.PropertyChanged -= OnExecutionStateChanged;
         _engineHotkeys.FailuresChanged -= OnEngineHotkeyFailuresChanged;
         General.DrawButtons.CollectionChanged -= OnDrawButtonsChanged;
+        foreach (var collection in _watchedActions)
+        {
+            collection.CollectionChanged -= OnGroupActionsChanged;
+        }
+        _watchedActions.Clear();
+        if (_watchedTriggers is not null)
+        {
+            _watchedTriggers.CollectionChanged -= OnTriggersChanged;
+            _watchedTriggers = null;
+        }
 
         ReleaseTriggerEditors();
         GroupChoices.Dispose();
@@ -1144,6 +1154,7 @@ public sealed partial class ActionEditorViewModel : ObservableObject, IDisposabl
         RecomputeIssues();
         RefreshAhkVariables();
         OnPropertyChanged(nameof(HasNonDefaultAdvanced));
+        OnPropertyChanged(nameof(HasNonDefaultHiddenValues));
         OnPropertyChanged(nameof(OwningGroup));
         NewActionCommand.NotifyCanExecuteChanged();
         DuplicateActionCommand.NotifyCanExecuteChanged();
