@@ -265,6 +265,11 @@ public static class ConfigImportApplier
                     SnippetCallSites.Rewrite(target, live.Name, source.Name);
                     live.Name = source.Name;
                 }
+                else if (source.Name != live.Name)
+                {
+                    // The live snippet keeps its name, so the file's call sites follow it.
+                    SnippetCallSites.Rewrite(content, source.Name, live.Name);
+                }
 
                 break;
         }
