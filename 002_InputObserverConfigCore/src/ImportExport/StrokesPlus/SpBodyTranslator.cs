@@ -96,7 +96,7 @@ public static class SpComments {
     /// becomes [1, 2].
     /// </summary>
     private static string Value(JsonElement value) => value.ValueKind switch {
-        JsonValueKind.String => '"' + value.GetString()! + '"',
+        JsonValueKind.String => '"' + value.GetString()!.Replace("\r\n", "\n").Replace('\r', '\n').Replace('\n', ' ') + '"',
         JsonValueKind.Number => value.GetRawText(),
         JsonValueKind.True => "true",
         JsonValueKind.False => "false",
