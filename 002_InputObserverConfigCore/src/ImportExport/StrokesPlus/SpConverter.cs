@@ -431,11 +431,11 @@ public sealed class SpConverter
             // and (2,2).
             if (trigger.RegionCells.Count == 0)
             {
-                for (byte row = 1; row <= rows; row++)
+                for (int row = 1; row <= rows; row++)
                 {
-                    for (byte col = 1; col <= cols; col++)
+                    for (int col = 1; col <= cols; col++)
                     {
-                        trigger.RegionCells.Add(new RegionCell(row, col));
+                        trigger.RegionCells.Add(new RegionCell((byte)row, (byte)col));
                     }
                 }
             }
