@@ -1119,7 +1119,7 @@ public sealed partial class SpScriptTranslator
             return (name, args.Count) switch
             {
                 ("Sleep", 1) => Do("UtilityWait(" + ToInt(args[0]) + ")"),
-                ("Pause", 1) => Do("UtilityWait(" + ToInt(args[0]) + " * 1000)"),
+                ("Pause", 1) => Do("UtilityWait(" + ToInt(Binary(Operator.Multiplication, args[0], new Ex("1000", K.Int, true))) + ")"),
                 ("SendString" or "SendUnicodeString", 1) => Do("KeyboardTypeText(" + ToText(args[0]) + ")"),
                 ("SendVKey", 1) => Do("KeyboardPressKey(" + ToInt(args[0]) + ")"),
                 ("SendVKeyDown", 1) => Do("KeyboardKeyDown(" + ToInt(args[0]) + ")"),
