@@ -404,8 +404,9 @@ public sealed class EngineRecorderService : IRecorderService, IDisposable
             return null;
         }
 
-        // A cached entry is reused only while both last-write time and length match the file.
-        if (_summaryCache.TryGetValue(path, out var cached) && cached.WriteTimeUtc == info.LastWriteTimeUtc && cached.Length == info.Length)
+        // A cached entry is reused only while last-write time, length and exact name match the file.
+        if (_summaryCache.TryGetValue(path, out var cached) && cached.WriteTimeUtc == info.LastWriteTimeUtc && cached.Length == info.Length
+            && string.Equals(cached.Summary?.Name, Path.GetFileNameWithoutExtension(path), StringComparison.Ordinal))
         {
             return cached.Summary;
         }
