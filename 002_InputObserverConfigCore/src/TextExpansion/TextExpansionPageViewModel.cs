@@ -73,6 +73,8 @@ public sealed partial class TextExpansionPageViewModel: ObservableObject, IDispo
 		General.PropertyChanged -= OnBodyStateChanged;
 		Steps.PropertyChanged -= OnBodyStateChanged;
 		ShellState.PropertyChanged -= OnShellStateChanged;
+		foreach (var actions in _watchedActions) actions.CollectionChanged -= OnGroupActionsChanged;
+		_watchedActions.Clear();
 		Steps.Attach(null); // unhook the engine watcher from the last selected script
 		GroupChoices.Dispose();
 		_selectionKeeper.Dispose();
