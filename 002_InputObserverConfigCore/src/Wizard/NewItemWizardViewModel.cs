@@ -690,9 +690,9 @@ public sealed partial class NewItemWizardViewModel : ObservableObject
 
                 // On a divided group the trigger covers every cell of the layout.
                 if (group.RegionLayout.Enabled)
-                    for (byte row = 1; row <= group.RegionLayout.Rows; row++)
-                        for (byte col = 1; col <= group.RegionLayout.Cols; col++)
-                            gestureTrigger.RegionCells.Add(new RegionCell(row, col));
+                    for (int row = 1; row <= group.RegionLayout.Rows; row++)
+                        for (int col = 1; col <= group.RegionLayout.Cols; col++)
+                            gestureTrigger.RegionCells.Add(new RegionCell((byte)row, (byte)col));
 
                 return gestureTrigger;
 

@@ -47,11 +47,11 @@ public static class WizardTriggerCoverage
 
         // Cells are numbered from 1. A 2×3 layout needs all six cells, from (1,1) to (2,3); extra
         // cells in the trigger do no harm.
-        for (byte row = 1; row <= layout.Rows; row++)
+        for (int row = 1; row <= layout.Rows; row++)
         {
-            for (byte col = 1; col <= layout.Cols; col++)
+            for (int col = 1; col <= layout.Cols; col++)
             {
-                if (!trigger.RegionCells.Contains(new RegionCell(row, col)))
+                if (!trigger.RegionCells.Contains(new RegionCell((byte)row, (byte)col)))
                 {
                     return false;
                 }
