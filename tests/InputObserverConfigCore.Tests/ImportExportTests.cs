@@ -1,8 +1,10 @@
 using System.Text;
+using System.Text.Json;
 using Input.Observer.Config.Core.ImportExport;
 using Input.Observer.Config.Core.ImportExport.StrokesPlus;
 using Input.Observer.Config.Core.Model;
 using Input.Observer.Config.Core.Persistence;
+using Input.Observer.Config.Core.Snippets;
 using Input.Observer.Config.Core.Steps;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -128,6 +130,24 @@ public class ImportExportTests
         Assert.False(plan.CanImport);
     }
 
+    [Fact]
+    public async Task AnOverwrittenSnippetThatKeepsItsLiveNameIsCalledByThatName()
+    {
+        var text = ExportChosen(n => n.Kind == ExportNodeKind.Snippet && n.Name is "tile-two-up" or "tile-and-notify");
+        var live = Services().GetRequiredService<IConfigStore>().Document;
+        // The live snippet was renamed, and its old name went to another snippet.
+        SnippetCallSites.Rewrite(live, "tile-two-up", "tile-left-right");
+        live.Snippets.Single(s => s.Name == "tile-two-up").Name = "tile-left-right";
+        live.Snippets.Add(new SnippetModel { Name = "tile-two-up" });
+        var preview = Preview(Services(live), text);
+        foreach (var item in preview.Plan.Items.Where(i => i.Kind == ImportEntityKind.Snippet)) item.Decision = ImportDecision.Overwrite;
+
+        await preview.ImportCommand.ExecuteAsync(null);
+
+        Assert.Equal(ImportOutcomeKind.Imported, preview.Outcome!.Kind);
+        Assert.Contains("SnippetExecuteScript(\"tile-left-right\")", live.Snippets.Single(s => s.Name == "tile-and-notify").Script.ScriptBody);
+    }
+
     [Theory]
     [InlineData("\0\u0001\0\0\0\u00ff\u00ff\u00ff\u00ff\u0001\0\0\0\0\0\0\0", SpReadProblem.LegacyBinary)]
     [InlineData("{\"Name\": \"not settings\"}", SpReadProblem.NotStrokesPlus)]
@@ -209,8 +229,24 @@ public class ImportExportTests
         Assert.Equal(50, content.General.Matching.MatchThreshold);
     }
 
+    [Fact]
+    public void AStepValueWithALineBreakStaysInsideItsComment()
+    {
+        var translator = new SpBodyTranslator(Services().GetRequiredService<IBuiltinCatalog>());
+        var step = new SpActionStep
+        {
+            Active = true, Method = "Mystery",
+            MethodParameters = [new SpStepParameter { Name = "text", Value = JsonSerializer.SerializeToElement("a\nWindowClose(w);") }],
+        };
+
+        var body = translator.TranslateSteps([step]).Body;
+
+        Assert.All(body.Split('\n'), line => Assert.StartsWith(SpComments.Marker, line));
+    }
+
     [Theory]
     [InlineData("sp.Sleep(100);", "UtilityWait(100);", true)]
+    [InlineData("sp.Pause(1.5);", "UtilityWait(MathRound(1.5 * 1000));", true)]
     [InlineData("var p = new Point(1, 2);\nsp.MouseMove(p);", "p_X = 1;\np_Y = 2;\nMouseMoveTo(p_X, p_Y);", true)]
     [InlineData("sp.MessageBox(`Hi ${action.GestureName}`, 'T');", "UIShowMessageBox(\"Hi \" + ContextGetGestureName(), \"T\", \"OK\", \"None\");", true)]
     [InlineData("// note\nif (sp.IsKeyDown(17)) { sp.Sleep(1); }", "// note\nif (KeyboardIsKeyDown(17)) {\n    UtilityWait(1);\n}", true)]
