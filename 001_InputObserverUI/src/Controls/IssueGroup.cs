@@ -63,7 +63,7 @@ public sealed class IssueGroup : INotifyPropertyChanged
 		IsExpanded = expanded;
 		// A collapsed collapsible group shows its first three rows. For example, 7 rows show 3,
 		// and the toggle label reports 7.
-		VisibleRows = IsCollapsible && !expanded ? _rows.Take(3).ToList() : _rows;
+		VisibleRows = IsCollapsible && !expanded ? _rows.Take(IssueList.CollapsedRows).ToList() : _rows;
 		// VisibleRows and ToggleLabel derive from IsExpanded, so all three must be announced or
 		// bindings go stale.
 		PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsExpanded)));
