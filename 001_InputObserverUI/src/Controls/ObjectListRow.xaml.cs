@@ -269,7 +269,7 @@ public partial class ObjectListRow
         var hasGlyph = !hasStroke && !hasIcon && !string.IsNullOrEmpty(ThumbnailGlyph);
         // An empty collection clears any stroke left over from a previous gesture.
         ThumbnailStroke.Points = strokePoints is not null
-            ? GesturePointsConverter.Scale(strokePoints, 100)
+            ? GesturePointsConverter.Scale(strokePoints, GesturePointsConverter.PreviewSpace)
             : new PointCollection();
         ThumbnailStroke.Visibility = hasStroke ? Visibility.Visible : Visibility.Collapsed;
         if (hasIcon)
