@@ -58,8 +58,7 @@ internal static class LogoSpinnerArt
 
         double? arcFrom, arcTo;
         double dotScale = 0;
-        // The branch limits use the literals 1 and 0.8, matching DrawInSeconds and DrawOutSeconds.
-        if (t < 1)
+        if (t < DrawInSeconds)
         {
             // draw-in: the ring grows, the satellite pops in
             arcFrom = StartAngle;
@@ -68,15 +67,15 @@ internal static class LogoSpinnerArt
             arcTo = StartAngle + 2 * Math.PI * EaseInOut(Seg(t, 0, 0.7));
             dotScale = EaseOutBack(Seg(t, 0.6, 1));
         }
-        else if (t < 1 + HoldSeconds)      // hold: full ring, satellite at full size
+        else if (t < DrawInSeconds + HoldSeconds)      // hold: full ring, satellite at full size
         {
             arcFrom = StartAngle;
             arcTo = StartAngle + 2 * Math.PI;
             dotScale = 1;
         }
-        else if (t < 1 + HoldSeconds + 0.8)   // retract: the ring shrinks from its start,
+        else if (t < DrawInSeconds + HoldSeconds + DrawOutSeconds)   // retract: the ring shrinks from its start,
         {                               // the satellite shrinks away
-            double retractSeconds = t - 1 - HoldSeconds;
+            double retractSeconds = t - DrawInSeconds - HoldSeconds;
             // The start chases the end, so the sweep reaches zero at 0.7 s of the retract, and
             // nothing is drawn until the cycle wraps.
             arcFrom = StartAngle + 2 * Math.PI * EaseInOut(Seg(retractSeconds, 0, 0.7));
