@@ -206,12 +206,10 @@ public partial class ModifierPicker : UserControl
         // Grouping first keeps ToDictionary from throwing on duplicate keys; when a key is listed
         // twice, its first reason wins. A null DisallowedKeys yields a null map, which means
         // nothing is disallowed.
-        var disallowedByModifierKey = DisallowedKeys?
+        var disallowedReasonByKey = DisallowedKeys?
             .Where(disallowed => !disallowed.BeforeTimingOnly || Timing == ModifierTiming.Before)
             .GroupBy(disallowed => disallowed.Key)
             .ToDictionary(group => group.Key, group => group.First().Reason);
-
-        var disallowedReasonByKey = disallowedByModifierKey;
 
         foreach (var ((key, _), button) in ChipRoster.Zip(ChipsHost.Children.Cast<ToggleButton>()))
         {
