@@ -762,19 +762,19 @@ public partial class ParameterForm : UserControl
         Watch(source, () =>
         {
             var text = get();
-            // `sec` is true when the text is a value-source call, with `function` naming it. `tog`
-            // is true only for a toggle whose text starts with `$`.
-            var sec = ArgumentValidator.TryGetValueSource(text, out var function);
+            // `isValueSource` is true when the text is a value-source call, with `function` naming
+            // it. `isToggleVariable` is true only for a toggle whose text starts with `$`.
+            var isValueSource = ArgumentValidator.TryGetValueSource(text, out var function);
             // The converter turns anything but `true` into off, so a toggle holding a variable
             // such as `$flag` would read as off and its next click would overwrite it. The chip
             // shows the variable's text instead, for example `$flag`.
-            var tog = isToggle && text.TrimStart().StartsWith('$');
-            var showChip = sec || tog;
+            var isToggleVariable = isToggle && text.TrimStart().StartsWith('$');
+            var showChip = isValueSource || isToggleVariable;
 
             chipBorder.Visibility = showChip ? Visibility.Visible : Visibility.Collapsed;
             textEditor.Visibility = showChip ? Visibility.Collapsed : Visibility.Visible;
 
-            if (sec)
+            if (isValueSource)
             {
                 // With no catalog, or a function the catalog doesn't know, the chip shows the raw
                 // function name.
@@ -782,7 +782,7 @@ public partial class ParameterForm : UserControl
                 chipLabel.Text = builtin?.FriendlyName ?? function;
                 chipBorder.ToolTip = ValueSourceTip(builtin, function);
             }
-            else if (tog)
+            else if (isToggleVariable)
             {
                 chipLabel.Text = text.Trim();
                 chipBorder.ToolTip = null;
