@@ -20,7 +20,7 @@ public sealed class ChannelConfigSession : IConfigSessionChannel
     /// <summary>
     /// The largest chunk size, in bytes, for the chunked read and upload calls.
     /// </summary>
-    public int MaxChunkBytes => 32640;
+    public int MaxChunkBytes => ConfigPipeClient.MaxSessionChunkBytes;
 
     public Task<SessionOpenReply> OpenAsync(
         string password, CancellationToken cancellationToken = default)

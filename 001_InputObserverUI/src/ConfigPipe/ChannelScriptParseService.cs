@@ -18,7 +18,7 @@ public sealed class ChannelScriptParseService : IScriptParseService
         // and "a\n" also gives 2, counting the empty last line.
         var lineCount = scriptBody.Length == 0 ? 0 : scriptBody.Count(c => c == '\n') + 1;
         // Bodies over 16000 characters are refused here and never reach the pipe.
-        if (scriptBody.Length > 16000) {
+        if (scriptBody.Length > ConfigPipeClient.MaxCompileCheckChars) {
             return ScriptParseResult.Error(TooLarge(), 0);
         }
 
@@ -30,7 +30,7 @@ public sealed class ChannelScriptParseService : IScriptParseService
         }
 
         // Status 2 gets the same too-large message as the local limit.
-        if (outcome.status == 2) {
+        if (outcome.status == ConfigPipeClient.CompileCheckTooLarge) {
             return ScriptParseResult.Error(TooLarge(), 0);
         }
 
@@ -60,7 +60,7 @@ public sealed class ChannelScriptParseService : IScriptParseService
     /// </summary>
     private static string TooLarge()
         => string.Format(CultureInfo.CurrentCulture, Strings.CompileCheckTooLarge,
-            16000.ToString("N0", CultureInfo.CurrentCulture));
+            ConfigPipeClient.MaxCompileCheckChars.ToString("N0", CultureInfo.CurrentCulture));
 
     // Token-length underline for the error codes whose first argument carries the offending lexeme;
     // all other codes report a length of zero.
