@@ -22,7 +22,7 @@ public sealed class ChannelSandboxChannel : ISandboxChannel
         // throwing; other exceptions propagate.
         try
         {
-            var (outcomeByte, compileErrors, log, ticks, truncated, eventChunks) =
+            var (outcomeByte, compileErrors, runtimeError, failedStep, truncated, events) =
                 await ConfigPipeClient.SandboxRunAsync(request, cancellationToken);
 
             // Errors with a positive line number get the line-number prefix; others carry only the
@@ -37,7 +37,7 @@ public sealed class ChannelSandboxChannel : ISandboxChannel
             // undefined enum value.
             var outcome = Enum.IsDefined(typeof(SandboxRunOutcome), outcomeByte)
                 ? (SandboxRunOutcome)outcomeByte : SandboxRunOutcome.Unavailable;
-            return new SandboxRunResult(outcome, errors, log, ticks, truncated, eventChunks);
+            return new SandboxRunResult(outcome, errors, runtimeError, failedStep, truncated, events);
         }
         catch (Exception ex) when (ConfigPipeClient.IsChannelFailure(ex) || ex is OverflowException)
         { return SandboxRunResult.Unavailable; }

@@ -298,7 +298,7 @@ public static class ConfigPipeClient
 		var outcome = reader.ReadByte();
 		var errors = ReadCompileErrors(reader);
 		var message = reader.ReadString(512);
-		var stepCount = reader.ReadUInt16();
+		var failedStep = reader.ReadUInt16();
 		var truncated = reader.ReadByte() != 0;
 		var eventCount = reader.ReadUInt16();
 		var events = new List<SandboxEvent>(eventCount);
@@ -322,7 +322,7 @@ public static class ConfigPipeClient
 			events.Add(new SandboxEvent(timeMs, line, kind, firstArg, secondArg, value, x, y, width, height, text));
 		}
 		reader.RequireEnd();
-		return (outcome, errors, message, stepCount, truncated, events);
+		return (outcome, errors, message, failedStep, truncated, events);
 	}
 
 	/// <summary>Decodes a count-prefixed run of <c>CompileError</c> records.</summary>
@@ -407,13 +407,13 @@ public static class ConfigPipeClient
 		}
 
 		// After the plugin records come the renderer's plugin id, then three presentation modes in
-		// renderer, indicator and cursor order.
+		// trail, hint and message order.
 		var rendererId = reader.ReadString(PluginIdChars);
-		var renderer = ReadPresentationMode(ref reader);
-		var indicator = ReadPresentationMode(ref reader);
-		var cursor = ReadPresentationMode(ref reader);
+		var trailMode = ReadPresentationMode(ref reader);
+		var hintMode = ReadPresentationMode(ref reader);
+		var messageMode = ReadPresentationMode(ref reader);
 		reader.RequireEnd();
-		return new PluginListStatus(plugins, rendererId, renderer, indicator, cursor);
+		return new PluginListStatus(plugins, rendererId, trailMode, hintMode, messageMode);
 	}
 
 	/// <summary>
@@ -572,7 +572,7 @@ public static class ConfigPipeClient
 		var reader = new SessionPayloadReader(response);
 		var outcome = reader.ReadByte();
 		var catalogCount = reader.ReadUInt16();
-		var builtinCount = reader.ReadUInt16();
+		var firstReported = reader.ReadUInt16();
 		var pageCount = reader.ReadUInt16();
 		// All four header fields are read before validation, and an unknown outcome fails before
 		// the counts are examined.
@@ -602,18 +602,18 @@ public static class ConfigPipeClient
 				parameters.Add(new ParameterInfo(
 					parameterName.Length > 0 ? parameterName : $"arg{i + 1}", kind, null, false));
 			}
-			var cost = ReadPluginKind(reader);
+			var returnKind = ReadPluginKind(reader);
 			var description = reader.ReadString(PluginDescriptionChars);
 			var displaySignature = reader.ReadString(PluginSignatureChars);
 			// An empty display signature is stored as null.
-			entries.Add(new BuiltinInfo(name, name, description, parameters, cost)
+			entries.Add(new BuiltinInfo(name, name, description, parameters, returnKind)
 			{
 				IsAdvanced = availability != 0,
 				DisplaySignature = displaySignature.Length > 0 ? displaySignature : null
 			});
 		}
 		reader.RequireEnd();
-		return new PluginCatalogPage((PluginCatalogOutcome)outcome, catalogCount, builtinCount, entries);
+		return new PluginCatalogPage((PluginCatalogOutcome)outcome, catalogCount, firstReported, entries);
 	}
 
 	/// <summary>The wire value is a bare byte, so an out-of-range value must be
@@ -1320,9 +1320,9 @@ public static class ConfigPipeClient
 			[], WaitTimeoutMs, cancellationToken).ConfigureAwait(false);
 		var reader = new SessionPayloadReader(response);
 		var outcome = (RecorderStopOutcome)reader.ReadByte();
-		var recordedBody = reader.ReadString(1024);
+		var recordingPath = reader.ReadString(1024);
 		reader.RequireEnd();
-		return (outcome, recordedBody);
+		return (outcome, recordingPath);
 	}
 
 	/// <summary>Polled on this client's own timer, not pushed.</summary>
@@ -1355,15 +1355,15 @@ public static class ConfigPipeClient
 			[], WaitTimeoutMs, cancellationToken).ConfigureAwait(false);
 		var reader = new SessionPayloadReader(response);
 		var flags = reader.ReadByte();
-		var programVersion = reader.ReadString(MaxSessionPathChars);
-		var userDataDir = reader.ReadString(MaxSessionPathChars);
+		var configPath = reader.ReadString(MaxSessionPathChars);
+		var recordingsPath = reader.ReadString(MaxSessionPathChars);
 		reader.RequireEnd();
 		// Flag bit 2 feeds the second constructor argument and bit 1 the third.
 		return new EngineInfo(
-			programVersion,
+			configPath,
 			(flags & 2) != 0,
 			(flags & 1) != 0,
-			userDataDir);
+			recordingsPath);
 	}
 
 	/// <summary>
