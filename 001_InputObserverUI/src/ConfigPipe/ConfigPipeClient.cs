@@ -1046,7 +1046,7 @@ public static class ConfigPipeClient
 	/// The engine's last finished training stroke. A count past the wire
 	/// limit is a malformed response and the whole read fails.
 	/// </summary>
-	public static async Task<(long DurationMs, IReadOnlyList<GesturePoint> Points)>
+	public static async Task<(long CaptureId, IReadOnlyList<GesturePoint> Points)>
 		GetLastTrainingStrokeAsync(
 			CancellationToken cancellationToken = default)
 	{
@@ -1059,7 +1059,7 @@ public static class ConfigPipeClient
 		var reader = new SessionPayloadReader(response);
 		// The leading byte is read only to move past it.
 		_ = reader.ReadByte();
-		var durationMs = reader.ReadUInt64();
+		var captureId = reader.ReadUInt64();
 		var count = reader.ReadUInt16();
 		// 2048 points at 8 bytes each is 16384 bytes, well inside one frame.
 		if (count > MaxTrainingStrokePoints)
@@ -1069,9 +1069,9 @@ public static class ConfigPipeClient
 		for (var i = 0; i < count; i++)
 			points[i] = new GesturePoint((int)reader.ReadUInt32(), (int)reader.ReadUInt32());
 		reader.RequireEnd();
-		// Duration is clamped into long range rather than wrapping: a u64 above long.MaxValue
+		// The capture id is clamped into long range rather than wrapping: a u64 above long.MaxValue
 		// becomes long.MaxValue.
-		return ((long)Math.Min(durationMs, (ulong)long.MaxValue), points);
+		return ((long)Math.Min(captureId, (ulong)long.MaxValue), points);
 	}
 
 	/// <summary>Opens an editing session.</summary>
@@ -1087,14 +1087,14 @@ public static class ConfigPipeClient
 			writer.ToArray(), WaitTimeoutMs, cancellationToken).ConfigureAwait(false);
 		var reader = new SessionPayloadReader(response);
 		var outcome = (SessionOpenOutcome)reader.ReadByte();
-		var sessionId = reader.ReadUInt64();
+		var fingerprint = reader.ReadUInt64();
 		var totalBytes = reader.ReadUInt32();
 		var flags = reader.ReadByte();
 		var path = reader.ReadString(MaxSessionPathChars);
 		var issues = ConfigWireCodec.ReadIssueReport(reader);
 		reader.RequireEnd();
 		// Flag bit 1 means encrypted and bit 2 means redirected; other bits are ignored.
-		return new SessionOpenReply(outcome, sessionId, totalBytes,
+		return new SessionOpenReply(outcome, fingerprint, totalBytes,
 			(flags & SessionFlagEncrypted) != 0, (flags & SessionFlagRedirected) != 0,
 			path) { Issues = issues };
 	}
@@ -1150,15 +1150,15 @@ public static class ConfigPipeClient
 			MessageType.SaveSessionRequest, MessageType.SaveSessionResponse,
 			writer.ToArray(), CommitTimeoutMs, cancellationToken).ConfigureAwait(false);
 		var reader = new SessionPayloadReader(response);
-		// Reply order is outcome, session id, failed field, issue report, and last the reply
+		// Reply order is outcome, fingerprint, failed field, issue report, and last the reply
 		// flags.
 		var outcome = (CommitOutcome)reader.ReadByte();
-		var sessionId = reader.ReadUInt64();
+		var fingerprint = reader.ReadUInt64();
 		var failedField = reader.ReadString(MaxSessionDetailChars);
 		var issues = ConfigWireCodec.ReadIssueReport(reader);
 		var replyFlags = (CommitReplyFlags)reader.ReadByte();
 		reader.RequireEnd();
-		return new CommitReply(outcome, sessionId, failedField) { Issues = issues, ReplyFlags = replyFlags };
+		return new CommitReply(outcome, fingerprint, failedField) { Issues = issues, ReplyFlags = replyFlags };
 	}
 
 	/// <summary>Checks <see cref="SupportsAutocorrectList"/> first, so a stale
