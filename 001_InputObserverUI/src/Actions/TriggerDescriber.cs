@@ -101,16 +101,16 @@ internal sealed class TriggerDescriber : ITriggerDescriber
     private static string ChordSummary(TriggerModel trigger)
     {
         // A null button means the chord accepts any draw button.
-        var key = trigger.Button is { } button ? ButtonName(button) : Strings.ActionEditorChordAnyDrawButton;
+        var drawButton = trigger.Button is { } button ? ButtonName(button) : Strings.ActionEditorChordAnyDrawButton;
         if (trigger.IsKeyChord)
         {
             // A ChordKey of 0 means no key has been picked yet.
             return trigger.ChordKey == 0
-                ? string.Format(CultureInfo.CurrentCulture, Strings.ActionEditorKeyChordNoKeySummaryFormat, key)
+                ? string.Format(CultureInfo.CurrentCulture, Strings.ActionEditorKeyChordNoKeySummaryFormat, drawButton)
                 : string.Format(
                     CultureInfo.CurrentCulture,
                     Strings.ActionEditorKeyChordSummaryFormat,
-                    key,
+                    drawButton,
                     Bidi.Name(KeyDisplayNames.GetLocalizedKeyName((int)trigger.ChordKey)));
         }
 
@@ -121,7 +121,7 @@ internal sealed class TriggerDescriber : ITriggerDescriber
             ModifierTiming.Either => Strings.ActionEditorChordSummaryEitherFormat,
             _ => Strings.ActionEditorChordSummaryAfterFormat,
         };
-        return string.Format(CultureInfo.CurrentCulture, format, key, ButtonName(trigger.ChordButton));
+        return string.Format(CultureInfo.CurrentCulture, format, drawButton, ButtonName(trigger.ChordButton));
     }
 
     private static string WheelSummary(TriggerModel trigger, ConfigDocument document)
