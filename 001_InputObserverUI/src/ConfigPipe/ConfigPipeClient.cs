@@ -1390,9 +1390,8 @@ public static class ConfigPipeClient
 	{
 		await HandshakeAsync(cancellationToken).ConfigureAwait(false);
 		// The sequence is sent in machine byte order.
-		var request = BitConverter.GetBytes(sequence);
 		var (typeValue, response) = await SendAndReceiveAsync(
-			MessageType.SessionHeartbeatRequest, request,
+			MessageType.SessionHeartbeatRequest, BitConverter.GetBytes(sequence),
 			cancellationToken, WaitTimeoutMs).ConfigureAwait(false);
 
 		// The reply is at least eight bytes: a u32 outcome, then the echoed u32 sequence.

@@ -58,8 +58,7 @@ public static class DialogChrome
         nint hwnd = new System.Windows.Interop.WindowInteropHelper(window).Handle;
         // The theme is read once, when the handle is created. A later theme switch does not update
         // this frame.
-        bool isDark = ThemeManager.CurrentIsDark;
-        DwmNativeMethods.TrySetImmersiveDarkMode(hwnd, isDark);
+        DwmNativeMethods.TrySetImmersiveDarkMode(hwnd, ThemeManager.CurrentIsDark);
 
         // Frame border color taken from the "Border" brush, when present.
         if (window.TryFindResource("Border") is SolidColorBrush border)
