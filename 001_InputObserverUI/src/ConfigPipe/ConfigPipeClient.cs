@@ -309,9 +309,9 @@ public static class ConfigPipeClient
 			var timeMs = reader.ReadUInt32();
 			var line = reader.ReadUInt16();
 			var kind = (SandboxEventKind)reader.ReadByte();
-			var firstArg = reader.ReadByte();
-			var secondArg = reader.ReadByte();
-			var value = reader.ReadUInt32();
+			var state = reader.ReadByte();
+			var flags = reader.ReadByte();
+			var windowId = reader.ReadUInt32();
 			// Coordinates travel as u32 and are cast back unchecked, so negative positions
 			// round-trip: 0xFFFFFFF6 becomes -10.
 			var x = (int)reader.ReadUInt32();
@@ -319,7 +319,7 @@ public static class ConfigPipeClient
 			var width = (int)reader.ReadUInt32();
 			var height = (int)reader.ReadUInt32();
 			var text = reader.ReadString(256);
-			events.Add(new SandboxEvent(timeMs, line, kind, firstArg, secondArg, value, x, y, width, height, text));
+			events.Add(new SandboxEvent(timeMs, line, kind, state, flags, windowId, x, y, width, height, text));
 		}
 		reader.RequireEnd();
 		return (outcome, errors, message, failedStep, truncated, events);
