@@ -32,7 +32,7 @@ public partial class AutocorrectPageView : UserControl
         viewModel.PickExportFile = PickExportFile;
         viewModel.ShowFileError = (path, error) => MessageDialog.Show(Window.GetWindow(this), Strings.AutocorrectFileErrorTitle, string.Format(CultureInfo.CurrentCulture, Strings.AutocorrectFileErrorFormat, path, error.Message), MessageDialogKind.Warning);
         viewModel.ShowExportLeftOut = count => MessageDialog.Show(Window.GetWindow(this), Strings.AutocorrectExportDialogTitle, string.Format(CultureInfo.CurrentCulture, Strings.AutocorrectExportLeftOutFormat, count), MessageDialogKind.Information);
-        viewModel.ShowImportTooLarge = path => MessageDialog.Show(Window.GetWindow(this), Strings.AutocorrectImportDialogTitle, string.Format(CultureInfo.CurrentCulture, Strings.AutocorrectImportTooLargeFormat, path, SizeText.Mebibytes(8L * 1024 * 1024)), MessageDialogKind.Warning);
+        viewModel.ShowImportTooLarge = path => MessageDialog.Show(Window.GetWindow(this), Strings.AutocorrectImportDialogTitle, string.Format(CultureInfo.CurrentCulture, Strings.AutocorrectImportTooLargeFormat, path, SizeText.Mebibytes(AutocorrectPageViewModel.MaxImportFileBytes)), MessageDialogKind.Warning);
         viewModel.RowAdded += OnRowAdded;
         viewModel.VisibleRowsReplacing += OnVisibleRowsReplacing;
         viewModel.VisibleRowsReplaced += OnVisibleRowsReplaced;
