@@ -3,6 +3,7 @@ using Input.Observer.Config.Core.GlobalEvents;
 using Input.Observer.Config.Core.ImportExport;
 using Input.Observer.Config.Core.Localization;
 using Input.Observer.Config.Core.Model;
+using Input.Observer.Config.Core.Profiles;
 using Input.Observer.UI.Resources;
 
 namespace Input.Observer.UI.ImportExport;
@@ -85,7 +86,7 @@ public static class ImportExportText
         Bidi.Name(reference.Owner));
 
     /// <summary>The profile count the import would reach, against the cap of 64.</summary>
-    public static string ProfileCap(ImportPlan plan) => Format(Strings.ImportProfileCapFormat, plan.ProfileCountAfterImport, 64);
+    public static string ProfileCap(ImportPlan plan) => Format(Strings.ImportProfileCapFormat, plan.ProfileCountAfterImport, ProfilesPageViewModel.MaxProfiles);
 
     public static string MergeProblemText(MergeProblem problem) => problem switch
     {

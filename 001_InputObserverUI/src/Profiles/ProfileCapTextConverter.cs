@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Windows.Data;
+using Input.Observer.Config.Core.Profiles;
 using Input.Observer.UI.Resources;
 
 namespace Input.Observer.UI.Profiles;
@@ -18,7 +19,7 @@ public sealed class ProfileCapTextConverter : IValueConverter
         string.Format(
             CultureInfo.CurrentCulture,
             Strings.ProfilesCapFormat,
-            64,
+            ProfilesPageViewModel.MaxProfiles,
             value ?? 0);
 
     public object ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture) =>
