@@ -58,7 +58,7 @@ internal static class TextExpansionOptions
 	/// <summary>Warning text for a cursor marker too far in from the end.</summary>
 	public static string CursorMarkerTooFarWarning =>
 		string.Format(CultureInfo.CurrentCulture,
-			Strings.TextExpansionCursorMarkerTooFarFormat, 10000);
+			Strings.TextExpansionCursorMarkerTooFarFormat, ExpansionCursorMarker.MaxCharactersAfter);
 
 	/// <summary>
 	/// The value false selects the replacements tab and true the settings tab.
