@@ -18,7 +18,7 @@ public sealed class PatternPointsConverter : IValueConverter
         }
 
         // 100 is the preview canvas extent handed to the shared scaler.
-        return GesturePointsConverter.Scale(points, 100);
+        return GesturePointsConverter.Scale(points, GesturePointsConverter.PreviewSpace);
     }
 
     public object ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture) => throw new NotSupportedException();
