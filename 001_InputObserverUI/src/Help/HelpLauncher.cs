@@ -69,7 +69,7 @@ public static class HelpLauncher
         try
         {
             // cbData is the UTF-16 byte count without a terminator: "script" is 12 bytes.
-            Marshal.StructureToPtr(new HelpWindow.CopyDataStruct { dwData = (nint)0x494F484C, cbData = hash.Length * 2, lpData = text }, copyStruct, false);
+            Marshal.StructureToPtr(new HelpWindow.CopyDataStruct { dwData = (nint)HelpWindow.CopyDataHashMarker, cbData = hash.Length * 2, lpData = text }, copyStruct, false);
             // SMTO_ABORTIFHUNG with 2000 ms keeps a hung target from blocking. A failed send or a
             // zero result counts as not handled, so the caller opens its own window.
             if (SendMessageTimeoutW(target, WM_COPYDATA, nint.Zero, copyStruct, SMTO_ABORTIFHUNG, 2000, out var handled) == nint.Zero || handled == nint.Zero)

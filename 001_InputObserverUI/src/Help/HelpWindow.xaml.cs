@@ -165,7 +165,7 @@ public partial class HelpWindow : Window
     {
         // lParam goes to WindowWorkArea.ApplyToMinMaxInfo, but handled stays false, so WPF still
         // processes this message as well.
-        if (msg == 0x0024)
+        if (msg == ScreenNativeMethods.WM_GETMINMAXINFO)
         {
             WindowWorkArea.ApplyToMinMaxInfo(hwnd, lParam);
         }
