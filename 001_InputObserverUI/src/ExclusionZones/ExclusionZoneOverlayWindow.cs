@@ -235,8 +235,8 @@ namespace Input.Observer.UI.ExclusionZones
         {
             var info = Marshal.PtrToStructure<ScreenNativeMethods.MINMAXINFO>(lParam);
             // A resize can never shrink the window below 16 by 16 pixels.
-            info.ptMinTrackSize.X = 16;
-            info.ptMinTrackSize.Y = 16;
+            info.ptMinTrackSize.X = ExclusionZoneGeometry.MinSize;
+            info.ptMinTrackSize.Y = ExclusionZoneGeometry.MinSize;
             Marshal.StructureToPtr(info, lParam, false);
         }
 
