@@ -122,7 +122,7 @@ namespace Input.Observer.UI.ExclusionZones
             // Appear in Alt+Tab.
             var exStyle = ScreenNativeMethods.GetWindowLongPtr(hwnd, ScreenNativeMethods.GWL_EXSTYLE);
             ScreenNativeMethods.SetWindowLongPtr(hwnd, ScreenNativeMethods.GWL_EXSTYLE,
-                (nint)(exStyle | ScreenNativeMethods.WS_EX_APPWINDOW));
+                exStyle | ScreenNativeMethods.WS_EX_APPWINDOW);
 
             ApplyBounds();
         }
@@ -271,7 +271,7 @@ namespace Input.Observer.UI.ExclusionZones
             if (bottom) return ScreenNativeMethods.HTBOTTOM;
             if (left) return ScreenNativeMethods.HTLEFT;
             if (right) return ScreenNativeMethods.HTRIGHT;
-            return (int)ScreenNativeMethods.HTCAPTION;
+            return ScreenNativeMethods.HTCAPTION;
         }
     }
 }
