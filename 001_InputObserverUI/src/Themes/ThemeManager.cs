@@ -82,8 +82,7 @@ public static class ThemeManager
 				@"Software\Microsoft\Windows\CurrentVersion\Themes\Personalize");
 			// A value of 0 means dark. A missing key, a missing value or a non-integer value falls
 			// back to Light.
-			var value = key?.GetValue("AppsUseLightTheme");
-			if (value is int v)
+			if (key?.GetValue("AppsUseLightTheme") is int v)
 				return v == 0 ? AppThemeMode.Dark : AppThemeMode.Light;
 		}
 		catch (Exception)
