@@ -59,17 +59,17 @@ public sealed class SandboxClipboardTextConverter : IMultiValueConverter
             : SandboxClipboardFormat.Empty;
         // Each line-ending sequence, such as CRLF, becomes a single space, so a two-line clip like
         // "a\r\nb" reads "a b".
-        string ascii = values.Length > 1 && values[1] is string s ? s.ReplaceLineEndings(" ") : string.Empty;
+        string text = values.Length > 1 && values[1] is string s ? s.ReplaceLineEndings(" ") : string.Empty;
 
         // Empty plain text falls through to the empty label. RTF and HTML stay marked even when
         // their text is empty.
         return format switch
         {
-            SandboxClipboardFormat.Text when ascii.Length > 0 => ascii,
+            SandboxClipboardFormat.Text when text.Length > 0 => text,
             SandboxClipboardFormat.Rtf => string.Format(CultureInfo.CurrentCulture,
-                Strings.SandboxClipboardRtfFormat, ascii),
+                Strings.SandboxClipboardRtfFormat, text),
             SandboxClipboardFormat.Html => string.Format(CultureInfo.CurrentCulture,
-                Strings.SandboxClipboardHtmlFormat, ascii),
+                Strings.SandboxClipboardHtmlFormat, text),
             _ => Strings.SandboxClipboardEmpty
         };
     }

@@ -92,13 +92,13 @@ public sealed class SandboxScreenChipText : TextBlock
     {
         CultureInfo c = CultureInfo.CurrentCulture;
         string index = IsSecond ? Strings.SandboxSecondScreenLabel : Strings.SandboxMainScreenLabel;
-        string x = ScreenWidth.ToString(c), y = ScreenHeight.ToString(c);
+        string width = ScreenWidth.ToString(c), height = ScreenHeight.ToString(c);
 
         if (!IsAdvanced)
         {
             // The span indices point into this argument array, so reordering the arguments means
             // updating the spans above.
-            Fill(this, Strings.SandboxScreenChipFormat, [index, x, y], BasicSpans);
+            Fill(this, Strings.SandboxScreenChipFormat, [index, width, height], BasicSpans);
             return;
         }
 
@@ -108,7 +108,7 @@ public sealed class SandboxScreenChipText : TextBlock
         // mark. The index fallback never gets the extra name span.
         bool named = name.Length > 0 && Bidi.Name(name).StartsWith("\u200E", StringComparison.Ordinal);
         Fill(this, Strings.SandboxScreenChipAdvancedFormat,
-            [name.Length > 0 ? name : index, SandboxScaleTextConverter.Format(ScalePercent), x, y],
+            [name.Length > 0 ? name : index, SandboxScaleTextConverter.Format(ScalePercent), width, height],
             named ? AdvancedNamedSpans : AdvancedSpans);
     }
 }
