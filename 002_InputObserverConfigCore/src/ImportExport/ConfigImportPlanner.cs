@@ -119,7 +119,7 @@ public static class ConfigImportPlanner
     {
       // Groups listed in ContainerGroupIds only carry actions; they get a container but never an
       // AppGroup item of their own, even when no live group matches them.
-      var isStateSlot = file.ContainerGroupIds.Contains(group.Id);
+      var isContainer = file.ContainerGroupIds.Contains(group.Id);
       // Every global group in the file maps onto the live global group regardless of Id; only when
       // the live setup has none does the id lookup apply.
       var target = group.IsGlobal && liveGlobal != null
@@ -127,7 +127,7 @@ public static class ConfigImportPlanner
         : live.ApplicationGroups.FirstOrDefault(g => g.Id == group.Id);
       // A new group is one item whose script flags cover its own actions too; its actions are not
       // listed separately.
-      if (!isStateSlot && target == null)
+      if (!isContainer && target == null)
       {
         items.Add(WithScripts(New(ImportEntityKind.AppGroup, group.Id, group.Name),
           GroupScripts(group)));
@@ -139,9 +139,9 @@ public static class ConfigImportPlanner
           Key = group.Id, FileGroupName = group.Name, IsGlobal = group.IsGlobal,
           TargetGroupId = target?.Id
         });
-        // Here target is non-null: isStateSlot is false, so the earlier branch would have been
+        // Here target is non-null: isContainer is false, so the earlier branch would have been
         // taken had target been null.
-        if (!isStateSlot)
+        if (!isContainer)
         {
           items.Add(WithScripts(new ImportItem
           {

@@ -183,7 +183,7 @@ public static class ConfigIssueFormatter
 		var parts = token.Split('+');
 		// When the last part is not a known key name, the token is shown unchanged instead of
 		// being rendered partly. For example, "ctrl+foo" stays "ctrl+foo".
-		if (parts.Length == 0 || TomlValueFormats.NameToVk(parts[parts.Length - 1]) is not { } name) return token;
+		if (parts.Length == 0 || TomlValueFormats.NameToVk(parts[parts.Length - 1]) is not { } vk) return token;
 
 		var modifiers = ModifierKey.None;
 		foreach (var modifiersToken in parts[..^1])
@@ -202,7 +202,7 @@ public static class ConfigIssueFormatter
 
 			modifiers |= key;
 		}
-		return text.Hotkey(modifiers, name);
+		return text.Hotkey(modifiers, vk);
 	}
 
 	/// <summary>Fills the localized text for <paramref name="key"/> with the arguments in the current culture.</summary>

@@ -688,11 +688,11 @@ public static class ConfigTomlCodec
             Id = id,
             Name = TomlNodes.GetString(t, "name", id),
         };
-        foreach (var pair in TomlNodes.TablesIn(t, "point_patterns"))
+        foreach (var pattern in TomlNodes.TablesIn(t, "point_patterns"))
         {
             // Each point must be an array whose first two items are integers; extra items are
             // ignored, and a shorter or non-integer point is dropped.
-            var points = TomlNodes.Get(pair, "points") is TomlArray array
+            var points = TomlNodes.Get(pattern, "points") is TomlArray array
                 ? array.OfType<TomlArray>()
                     .Where(p => p.Count >= 2 && p[0] is long && p[1] is long)
                     .Select(p => new GesturePoint((int)(long)p[0]!, (int)(long)p[1]!))
