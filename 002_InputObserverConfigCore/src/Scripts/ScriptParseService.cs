@@ -31,10 +31,10 @@ public static class InsertHotkeyText
     /// Virtual-key values of the modifier keys.
     /// </summary>
     private static readonly (ModifierKey Bit, int Vk)[] ModifierKeys = [
-        (ModifierKey.Ctrl, (int)0x11),
-        (ModifierKey.Shift, (int)0x10),
-        (ModifierKey.Alt, (int)0x12),
-        (ModifierKey.Win, (int)0x5B),
+        (ModifierKey.Ctrl, 0x11),
+        (ModifierKey.Shift, 0x10),
+        (ModifierKey.Alt, 0x12),
+        (ModifierKey.Win, 0x5B),
     ];
 
     public static string? For(ScriptEditorLanguage language, ModifierKey modifiers, int vk)
