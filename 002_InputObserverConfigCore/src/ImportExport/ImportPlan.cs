@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using CommunityToolkit.Mvvm.ComponentModel;
+using Input.Observer.Config.Core.Model;
 
 namespace Input.Observer.Config.Core.ImportExport;
 
@@ -41,7 +42,7 @@ public sealed partial class ImportPlan : ObservableObject
 
     // Over the cap under replace, or under merge when profiles are being added.
     public bool ExceedsProfileCap =>
-        ProfileCountAfterImport > 64 &&
+        ProfileCountAfterImport > GestureProfileModel.MaxCount &&
         (ReplaceWholeConfig || AddedProfileCount > 0);
 
     /// <summary>

@@ -612,10 +612,10 @@ public sealed class SpConverter
 
         ExpansionSpec? compiled = (SpTextExpansionType)expansion.TextExpansionType switch
         {
-            SpTextExpansionType.Text => new ExpansionSpec(ExpansionType.Text, expansion.Text ?? string.Empty, restore, 150, false),
-            SpTextExpansionType.TextViaClipboard => new ExpansionSpec(ExpansionType.TextClipboard, expansion.Text ?? string.Empty, restore, 150, false),
-            SpTextExpansionType.RichTextViaClipboard => new ExpansionSpec(ExpansionType.Rtf, expansion.RichText ?? string.Empty, restore, 150, false),
-            SpTextExpansionType.HtmlViaClipboard => new ExpansionSpec(ExpansionType.Html, expansion.HTML ?? string.Empty, restore, 150, false),
+            SpTextExpansionType.Text => new ExpansionSpec(ExpansionType.Text, expansion.Text ?? string.Empty, restore, ExpansionSpec.DefaultDelayMs, false),
+            SpTextExpansionType.TextViaClipboard => new ExpansionSpec(ExpansionType.TextClipboard, expansion.Text ?? string.Empty, restore, ExpansionSpec.DefaultDelayMs, false),
+            SpTextExpansionType.RichTextViaClipboard => new ExpansionSpec(ExpansionType.Rtf, expansion.RichText ?? string.Empty, restore, ExpansionSpec.DefaultDelayMs, false),
+            SpTextExpansionType.HtmlViaClipboard => new ExpansionSpec(ExpansionType.Html, expansion.HTML ?? string.Empty, restore, ExpansionSpec.DefaultDelayMs, false),
             _ => null,
         };
 
@@ -924,8 +924,8 @@ public sealed class SpConverter
         var modifiers = ModifierKey.None;
         foreach (int key in list)
         {
-            modifiers |= key switch { 0 => ModifierKey.Ctrl, 1 => ModifierKey.Alt, 2 => ModifierKey.Shift, _ => ModifierKey.None };
-            if (key == 3)
+            modifiers |= key switch { SpIgnoreKey.Control => ModifierKey.Ctrl, SpIgnoreKey.Alt => ModifierKey.Alt, SpIgnoreKey.Shift => ModifierKey.Shift, _ => ModifierKey.None };
+            if (key == SpIgnoreKey.Win)
             {
                 Report(SpReportKind.UnsupportedSetting, "IgnoreKey", "Win");
             }

@@ -443,11 +443,11 @@ public sealed class SpStepsTranslator
             "xbutton2" or "x2" => "4",
             _ => number switch
             {
-                0x00100000 => "0",
-                0x00200000 => "1",
-                0x00400000 => "2",
-                0x00800000 => "3",
-                0x01000000 => "4",
+                SpMouseButtons.Left => "0",
+                SpMouseButtons.Right => "1",
+                SpMouseButtons.Middle => "2",
+                SpMouseButtons.XButton1 => "3",
+                SpMouseButtons.XButton2 => "4",
                 _ => throw new UntranslatableException(),
             },
         };
