@@ -134,7 +134,7 @@ internal static class TomlValueFormats
         // are accepted; "f12" gives 0x70 + 12 - 1 = 0x7B, while "f0" and "f25" return null.
         if (lower.Length >= 2 && lower[0] == 'f' && int.TryParse(lower.AsSpan(1), NumberStyles.None, CultureInfo.InvariantCulture, out var f) && f is >= 1 and <= 24)
         {
-            return (uint)(0x70 + f - 1);
+            return (uint)(VkF1 + f - 1);
         }
 
         // The length check rejects a bare "0x". Any hex value that fits a uint is accepted, even
