@@ -166,14 +166,14 @@ public sealed class SandboxReplayer
             case SandboxEventKind.WindowUpdated:
                 // Events for a window id the start never listed are ignored, here and in the
                 // title, text and stacking cases below.
-                if (_windows.TryGetValue(e.WindowId, out var vector))
+                if (_windows.TryGetValue(e.WindowId, out var window))
                 {
                     // Flag bits on a window update: 1 is topmost, 2 closed, 4 hidden.
                     var closed = (e.Flags & 2) != 0;
-                    _windows[e.WindowId] = vector with
+                    _windows[e.WindowId] = window with
                     {
                         Rect = new SandboxRect(e.A, e.B, e.C, e.D),
-                        State = Enum.IsDefined<SandboxWindowState>((SandboxWindowState)e.State) ? (SandboxWindowState)e.State : vector.State,
+                        State = Enum.IsDefined<SandboxWindowState>((SandboxWindowState)e.State) ? (SandboxWindowState)e.State : window.State,
                         Topmost = (e.Flags & 1) != 0,
                         Closed = closed,
                         Hidden = (e.Flags & 4) != 0,
