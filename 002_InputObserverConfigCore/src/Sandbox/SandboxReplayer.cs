@@ -169,14 +169,14 @@ public sealed class SandboxReplayer
                 if (_windows.TryGetValue(e.WindowId, out var window))
                 {
                     // Flag bits on a window update: 1 is topmost, 2 closed, 4 hidden.
-                    var closed = (e.Flags & 2) != 0;
+                    var closed = (e.Flags & SandboxEvent.FlagClosed) != 0;
                     _windows[e.WindowId] = window with
                     {
                         Rect = new SandboxRect(e.A, e.B, e.C, e.D),
                         State = Enum.IsDefined<SandboxWindowState>((SandboxWindowState)e.State) ? (SandboxWindowState)e.State : window.State,
-                        Topmost = (e.Flags & 1) != 0,
+                        Topmost = (e.Flags & SandboxEvent.FlagTopmost) != 0,
                         Closed = closed,
-                        Hidden = (e.Flags & 4) != 0,
+                        Hidden = (e.Flags & SandboxEvent.FlagHidden) != 0,
                     };
                     // A closed window leaves the stacking list: it has no place in the picture.
                     if (closed)
