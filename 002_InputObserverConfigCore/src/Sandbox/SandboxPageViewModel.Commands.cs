@@ -32,7 +32,7 @@ public sealed partial class SandboxPageViewModel
         AddAtFront(window);
     }
 
-    private bool CanAddWindow() => Windows.Count < 16;
+    private bool CanAddWindow() => Windows.Count < SandboxLimits.MaxWindows;
 
     [RelayCommand(CanExecute = nameof(CanActOnSelectedWindow))]
     private void DuplicateWindow()
@@ -175,7 +175,7 @@ public sealed partial class SandboxPageViewModel
         AddAnswer(answer);
     }
 
-    private bool CanAddMessageBoxAnswer() => MessageBoxAnswers.Count < 16;
+    private bool CanAddMessageBoxAnswer() => MessageBoxAnswers.Count < SandboxLimits.MaxMessageBoxAnswers;
 
     [RelayCommand]
     private void RemoveMessageBoxAnswer(SandboxAnswerItem item)
@@ -213,9 +213,9 @@ public sealed partial class SandboxPageViewModel
         ExitReplay();
         // Bodies over 8000 characters are refused here, before the layout is saved or the channel
         // is called.
-        if (RunBody.Length > 8000)
+        if (RunBody.Length > SandboxLimits.MaxBodyChars)
         {
-            ShowStatus(string.Format(CultureInfo.CurrentCulture, Words.TooLargeFormat, 8000), true);
+            ShowStatus(string.Format(CultureInfo.CurrentCulture, Words.TooLargeFormat, SandboxLimits.MaxBodyChars), true);
             return;
         }
         // Saves first, so the layout and script that run are the ones stored.
@@ -238,7 +238,7 @@ public sealed partial class SandboxPageViewModel
                 ShowStatus(string.Join(Environment.NewLine, result.CompileMessages), true);
                 break;
             case SandboxRunOutcome.TooLarge:
-                ShowStatus(string.Format(CultureInfo.CurrentCulture, Words.TooLargeFormat, 8000), true);
+                ShowStatus(string.Format(CultureInfo.CurrentCulture, Words.TooLargeFormat, SandboxLimits.MaxBodyChars), true);
                 break;
             case SandboxRunOutcome.Unavailable:
                 ShowStatus(Words.EngineNoAnswer, true);
@@ -269,15 +269,15 @@ public sealed partial class SandboxPageViewModel
     public SandboxRunRequest BuildRequest()
     {
         var monitors = BuildMonitors();
-        var windows = Windows.Take(16).Select(w =>
+        var windows = Windows.Take(SandboxLimits.MaxWindows).Select(w =>
             new SandboxWindowSpec(w.Id, Truncate(w.Title), Truncate(w.ClassName), Truncate(w.ExeName), new(w.X, w.Y, System.Math.Max(1, w.Width), System.Math.Max(1, w.Height)), w.State, w.Topmost)).ToList();
         // A minimized window accepts no input, so it cannot be where the run begins.
         var active = windows.FirstOrDefault(w => w.State != SandboxWindowState.Minimized)?.Id ?? 0;
         var (cursorX, cursorY) = StartCursor(monitors);
-        var clipboard = ClipboardText.Length <= 256
+        var clipboard = ClipboardText.Length <= SandboxLimits.MaxClipboardChars
             ? ClipboardText
-            : ClipboardText[..256];
-        var answers = MessageBoxAnswers.Take(16).Select(a => a.Answer).ToList();
+            : ClipboardText[..SandboxLimits.MaxClipboardChars];
+        var answers = MessageBoxAnswers.Take(SandboxLimits.MaxMessageBoxAnswers).Select(a => a.Answer).ToList();
         return new(RunBody, monitors, windows, TriggerWindow?.Id ?? 0, active,
             cursorX, cursorY, clipboard, answers,
             IsScriptMode ? SandboxEngine.Script : SandboxEngine.Steps);
@@ -318,11 +318,11 @@ public sealed partial class SandboxPageViewModel
         return list;
     }
 
-    private static string CutName(string text) => text?.Length > 128 ? text[..128] : text ?? string.Empty;
+    private static string CutName(string text) => text?.Length > SandboxLimits.MaxNameChars ? text[..SandboxLimits.MaxNameChars] : text ?? string.Empty;
     private string DefaultScreenName(int index) =>
         string.Format(CultureInfo.CurrentCulture, Words.ScreenNameFormat, index + 1);
     private int ValidScale(int percent) => ScaleOptions.Contains(percent) ? percent : 100;
-    internal static string Truncate(string text) => text.Length <= 128 ? text : text[..128];
+    internal static string Truncate(string text) => text.Length <= SandboxLimits.MaxNameChars ? text : text[..SandboxLimits.MaxNameChars];
     // -------- replay -------------------------------------------------------
 
     [RelayCommand(CanExecute = nameof(CanPlay))]

@@ -259,7 +259,7 @@ public sealed partial class SandboxPageViewModel : ObservableObject, System.IDis
             {
                 // Skips id 0, which stands for no window, and duplicate ids, and keeps at most 16
                 // windows. Those are the same limits AddWindow and BuildRequest keep.
-                if (data.Id == 0 || !ids.Add(data.Id) || Windows.Count >= 16) continue;
+                if (data.Id == 0 || !ids.Add(data.Id) || Windows.Count >= SandboxLimits.MaxWindows) continue;
                 var model = SandboxWindowModel.From(data with
                 {
                     Width = System.Math.Max(1, data.Width),
@@ -275,7 +275,7 @@ public sealed partial class SandboxPageViewModel : ObservableObject, System.IDis
             SelectedWindow = Windows.FirstOrDefault();
             var text = layout.ClipboardText ?? string.Empty;
             // The clipboard text is kept to 256 characters, the same cut BuildRequest makes.
-            ClipboardText = text.Length <= 256 ? text : text[..256];
+            ClipboardText = text.Length <= SandboxLimits.MaxClipboardChars ? text : text[..SandboxLimits.MaxClipboardChars];
             foreach (var item in MessageBoxAnswers)
             {
                 item.PropertyChanged -= OnAnswerChanged;
@@ -285,7 +285,7 @@ public sealed partial class SandboxPageViewModel : ObservableObject, System.IDis
             // CanAddMessageBoxAnswer.
             foreach (var answer in (layout.MessageBoxAnswers ?? [])
                          .Where(a => System.Enum.IsDefined(a))
-                         .Take(16))
+                         .Take(SandboxLimits.MaxMessageBoxAnswers))
             {
                 AddAnswer(answer);
             }
@@ -530,7 +530,7 @@ public sealed partial class SandboxPageViewModel : ObservableObject, System.IDis
     /// <summary>
     /// 96 DPI at 100%. For example, 150% gives 144. The result is clamped to 96..480.
     /// </summary>
-    public static int DpiForScale(int percent) => System.Math.Clamp((int)System.Math.Round(96 * percent / 100d), 96, 480);
+    public static int DpiForScale(int percent) => System.Math.Clamp((int)System.Math.Round(96 * percent / 100d), SandboxLimits.MinDpi, SandboxLimits.MaxDpi);
 
     public ScriptBodyEditorViewModel Editor {get;private set;}
     public string StepsBody => _script?.StepsBody ?? string.Empty;
