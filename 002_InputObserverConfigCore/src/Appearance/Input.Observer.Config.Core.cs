@@ -123,7 +123,7 @@ public sealed class StyleCatalogManifest
         {
             if (jsonDocument != null)
             {
-                ((IDisposable)jsonDocument).Dispose();
+                jsonDocument.Dispose();
             }
         }
     }
@@ -146,7 +146,7 @@ public sealed class StyleCatalogManifest
             {
                 if (manifestResourceStream != null)
                 {
-                    ((IDisposable)manifestResourceStream).Dispose();
+                    manifestResourceStream.Dispose();
                 }
             }
         }

@@ -42,11 +42,11 @@ public sealed record SandboxReplayMessageBox(
     ///   split at D. Every unknown byte falls back to the default (OK).</summary>
     public static SandboxReplayMessageBox From(SandboxEvent e)
     {
-        // D is cast to int and clamped into 0..Text.Length, so a split past the end or a negative
+        // D is clamped into 0..Text.Length, so a split past the end or a negative
         // value can never throw on the range slices below; e.g. Text "SaveProceed?" with D 4 gives
         // title "Save", message "Proceed?", and D 99 gives the whole text as title and an empty
         // message.
-        var split = Math.Clamp((int)e.D, 0, e.Text.Length);
+        var split = Math.Clamp(e.D, 0, e.Text.Length);
         var titleLength = split;
         var title = e.Text[..titleLength];
         var message = e.Text[titleLength..];
