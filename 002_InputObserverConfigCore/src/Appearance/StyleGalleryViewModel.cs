@@ -1043,9 +1043,7 @@ public sealed partial class StyleGalleryViewModel : ObservableObject
     if (_plugins is null)
       return;
     // With no renderer, an empty id is sent.
-    TrailChoices choices = await _plugins.GetTrailChoicesAsync(_list?.Renderer?.Id ?? string.Empty);
-
-    _choices = choices;
+    _choices = await _plugins.GetTrailChoicesAsync(_list?.Renderer?.Id ?? string.Empty);
     ApplyChoices();
   }
 

@@ -627,8 +627,7 @@ public sealed partial class SandboxPageViewModel : ObservableObject, System.IDis
     {
         foreach (var d in DesktopWindows)
         {
-            var s = d;
-            d.IsSelected = SelectedWindow?.Id == s.Id;
+            d.IsSelected = SelectedWindow?.Id == d.Id;
         }
     }
 

@@ -46,8 +46,7 @@ public sealed record SandboxReplayMessageBox(
         // value can never throw on the range slices below; e.g. Text "SaveProceed?" with D 4 gives
         // title "Save", message "Proceed?", and D 99 gives the whole text as title and an empty
         // message.
-        var split = Math.Clamp(e.D, 0, e.Text.Length);
-        var titleLength = split;
+        var titleLength = Math.Clamp(e.D, 0, e.Text.Length);
         var title = e.Text[..titleLength];
         var message = e.Text[titleLength..];
         // Only the low byte of A is checked, so a value whose low byte names a defined member is
