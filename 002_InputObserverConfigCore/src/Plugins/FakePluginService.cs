@@ -342,7 +342,7 @@ public sealed class FakePluginService : IPluginService
         var p = _plugins.FirstOrDefault(p => p.Id == pluginId);
         // Opening settings needs a healthy or dormant plugin whose known claims include bit 64;
         // claims, not current capabilities, decide this, so a dormant plugin qualifies.
-        if (p is null || (!p.CurrentlyHealthy && !p.Dormant) || (p.KnownClaims & 64u) == 0)
+        if (p is null || (!p.CurrentlyHealthy && !p.Dormant) || (p.KnownClaims & (uint)PluginCapability.Settings) == 0)
             return Task.FromResult(false);
         OpenedSettingsPluginId = pluginId;
         return Task.FromResult(true);
@@ -414,7 +414,7 @@ public sealed class FakePluginService : IPluginService
         // Hosted settings need known-claim bit 256, a different bit from the one OpenSettingsAsync
         // checks.
         if (plugin is null || (!plugin.CurrentlyHealthy && !plugin.Dormant)
-                           || (plugin.KnownClaims & 256u) == 0)
+                           || (plugin.KnownClaims & (uint)PluginCapability.HostedSettings) == 0)
             return Task.FromResult(new HostedSettingsReply(PluginSettingsOutcome.Unavailable, SettingsStatus.Ok, null, 0, 0, null, null));
 
         var pages = SettingsFor(pluginId);
@@ -549,7 +549,7 @@ public sealed class FakePluginService : IPluginService
         if (!StyleDemoRegion.IsValid(region) || parts == 0) throw new ArgumentOutOfRangeException(nameof(region));
         // Bit 128 is always required, plus the claim for each part asked for, and the plugin must
         // know all of them; for example, Trail and Hint need 128, Drawing and Hint together.
-        var claims = 128u
+        var claims = (uint)PluginCapability.Styles
             | (parts.HasFlag(StyleDemoParts.Trail) ? (uint)PluginCapability.Drawing : 0)
             | (parts.HasFlag(StyleDemoParts.Hint) ? (uint)PluginCapability.Hint : 0)
             | (parts.HasFlag(StyleDemoParts.Message) ? (uint)PluginCapability.DisplayMessage : 0);
@@ -574,7 +574,7 @@ public sealed class FakePluginService : IPluginService
         var plugin = _plugins.FirstOrDefault(p => p.Id == pluginId);
         // A start equal to the count is allowed and returns an empty page; only a start beyond the
         // end is unavailable.
-        if (plugin is null || !plugin.CurrentlyHealthy || (plugin.Capabilities & 128u) == 0
+        if (plugin is null || !plugin.CurrentlyHealthy || (plugin.Capabilities & (uint)PluginCapability.Styles) == 0
             || !StyleLists.TryGetValue(pluginId, out var styles) || firstEntry > styles.Count)
             return Task.FromResult(new StyleListPage(StyleListOutcome.Unavailable, selected, 0, 0, null));
         return Task.FromResult(new StyleListPage(
@@ -675,7 +675,7 @@ public sealed class FakePluginService : IPluginService
         if (plugin is null)
             return Task.FromResult(new PluginEventPage(PluginCatalogOutcome.UnknownPlugin, 0, 0, null));
         // Events need a healthy plugin with capability bit 1024 as well as a catalogue.
-        if (!plugin.CurrentlyHealthy || (plugin.Capabilities & 1024u) == 0
+        if (!plugin.CurrentlyHealthy || (plugin.Capabilities & (uint)PluginCapability.Events) == 0
             || !EventCatalogs.TryGetValue(pluginId, out var catalog))
             return Task.FromResult(new PluginEventPage(PluginCatalogOutcome.Unavailable, 0, 0, null));
         // A cursor equal to the count is refused only for a non-empty catalogue, so an empty one

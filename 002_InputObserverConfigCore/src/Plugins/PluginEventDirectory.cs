@@ -57,7 +57,7 @@ public sealed class PluginEventDirectory
         // Only healthy plugins that set capability bit 1024 and carry a valid prefix are asked for
         // events.
         foreach (var plugin in plugins.Where(p =>
-            p.CurrentlyHealthy && (p.Capabilities & 1024u) != 0 &&
+            p.CurrentlyHealthy && (p.Capabilities & (uint)PluginCapability.Events) != 0 &&
             PluginNaming.IsValidPrefix(p.BuiltinPrefix)))
         {
             var events = await ReadEventsAsync(_service, plugin.Id, culture, cancellationToken);

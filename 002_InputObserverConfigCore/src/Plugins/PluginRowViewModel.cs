@@ -67,14 +67,14 @@ public sealed class PluginRowViewModel : ObservableObject
     /// Preview needs a running or idle plugin and at least one of claim bits 0-2 (mask 0x7).
     /// </summary>
     public bool      CanPreview         => (Status is PluginStatus.Healthy or PluginStatus.NotInUse) &&
-                                           (Info.KnownClaims & 0x7u) != 0u;
+                                           (Info.KnownClaims & (uint)PluginCapabilities.Previewable) != 0u;
     /// <summary>
     /// Settings open when claim bit 6 or bit 8 is set (0x40 | 0x100 = 0x140); bit 8 alone sets
     /// HostsSettings.
     /// </summary>
     public bool      CanOpenSettings    => (Status is PluginStatus.Healthy or PluginStatus.NotInUse) &&
                                            (Info.KnownClaims & 0x140u) != 0u;
-    public bool      HostsSettings      => (Info.KnownClaims & 0x100u) != 0u;
+    public bool      HostsSettings      => (Info.KnownClaims & (uint)PluginCapability.HostedSettings) != 0u;
 
     private bool _isPreviewing;
     public bool IsPreviewing

@@ -7,6 +7,6 @@ public static class StyleDemo
     /// </summary>
     public static StyleDemoParts WholeStyleParts(PluginInfo renderer) =>
         StyleDemoParts.Trail |
-        ((renderer.KnownClaims & 2u) != 0 ? StyleDemoParts.Hint : 0) |
-        ((renderer.KnownClaims & 4u) != 0 ? StyleDemoParts.Message : 0);
+        ((renderer.KnownClaims & (uint)PluginCapability.Hint) != 0 ? StyleDemoParts.Hint : 0) |
+        ((renderer.KnownClaims & (uint)PluginCapability.DisplayMessage) != 0 ? StyleDemoParts.Message : 0);
 }
