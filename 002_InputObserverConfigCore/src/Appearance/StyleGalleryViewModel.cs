@@ -337,7 +337,7 @@ public sealed partial class StyleGalleryViewModel : ObservableObject
     get
     {
       PluginInfo? renderer = _list?.Renderer;
-      if (renderer is null || (renderer.KnownClaims & 128u) != 0)
+      if (renderer is null || (renderer.KnownClaims & (uint)PluginCapability.Styles) != 0)
         return string.Empty;
       return _text?.RendererOffersNoStyles(renderer.DisplayName, DescribedByManifest)
         ?? string.Empty;
@@ -365,7 +365,7 @@ public sealed partial class StyleGalleryViewModel : ObservableObject
     get
     {
       PluginInfo? renderer = _list?.Renderer;
-      return renderer is not null && (renderer.KnownClaims & 256u) != 0;
+      return renderer is not null && (renderer.KnownClaims & (uint)PluginCapability.HostedSettings) != 0;
     }
   }
 
@@ -394,7 +394,7 @@ public sealed partial class StyleGalleryViewModel : ObservableObject
   /// A drawing renderer whose style offer didn't arrive is still offered the
   /// manifest's styles when the manifest describes its package.
   /// </summary>
-  private bool OffersManifestStyles => _styles is null && DescribedByManifest && (_list!.Renderer!.KnownClaims & 128u) != 0;
+  private bool OffersManifestStyles => _styles is null && DescribedByManifest && (_list!.Renderer!.KnownClaims & (uint)PluginCapability.Styles) != 0;
 
   public void Update(
     PluginList list,
@@ -564,7 +564,7 @@ public sealed partial class StyleGalleryViewModel : ObservableObject
     // Previews need the plugin service and a renderer that is Healthy or NotInUse and has one of
     // the claim bits in 7.
     bool enabled = _plugins is not null && _list?.Renderer is { Status: PluginStatus.Healthy or PluginStatus.NotInUse } renderer
-      && (renderer.KnownClaims & 7u) != 0;
+      && (renderer.KnownClaims & (uint)PluginCapabilities.Previewable) != 0;
     bool active = IsPreviewActive;
     bool anyPreviewing = false;
     foreach (StyleTileViewModel tile in AllTiles())
