@@ -18,12 +18,12 @@ namespace Input.Observer.Config.Core.Autocorrect;
 public sealed partial class AutocorrectPageViewModel : ObservableObject, IDisposable
 {
     /// <summary>
-    /// Quiet time after the last keystroke before the field actually filters (#477).
+    /// Quiet time after the last keystroke before the field actually filters.
     /// </summary>
     public static readonly TimeSpan SearchDebounce = TimeSpan.FromMilliseconds(250);
 
     /// <summary>
-    /// Cap on the import file size (#486). The shared CSV engine reads everything it's
+    /// Cap on the import file size. The shared CSV engine reads everything it's
     /// handed, and the page reads the file whole before that - without this, picking a
     /// multi-gigabyte file exhausts memory and the app dies uncatchably.
     /// </summary>
@@ -77,18 +77,18 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
     /// <summary>
     /// Raised just before <see cref="VisibleRows"/> is replaced, so the view can split
     /// the items host's panel - called only when the membership instances are about to
-    /// be recycled, not on every <see cref="VisibleRows"/> change (#463).
+    /// be recycled, not on every <see cref="VisibleRows"/> change.
     /// </summary>
     public event EventHandler? VisibleRowsReplacing;
 
     /// <summary>
     /// Raised after a "keep place" rebuild, so the view can re-merge the panel and put
     /// the right row back under the pointer. Carries the row now at the predecessor's
-    /// position, or null when none survived (#463).
+    /// position, or null when none survived.
     /// </summary>
     public event EventHandler<AutocorrectRowsReplacedEventArgs>? VisibleRowsReplaced;
 
-    // List availability (#486).
+    // List availability.
 
     public bool IsReadOnly => List.IsReadOnly;
     public bool IsEditable => !List.IsReadOnly;
@@ -98,7 +98,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
     public bool CanExport => List.Rows.Count > 0;
 
     /// <summary>
-    /// Removing rows needs a writable list that has rows (#486).
+    /// Removing rows needs a writable list that has rows.
     /// </summary>
     public bool CanRemoveRows => IsEditable && List.Rows.Count > 0;
 
@@ -112,7 +112,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
 
     /// <summary>
     /// Field-filter hook: the page applies the search when the last keystroke has been
-    /// quiet (#477). <see cref="SearchDebounce"/> is its default; a substitute keeps the
+    /// quiet. <see cref="SearchDebounce"/> is its default; a substitute keeps the
     /// tests deterministic.
     /// </summary>
     public Func<TimeSpan, CancellationToken, Task> Delay { get; set; } = Task.Delay;
@@ -127,13 +127,13 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
     private string _appliedSearch = string.Empty;
 
     /// <summary>
-    /// The rows currently on screen (#463).
+    /// The rows currently on screen.
     /// </summary>
     public IReadOnlyList<AutocorrectRow> VisibleRows => _visibleRows;
 
     /// <summary>
     /// The structure version the current <see cref="VisibleRows"/> were built from, so
-    /// value changes can be told apart from structure changes (#463). Seeded "dirty" so
+    /// value changes can be told apart from structure changes. Seeded "dirty" so
     /// the first build always runs.
     /// </summary>
     private long _viewStructure = -1;
@@ -160,7 +160,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
 
     /// <summary>
     /// Waits out the quiet time, then applies the search - one walk of the rows however
-    /// much was typed (#477).
+    /// much was typed.
     /// </summary>
     private async Task ApplySearchAfterDelayAsync(CancellationToken cancellationToken)
     {
@@ -196,12 +196,12 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
 
     /// <summary>
     /// Recomputes which rows are on screen from the current list and filter - one
-    /// notification for the whole set, however many match (#477). Rows are referenced,
+    /// notification for the whole set, however many match. Rows are referenced,
     /// never copied.
     /// </summary>
     /// <param name="keepPlace">
     /// True for a rebuild the user did not ask for - the membership behind the rows
-    /// changed (#487) - so the view takes the place back once it is refilled.
+    /// changed - so the view takes the place back once it is refilled.
     /// </param>
     private void RebuildView(bool keepPlace = false)
     {
@@ -267,7 +267,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
         }
     }
 
-    // #489: characters that keep a picked executable name from being stored.
+    // Characters that keep a picked executable name from being stored.
     private static readonly char[] InvalidNameCharacters = ['\\', '/', ':', '*', '?', '"', '<', '>', '|'];
 
     public Func<bool>? ConfirmClearAll { get; set; }
@@ -281,18 +281,18 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
     public Func<string?>? PickExportFile { get; set; }
 
     /// <summary>
-    /// Shows a file failure on import or export (#486). The App wires it at the main
+    /// Shows a file failure on import or export. The App wires it at the main
     /// window.
     /// </summary>
     public Action<string, Exception>? ShowFileError { get; set; }
 
     /// <summary>
-    /// Tells the user how many invalid rows were left out on export (#486).
+    /// Tells the user how many invalid rows were left out on export.
     /// </summary>
     public Action<int>? ShowExportLeftOut { get; set; }
 
     /// <summary>
-    /// Tells the user the file to import is too large to be one (#486).
+    /// Tells the user the file to import is too large to be one.
     /// </summary>
     public Action<string>? ShowImportTooLarge { get; set; }
 
@@ -300,7 +300,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
     [NotifyPropertyChangedFor(nameof(NewExcludedAppProblem))]
     private string _newExcludedApp = string.Empty;
 
-    // #489: identifying a window is waiting on you now, so it's offered however long
+    // Identifying a window is waiting on you now, so it's offered however long
     // this page has been open.
     private IWindowIdentifyService? _identifyService;
 
@@ -333,7 +333,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
         {
             // The new row arrives blank, and a blank row stays on screen through any
             // filter - so dropping the filter is how a fresh row is actually shown,
-            // without waiting out the debounce (#477).
+            // without waiting out the debounce.
             SearchText = string.Empty;
         }
         // Under a real filter the blank still stays, so re-applying the filter shows
@@ -374,7 +374,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
         }
 
         // Where to put the focus if the view refills - by position, because the
-        // removal is about to change what is AT the rows (#487).
+        // removal is about to change what is AT the rows.
         var targetSet = new HashSet<AutocorrectRow>(targets, ReferenceEqualityComparer.Instance);
         var firstIndex = -1;
         // The position is taken in the visible rows, not the whole list, because that is what the
@@ -451,7 +451,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
 
     /// <summary>
     /// Parses a file's bytes and goes through the same plan, summary, and apply as the
-    /// Import button - so an opened file gets the confirmation too (#486).
+    /// Import button - so an opened file gets the confirmation too.
     /// </summary>
     /// <returns>
     /// The plan that was built, whether or not it was applied.
@@ -468,7 +468,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
             return plan;
         }
 
-        // An entryless merge has nothing to apply (#474).
+        // An entryless merge has nothing to apply.
         if (plan.HasEntries || mode == AutocorrectImportMode.Replace)
         {
             AutocorrectListCodec.Apply(plan, mode.Value, List);
@@ -511,13 +511,13 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
         }
     }
 
-    // --- Excluded apps (#441) ---
+    // --- Excluded apps ---
 
     public ExcludedAppProblem NewExcludedAppProblem => CheckExcludedApp(NewExcludedApp);
 
     /// <summary>
     /// Why a name wouldn't be added, if there is one - so the box can say so before the
-    /// Add button is ever reached (#489).
+    /// Add button is ever reached.
     /// </summary>
     public ExcludedAppProblem CheckExcludedApp(string name)
     {
@@ -530,7 +530,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
         }
 
         // A path or a wildcard could never match any process, so the entry would read
-        // as present while doing nothing (#489).
+        // as present while doing nothing.
         if (trimmed.IndexOfAny(InvalidNameCharacters) >= 0)
         {
             return ExcludedAppProblem.NotAFileName;
@@ -553,7 +553,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
     }
 
     /// <summary>
-    /// Adds an executable name, trimmed and case-insensitively de-duplicated (#441).
+    /// Adds an executable name, trimmed and case-insensitively de-duplicated.
     /// </summary>
     public bool TryAddExcludedApp(string name)
     {
@@ -628,7 +628,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
         // current note.
         RefreshNotes();
         // Only a structure change rebuilds the view; a value-only edit leaves the
-        // version alone (#477).
+        // version alone.
         if (List.StructureVersion != _viewStructure)
         {
             RebuildView(keepPlace: true);
@@ -687,7 +687,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
     private void OnStoreChanged(object? sender, ConfigChangedEventArgs e)
     {
         // A change to this page's own list is the edit itself, already shown row by
-        // row (#477).
+        // row.
         if (ReferenceEquals(e.ChangedObject, List))
         {
             return;
@@ -704,9 +704,9 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
     }
 
     /// <summary>
-    /// Every pattern an enabled, non-ignored Expansion action reads (#275). A disabled
+    /// Every pattern an enabled, non-ignored Expansion action reads. A disabled
     /// group or action is excluded - its pattern would win nothing in practice - as is
-    /// every ignored group (#477).
+    /// every ignored group.
     /// </summary>
     private HashSet<string> CollectExpansionTriggers()
     {
@@ -747,7 +747,7 @@ public sealed partial class AutocorrectPageViewModel : ObservableObject, IDispos
     }
 
     /// <summary>
-    /// Derives the two corrections-list notes (#275, #478) and the two counts the
+    /// Derives the two corrections-list notes and the two counts the
     /// settings tab shows.
     /// </summary>
     private void RefreshNotes()

@@ -1,7 +1,7 @@
 namespace Input.Observer.Config.Core.Security;
 
 /// <summary>
-/// The full state machine as an in-memory test double — ReqUIX_M18's gallery scene needs every
+/// The full state machine as an in-memory test double — the gallery scene needs every
 /// status branch without a real server to put into each of them.
 /// </summary>
 public sealed class FakeSecurityService : ISecurityService
@@ -13,7 +13,7 @@ public sealed class FakeSecurityService : ISecurityService
 
     /// <summary>
     /// Whether the fake reports the autocorrect-suggestions list as present; toggleable so the
-    /// gallery can render the card both present and absent without a real server (QoL-75).
+    /// gallery can render the card both present and absent without a real server.
     /// </summary>
     public bool HasAutocorrectList { get; set; } = true;
 

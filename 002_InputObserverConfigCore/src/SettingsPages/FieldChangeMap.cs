@@ -6,7 +6,7 @@ using System.ComponentModel;
 /// <summary>
 /// An indexer view over "which fields of a section are currently non-default", so a page can
 /// bind one "Changed from defaults" marker per field (<c>{Binding Item[MyField]}</c>) without
-/// that logic living in the page's own code-behind (ReqUIX_M9). Populated via
+/// that logic living in the page's own code-behind. Populated via
 /// <see cref="Update"/>; raises <see cref="INotifyPropertyChanged.PropertyChanged"/> for
 /// <c>"Item[]"</c> and <c>"ChangedFields"</c> when the changed set actually differs (never on a
 /// no-op update).

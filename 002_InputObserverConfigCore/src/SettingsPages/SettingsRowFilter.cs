@@ -3,7 +3,7 @@ namespace Input.Observer.Config.Core.SettingsPages;
 using Input.Observer.Config.Core.Lists;
 
 /// <summary>
-/// ReqUIX_M9's settings-page row filter, designed to pair with <see cref="FieldChangeMap{TField}"/>:
+/// The settings-page row filter, designed to pair with <see cref="FieldChangeMap{TField}"/>:
 /// whether any filter is in effect, and whether a row matches the current mode plus its own
 /// label/description text.
 /// </summary>

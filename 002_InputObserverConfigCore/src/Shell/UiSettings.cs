@@ -17,11 +17,11 @@ using System.Text.Json;
 public sealed record UiWindowPlacement(double Left, double Top, double Width, double Height, bool IsMaximized, double? NavRailWidth = null);
 
 /// <summary>
-/// The persisted UI session (ReqUIX_M10): last window placement, advanced/simple mode, the
-/// last-selected navigation item, T16's per-list/per-collection page selection & theme, M12's
-/// archived style indices & style-preview mode, M13's separately-movable Help popup placement,
-/// M14's width and group-issue-visibility toggle for the object list, N2's per-page collapsed
-/// list sections, N4's collapsed editor sections, and NV2's main window nav-rail collapsed toggle.
+/// The persisted UI session: last window placement, advanced/simple mode, the
+/// last-selected navigation item, the per-list/per-collection page selection & theme, the
+/// archived style indices & style-preview mode, the separately-movable Help popup placement,
+/// the width and group-issue-visibility toggle for the object list, the per-page collapsed
+/// list sections, the collapsed editor sections, and the main window nav-rail collapsed toggle.
 /// Pure data with records for value equality; unknown properties from a newer version are
 /// ignored on load (<see cref="UiSettingsStore"/>).
 /// </summary>
@@ -38,7 +38,7 @@ public sealed record UiSettings(
     bool StylePreviewLight = false,
     UiWindowPlacement? HelpPlacement = null,
     double? ObjectListWidth = null,
-    // ReqUIX_M14: persisted as its opposite-sense name so a record without the property
+    // Persisted as its opposite-sense name so a record without the property
     // (older files, or tests constructing UiSettings positionally) defaults to visible.
     bool GroupIssuesHidden = false,
     bool ScriptCallTipsHidden = false,
@@ -48,7 +48,7 @@ public sealed record UiSettings(
 
 /// <summary>
 /// Reads and writes <see cref="UiSettings"/> as JSON under
-/// <c>%LOCALAPPDATA%\Input.Observer\ui-settings.json</c> (ReqUIX_M10). Never throws on I/O or
+/// <c>%LOCALAPPDATA%\Input.Observer\ui-settings.json</c>. Never throws on I/O or
 /// parse problems: a missing, unreadable or corrupt file loads as defaults (first-run
 /// behavior), and save failures are swallowed — the settings are best-effort
 /// persistence, not data worth crashing over. The file path is injectable.

@@ -3,7 +3,7 @@ namespace Input.Observer.Config.Core.Wizard;
 using Input.Observer.Config.Core.Qualifiers;
 
 /// <summary>
-/// Fake tant qu'aucune source vivante n'existe (P1 <c>08</c> §0): le
+/// Fake tant qu'aucune source vivante n'existe: le
 /// dropdown programmes et les process paths du dialogue de qualifiers de la
 /// sub-card consomment cette abstraction et y basculeront sans changement
 /// de callers le jour où le vivant arrive.

@@ -16,9 +16,9 @@ public static class GestureAdvisor
     public const int RequiredExamples = 3;
 
     /// <summary>
-    /// Options par libre (`08` §3): used by = plus haute source du geste en
+    /// Options par libre: used by = plus haute source du geste en
     /// profil General ou Application active; shared with = plus haute source
-    /// sous la cible. Par `07`, une action `group` ne colore que sa propre
+    /// sous la cible. Une action `group` ne colore que sa propre
     /// source: elle n'affecte ni shared with du General, ni rien d'autre.
     /// </summary>
     public static IReadOnlyList<GestureOption> Options(
@@ -33,7 +33,7 @@ public static class GestureAdvisor
             // Materialised once because it is read twice: for the covering user and, failing that,
             // for the fallback action.
             var groupUsers = PlainUsers(targetGroup, gesture.Id).ToList();
-            // `07`: avant orphelin, une action ne bleuit qu'avec un déclencheur
+            // Avant orphelin, une action ne bleuit qu'avec un déclencheur
             // complet (profils non couverts → compteur). Sinon rôle ordinaire
             // et ouverture normale: signaler ici bloquerait une réécriture
             // volontaire du même geste.
@@ -50,7 +50,7 @@ public static class GestureAdvisor
     }
 
     /// <summary>
-    /// Recommandation initiale (`08` §2): première composition sans action ni
+    /// Recommandation initiale: première composition sans action ni
     /// avertissement, dans l'ordre de la bibliothèque (d&#233;faut: Nord de B,
     /// D, C en second à W1e). <see langword="null"/> si toutes en ont: on
     /// recommande alors la libre de plus haute N/A.

@@ -5,12 +5,12 @@ using Input.Observer.Config.Core.Model;
 using Input.Observer.Config.Core.Triggers;
 
 /// <summary>
-/// Panneau de conflits temps réel de la page triggers, W1c, comme la
-/// <see cref="GestureAdvisor"/> côté gestes (card `08` §3; implémentation avec
-/// <c>GlassThreshold.TimingFormat</c>; W1h: profil Test régénérable).
-/// Consomme la même <see cref="IHotkeyAvailabilityService"/> que le save-time
-/// (§2, SD-W3); ce panneau étant permanent, le « conflit après save » ne
-/// s'affiche pas. Le store publie une version incrémentale (SD-W4) ; l'UI la
+/// Panneau de conflits temps réel de la page triggers, comme la
+/// <see cref="GestureAdvisor"/> côté gestes (implémentation avec
+/// <c>GlassThreshold.TimingFormat</c>; profil Test régénérable).
+/// Consomme la même <see cref="IHotkeyAvailabilityService"/> que le save-time;
+/// ce panneau étant permanent, le « conflit après save » ne
+/// s'affiche pas. Le store publie une version incrémentale ; l'UI la
 /// re-projette via ce calcul pur à chaque version et via une poignée de
 /// secondes, parce qu'un hotkey peut être pris par un autre programme sans
 /// qu'il y ait de changement de document.
@@ -29,7 +29,7 @@ public static class HotkeyAdvisor
     /// <summary>
     /// Findings du hotkey <paramref name="virtualKey"/> + <paramref name="modifiers"/>
     /// choisi pour le profil <paramref name="targetGroup"/>, par sévérité
-    /// décroissante (<c>08</c> §3/§6).
+    /// décroissante.
     /// </summary>
     public static IReadOnlyList<HotkeyFinding> Check(
         ConfigDocument document,
@@ -95,7 +95,7 @@ public static class HotkeyAdvisor
         // peu importe la sonde (WH_KEYBOARD_LL marche la combo alors que
         // RegisterHotKey la refuse), donc pas de sondage.
         // Le propriétaire d'un combo actif en `register` (Windows le voit comme parasite)
-        // n'a pas testé le runtime: jamais signalé comme pris (SD-W4b).
+        // n'a pas testé le runtime: jamais signalé comme pris.
         if (!stopAllCombo &&
             !generalHasTrigger &&
             probe.Probe(modifiers, virtualKey) == HotkeyAvailability.Taken)
