@@ -107,20 +107,20 @@ public static class ExclusionZoneGeometry
         var top = Math.Clamp(rect.Y, area.Y, area.Bottom);
         var right = Math.Clamp(rect.Right, area.X, area.Right);
         var bottom = Math.Clamp(rect.Bottom, area.Y, area.Bottom);
-        // Despite the name this is the minimum extent, MinSize or the area size if smaller.
-        var maxWidth = Math.Min(MinSize, area.Width);
-        var maxHeight = Math.Min(MinSize, area.Height);
+        // The minimum extent, MinSize or the area size if smaller.
+        var minWidth = Math.Min(MinSize, area.Width);
+        var minHeight = Math.Min(MinSize, area.Height);
         // Grows a too-narrow zone rightwards, and shifts it left when that would pass the area's
         // right edge.
-        if (right - left < maxWidth)
+        if (right - left < minWidth)
         {
-            right = Math.Min(left + maxWidth, area.Right);
-            left = right - maxWidth;
+            right = Math.Min(left + minWidth, area.Right);
+            left = right - minWidth;
         }
-        if (bottom - top < maxHeight)
+        if (bottom - top < minHeight)
         {
-            bottom = Math.Min(top + maxHeight, area.Bottom);
-            top = bottom - maxHeight;
+            bottom = Math.Min(top + minHeight, area.Bottom);
+            top = bottom - minHeight;
         }
         return PixelRect.FromEdges(left, top, right, bottom);
     }
