@@ -87,8 +87,7 @@ public partial class GeneralPageViewModel : ObservableObject
     [RelayCommand]
     private async Task LoadAsync()
     {
-        var loaded = await _service.LoadAsync(CancellationToken.None);
-        Settings = loaded;
+        Settings = await _service.LoadAsync(CancellationToken.None);
     }
 
     [RelayCommand]
