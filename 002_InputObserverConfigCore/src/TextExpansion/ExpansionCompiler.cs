@@ -107,7 +107,7 @@ public static class ExpansionCompiler
         }
 
         // With no restore frame the delay defaults to 150.
-        return RecognizeCore(calls, 0, calls.Count, restore: false, 150);
+        return RecognizeCore(calls, 0, calls.Count, restore: false, ExpansionSpec.DefaultDelayMs);
     }
 
     private static ExpansionSpec? RecognizeCore(IReadOnlyList<StepCallData> calls, int start, int end, bool restore, int delay)
@@ -208,7 +208,7 @@ public static class ExpansionCompiler
             if (close < 0 || !keys.AsSpan(index).StartsWith(prefix, StringComparison.Ordinal)
                 || !int.TryParse(keys.AsSpan(index + prefix.Length, close - index - prefix.Length), NumberStyles.None, CultureInfo.InvariantCulture, out var repeat)
                 || repeat is < 1 or > MaxKeysPerDispatch
-                || (count += repeat) > 10000)
+                || (count += repeat) > ExpansionCursorMarker.MaxCharactersAfter)
             {
                 count = 0;
                 rightToLeft = false;

@@ -459,7 +459,7 @@ public sealed partial class TextExpansionPageViewModel: ObservableObject, IDispo
 			Type = spec?.Type ?? (action == null ? ExpansionType.Text : TextExpansionItems.TypeOf(action));
 			Payload = spec?.Payload ?? string.Empty;
 			RestoreClipboard = spec?.RestoreClipboard ?? ExpansionSpec.Empty.RestoreClipboard;
-			DelayMs = spec?.DelayMs ?? 150;
+			DelayMs = spec?.DelayMs ?? ExpansionSpec.DefaultDelayMs;
 			CursorRightToLeft = spec?.CursorRightToLeft ?? false;
 		}
 		finally
@@ -826,7 +826,7 @@ public sealed partial class TextExpansionPageViewModel: ObservableObject, IDispo
 
 	[ObservableProperty] private bool _restoreClipboard = true;
 
-	[ObservableProperty] private int _delayMs = 150;
+	[ObservableProperty] private int _delayMs = ExpansionSpec.DefaultDelayMs;
 
 	public ObservableCollection<TriggerIssue> Issues { get; } = [];
 
