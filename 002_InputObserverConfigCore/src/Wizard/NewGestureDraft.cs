@@ -27,7 +27,7 @@ public sealed partial class NewGestureDraft : ObservableObject
     public ObservableCollection<IReadOnlyList<GesturePoint>> Examples { get; } = [];
 
     /// <summary>Examples needed before the gesture is complete.</summary>
-    public int RequiredExamples => 3;
+    public int RequiredExamples => GestureAdvisor.RequiredExamples;
 
     /// <summary>
     /// <c>true</c> once the name is non-blank and there are enough examples.

@@ -341,7 +341,7 @@ public sealed partial class NewItemWizardViewModel : ObservableObject
     public bool IsTriggerComplete => Kind switch
     {
         WizardKind.GestureAction => IsDrawingNewGesture
-            ? NewGestureExamples.Count >= 3 && NewGestureName.Trim().Length > 0
+            ? NewGestureExamples.Count >= RequiredExamples && NewGestureName.Trim().Length > 0
             : SelectedGesture is { IsUsed: false },
         WizardKind.HotkeyAction => KeyComboGrammar.TryParse(HotkeyCombo, out _, out _, allowAnyKey: true)
                                    && !HotkeyFindings.Any(f => f.Blocks),
@@ -351,7 +351,7 @@ public sealed partial class NewItemWizardViewModel : ObservableObject
 
     // ---------------------------------------------- trigger: the alternatives
 
-    public int RequiredExamples => 3;
+    public int RequiredExamples => GestureAdvisor.RequiredExamples;
     public int RemainingExamples => Math.Max(0, RequiredExamples - NewGestureExamples.Count);
 
     [ObservableProperty]
