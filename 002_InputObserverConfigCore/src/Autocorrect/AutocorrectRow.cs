@@ -66,7 +66,7 @@ public sealed class AutocorrectRow : INotifyPropertyChanged
         // TypoRule with a one-character typo sets tooShort. An empty typo does not set it, because
         // the typo has length 0.
         bool tooShort = problem == AutocorrectLineProblem.TypoRule
-            ? _typo.Length is > 0 and < 2
+            ? _typo.Length is > 0 and < AutocorrectRules.MinTypoLength
             : false;
         // Returning early here avoids raising change events during the revalidation of every row
         // after each edit.
