@@ -3,8 +3,7 @@ using Input.Observer.Config.Core.Plugins;
 using Input.Observer.UI.Controls;
 using Input.Observer.UI.Resources;
 
-namespace Input
-.Observer.UI.Plugins;
+namespace Input.Observer.UI.Plugins;
 
 internal static class PluginsViewOptions
 {
